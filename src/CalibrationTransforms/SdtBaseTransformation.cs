@@ -1,0 +1,151 @@
+using System.Linq;
+using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.Mercury.General;
+using CalroVex.ThermalCommon;
+using CalroVex.Utils;
+using ConvertTo = CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX.SDTCmdGetThermocoupleTypeResponse;
+using ConvertTo2 = CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSourceOneGasResponse;
+using ConvertTo3 = CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSourceTwoGasTypeResponse;
+using ConvertTo4 = CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSampleGasInputResponse;
+using TransformBase = CalroVex.Mercury.General.Transformations.MercuryTransformationBase;
+using TASDTUtilities = CalroVex.InstrumentMercurySdt.LocalizedEnumsValues;
+
+namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
+{
+    /// <summary>
+    /// Shared checks and scalar copying for SDT calibration transforms; derived transforms call
+    /// these base methods first and then add their own rules.
+    /// </summary>
+    public abstract class SdtBaseTransformation : TransformBase
+    {
+        public override bool CanTransform(System.Collections.Generic.List<ResultsFile> results)
+        {
+            if (!(base.CanTransform(results)))
+                return false;
+
+            // Every selected file must be an SDT results file; the cast in the loop below depends
+            // on this check.
+            if (!(results.All(file => file is ResultsFileMercurySDT)))
+            {
+                if (CanTransformLoggingEnabled)
+                    MainAppNotify.NotifyNoDialogDebug("Calibration options disabled, A file is not a SDT Mercury file");
+                LastResult = ThermalCommon.Calibration.AutoCalResult.TRAN_EXCEPTION_IS_NOT_SDT_FILE;
+                return false;
+            }
+
+            string thermalcoupletype = string.Empty;
+            foreach (ResultsFileMercurySDT file in results)
+            {
+                // Gets the record list once per file, so each substatus lookup below searches the
+                // same list.
+                var liFirstFile = file.Records.OfType<InstrumentSupport.MercuryGetRecord>().Select(rec => rec).ToList();
+                string currentThermalcoupletype;
+                System.Exception ex;
+
+                ConvertTo currentFile = new ConvertTo();
+
+                var item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x03000002);
+                if (item != null)
+                {
+                    // The first four bytes of the record data are skipped and the rest is decoded.
+                    // Protocol version 0 is passed here, while SetAnalysisScalarsAndMeta passes
+                    // the file's own version.
+                    currentFile.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), 0, out ex);
+                    currentThermalcoupletype = TASDTUtilities.ThermalCoupleType(currentFile.ThermocoupleType);
+                }
+                else
+                {
+                    MainAppNotify.NotifyNoDialogDebug("Cannot transform Weight Calibration: Thermocouple Type missing in file");
+                    // A file with no thermocouple record blocks the transform without setting
+                    // LastResult, so the value left by earlier checks stays.
+                    return false;
+                }
+
+                // An empty string means no file has been read yet, so the first file's type
+                // becomes the reference that all later files are compared against.
+                if (thermalcoupletype == string.Empty)
+                {
+                    thermalcoupletype = currentThermalcoupletype;
+                }
+                else
+                {
+                    if (currentThermalcoupletype != thermalcoupletype)
+                    {
+                        MainAppNotify.NotifyNoDialogDebug("Selected Files Thermocouple type mismatch, calibration options disabled");
+                        LastResult = ThermalCommon.Calibration.AutoCalResult.TRAN_EXCEPTION_THERMALCOUPLE_TYPE_MISMATCH;
+                        return false;
+                    }
+                    thermalcoupletype = currentThermalcoupletype;
+                }
+            }
+
+            // Reached only when every file carries a thermocouple record and all of them map to
+            // the same type.
+            LastResult = ThermalCommon.Calibration.AutoCalResult.TRAN_SUCCESS;
+            return true;
+        }
+
+        public override void SetAnalysisScalarsAndMeta(System.Collections.Generic.List<ResultsFile> inputFiles, ResultsFileMercuryCalAnalysis analysisFile)
+        {
+            base.SetAnalysisScalarsAndMeta(inputFiles, analysisFile);
+
+            System.Exception ex;
+
+            // Only the first input file supplies the scalars; the other files are not read here.
+            ResultsFileMercurySDT inputFile = inputFiles[0] as ResultsFileMercurySDT;
+            var liFirstFile = inputFile.Records.OfType<InstrumentSupport.MercuryGetRecord>()
+                .Select(rec => rec).ToList();
+
+            var currentScalarBucket = analysisFile.ScalarPool.MainBucket;
+
+            ConvertTo currentFile = new ConvertTo();
+            var item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x03000002);
+
+            // A missing thermocouple record is skipped silently, so the scalar keeps whatever
+            // value it already had.
+            if (item != null)
+            {
+                currentFile.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex);
+                currentScalarBucket[ThermalScalarIds.ThermocoupleType_int].SetValue((int)(currentFile.ThermocoupleType));
+            }
+
+            // Unlike the thermocouple record, the gas records are not null-checked; a file without
+            // one of them throws when item.Data is read.
+            item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x01010007);
+            var scalarPool = analysisFile.ScalarPool;
+
+            ConvertTo4 currentFile4 = new ConvertTo4();
+            currentFile4.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex);
+            // Gas scalars are added on demand because the analysis bucket may not contain them
+            // yet.
+            if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasSourceSelection))
+            {
+                scalarPool.MainBucket.Add(ThermalScalarIds.GasSourceSelection);
+            }
+            scalarPool.MainBucket[ThermalScalarIds.GasSourceSelection].SetValue((int)currentFile4.SampleGasInput);
+
+
+
+            item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x01010008);
+            ConvertTo3 currentFile3 = new ConvertTo3();
+            currentFile3.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex);
+            if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType2Id))
+            {
+                scalarPool.MainBucket.Add(ThermalScalarIds.GasType2Id);
+            }
+            scalarPool.MainBucket[ThermalScalarIds.GasType2Id].SetValue((int)currentFile3.SourceTwoSampleGas);
+
+
+            item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x0101000A);
+            ConvertTo2 currentFile2 = new ConvertTo2();
+            currentFile2.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex);
+            if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType1Id))
+            {
+                scalarPool.MainBucket.Add(ThermalScalarIds.GasType1Id);
+            }
+            scalarPool.MainBucket[ThermalScalarIds.GasType1Id].SetValue((int)currentFile2.SourceOneSampleGas);
+
+
+        }
+    }
+}
