@@ -8,6 +8,7 @@ using CalroVex.CommonComponents.Analysis;
 using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.InstrumentMercuryTypes.Segments;
+using CalroVex.InstrumentSupport;
 using CalroVex.MercuryCommonCalibrationService;
 using CalroVex.MercuryCommonTestService.Enums;
 using CalroVex.MercuryCommonTestService.Model;
@@ -18,6 +19,7 @@ using CalroVex.ThermalCommon;
 using CalroVex.ThermalResources.Properties;
 
 using Variables = CalroVex.CommonComponents.Variables;
+using InstrumentGeneral = CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using TUtils = CalroVex.Utils;
 using NotificationLevel = CalroVex.PublicInterfaces.Utils.Enums.NotificationLevel;
 using static CalroVex.ThermalResources.Properties.Resources;

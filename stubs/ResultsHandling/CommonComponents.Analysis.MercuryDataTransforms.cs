@@ -1,0 +1,10 @@
+// Stand-in for the suite's CalroVex.CommonComponents.Analysis.MercuryDataTransforms library (not in this repository): only the members the plug-in uses.
+using System;
+using System.Collections.Generic;
+
+namespace CalroVex.CommonComponents.Analysis.MercuryDataTransforms
+{
+    public class AddTGATemperatureTransformation
+    {
+    }
+}
