@@ -4,7 +4,14 @@ using System.Collections.Generic;
 
 namespace CalroVex.TAResourcesXAML.SupportClasses.Validators
 {
+    /// <summary>
+    /// A property whose value the user interface validates.
+    /// </summary>
     public interface IValidatableProperty
     {
+        /// <summary>
+        /// The property's value.
+        /// </summary>
+        object Value { get; }
     }
 }

@@ -1,128 +1,595 @@
 // Stand-in for the suite's CalroVex.Mercury.General library (not in this repository): only the members the plug-in uses.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
 
 namespace CalroVex.Mercury.General
 {
+    /// <summary>
+    /// One row of a printed report: a name, its value and the value's units.
+    /// </summary>
     public interface IParameterInformation
     {
+        /// <summary>
+        /// The parameter's name.
+        /// </summary>
+        string Name { get; }
+
+        /// <summary>
+        /// The parameter's value as text.
+        /// </summary>
+        string Value { get; }
+
+        /// <summary>
+        /// The units of the value ("" when it has none).
+        /// </summary>
+        string Units { get; }
     }
 
+    /// <summary>
+    /// A row of a printed report, as MercuryPrintHelper.AppendParameter makes it.
+    /// </summary>
+    public class ParameterInformation : CalroVex.Mercury.General.IParameterInformation
+    {
+        /// <summary>
+        /// Creates the row.
+        /// </summary>
+        /// <param name="name">the parameter's name</param>
+        /// <param name="value">the value as text</param>
+        /// <param name="units">the units ("" when none)</param>
+        public ParameterInformation(string name, string value, string units)
+        {
+            Name = name ?? "";
+            Value = value ?? "";
+            Units = units ?? "";
+        }
+
+        /// <summary>
+        /// The parameter's name.
+        /// </summary>
+        public string Name { get; }
+
+        /// <summary>
+        /// The parameter's value as text.
+        /// </summary>
+        public string Value { get; }
+
+        /// <summary>
+        /// The units of the value ("" when it has none).
+        /// </summary>
+        public string Units { get; }
+    }
+
+    /// <summary>
+    /// Builds the printed report of a Mercury results document: the sample text, the sample
+    /// parameters and the advanced procedure parameters. Instruments override the Retrieve
+    /// members to add their own rows.
+    /// </summary>
     public class MercuryPrintHelper
     {
+        /// <summary>
+        /// Creates the helper for a document.
+        /// </summary>
+        /// <param name="appDoc">the results document the report is about</param>
         public MercuryPrintHelper(CalroVex.Utils.IAppDoc appDoc)
         {
+            Doc = appDoc;
         }
 
-        protected virtual string RetrieveSampleText() { throw new NotImplementedException("STUBTODO"); }
-        protected virtual List<IParameterInformation> RetrieveSampleParameters() { throw new NotImplementedException("STUBTODO"); }
-        protected virtual List<IParameterInformation> RetrieveAdvancedProcedureParameters() { throw new NotImplementedException("STUBTODO"); }
+        /// <summary>
+        /// The document the report is about.
+        /// </summary>
+        public CalroVex.Utils.IAppDoc Doc { get; }
+
+        /// <summary>
+        /// The Mercury results file of the document (null when the document holds none).
+        /// </summary>
+        protected CalroVex.Mercury.General.ResultsFileMercury Results
+        {
+            get
+            {
+                var resultsDoc = Doc as CalroVex.CommonComponents.ResultsHandler.IResultsDoc;
+                return resultsDoc == null ? null : resultsDoc.Results as CalroVex.Mercury.General.ResultsFileMercury;
+            }
+        }
+
+        /// <summary>
+        /// The test of the document's results file (null when there is none).
+        /// </summary>
+        public CalroVex.MercuryCommonTestService.ITest CurrentTest
+        {
+            get
+            {
+                var results = Results;
+                return results == null ? null : results.TestObject;
+            }
+        }
+
+        /// <summary>
+        /// Returns the sample of the document's results file, or null when it is not a thermal
+        /// sample.
+        /// </summary>
+        public CalroVex.ThermalCommon.SampleThermal GetSample()
+        {
+            var results = Results;
+            return results == null ? null : results.Sample as CalroVex.ThermalCommon.SampleThermal;
+        }
+
+        /// <summary>
+        /// Returns the sample's mass in mg with three decimals (the sample size is held in kg), or
+        /// "" when there is no sample or its size is not known.
+        /// </summary>
+        public string GetSampleWeight()
+        {
+            var sample = GetSample();
+            if (sample == null || double.IsNaN(sample.SampleSize))
+            {
+                return "";
+            }
+
+            return (sample.SampleSize * 1e6).ToString("F3", CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// Adds a row without units; the value is shown as text in the current culture.
+        /// </summary>
+        /// <param name="parameters">the rows to add to</param>
+        /// <param name="name">the row's name</param>
+        /// <param name="value">the row's value</param>
+        public void AppendParameter(List<CalroVex.Mercury.General.IParameterInformation> parameters, string name, object value)
+        {
+            AppendParameter(parameters, name, value, "");
+        }
+
+        /// <summary>
+        /// Adds a row with its units; the value and the units are shown as text in the current
+        /// culture.
+        /// </summary>
+        /// <param name="parameters">the rows to add to</param>
+        /// <param name="name">the row's name</param>
+        /// <param name="value">the row's value</param>
+        /// <param name="units">the value's units</param>
+        public void AppendParameter(List<CalroVex.Mercury.General.IParameterInformation> parameters, string name, object value, object units)
+        {
+            parameters.Add(new CalroVex.Mercury.General.ParameterInformation(
+                name,
+                Convert.ToString(value, CultureInfo.CurrentCulture),
+                Convert.ToString(units, CultureInfo.CurrentCulture)));
+        }
+
+        /// <summary>
+        /// Builds the report: the sample text, then one "name : value units" line for each sample
+        /// parameter and each advanced procedure parameter.
+        /// </summary>
+        public string BuildReport()
+        {
+            var report = new StringBuilder();
+            report.Append(RetrieveSampleText());
+
+            foreach (var parameter in RetrieveSampleParameters().Concat(RetrieveAdvancedProcedureParameters()))
+            {
+                var line = string.Format("{0} : {1}", parameter.Name, parameter.Value);
+                report.AppendLine(string.IsNullOrEmpty(parameter.Units) ? line : line + " " + parameter.Units);
+            }
+
+            return report.ToString();
+        }
+
+        /// <summary>
+        /// The sample section's text: the sample name line, or "" when there is no sample.
+        /// </summary>
+        protected virtual string RetrieveSampleText()
+        {
+            var sample = GetSample();
+            return sample == null ? "" : string.Format("{0} : {1}", CalroVex.ThermalResources.Properties.Resources.SampleName, sample.Name) + Environment.NewLine;
+        }
+
+        /// <summary>
+        /// The sample parameters: the sample name, or no row when there is no sample.
+        /// </summary>
+        protected virtual List<CalroVex.Mercury.General.IParameterInformation> RetrieveSampleParameters()
+        {
+            var parameters = new List<CalroVex.Mercury.General.IParameterInformation>();
+            var sample = GetSample();
+            if (sample != null)
+            {
+                AppendParameter(parameters, CalroVex.ThermalResources.Properties.Resources.SampleName, sample.Name);
+            }
+
+            return parameters;
+        }
+
+        /// <summary>
+        /// The advanced procedure parameters: none in general.
+        /// </summary>
+        protected virtual List<CalroVex.Mercury.General.IParameterInformation> RetrieveAdvancedProcedureParameters()
+        {
+            return new List<CalroVex.Mercury.General.IParameterInformation>();
+        }
     }
 
+    /// <summary>
+    /// What GetEnthalpyAndTempOnset measures on a cell-constant run.
+    /// </summary>
+    public class TempCalKCellAnalysisResult
+    {
+        /// <summary>
+        /// The melting enthalpy measured.
+        /// </summary>
+        public double Enthalpy { get; set; }
+
+        /// <summary>
+        /// The onset temperature of the melt.
+        /// </summary>
+        public double TemperatureOnset { get; set; }
+
+        /// <summary>
+        /// The slope of the onset tangent.
+        /// </summary>
+        public double OnsetSlope { get; set; }
+    }
+
+    /// <summary>
+    /// Measures temperature-calibration and cell-constant runs: the row of one run, its
+    /// temperatures, onset, endset and enthalpy. The last analysis window is kept in LeftTemp,
+    /// RightTemp and RightTemp2.
+    /// </summary>
     public class MercuryTempCalKCellAnalysisHelper
     {
+        /// <summary>
+        /// Left limit of the last analysis window, in °C.
+        /// </summary>
+        public double LeftTemp { get; set; }
+
+        /// <summary>
+        /// Right limit of the last analysis window, in °C.
+        /// </summary>
+        public double RightTemp { get; set; }
+
+        /// <summary>
+        /// Second right limit of the last analysis window (Curie standards), in °C.
+        /// </summary>
+        public double RightTemp2 { get; set; }
+
+        /// <summary>
+        /// The first valid temperature of the file's last zone, or NaN when there is none.
+        /// </summary>
+        public static double GetStartTemp(CalroVex.Mercury.General.ResultsFileMercury file)
+        {
+            var temperatures = GetLastZoneTemperatures(file);
+            return temperatures.Count == 0 ? double.NaN : temperatures[0];
+        }
+
+        /// <summary>
+        /// The highest temperature the file's last zone reaches (the end of its ramp), or NaN when
+        /// there is none.
+        /// </summary>
+        public static double GetRampStopTemp(CalroVex.Mercury.General.ResultsFileMercury file)
+        {
+            var temperatures = GetLastZoneTemperatures(file);
+            return temperatures.Count == 0 ? double.NaN : temperatures.Max();
+        }
+
+        /// <summary>
+        /// Creates the analysis row of a run: the run's standard and procedure, applied for both
+        /// the temperature offset and the cell constant. Null when the run has no test or its
+        /// standard is not a temperature standard.
+        /// </summary>
+        public CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis CreateFileAnalysisObject(CalroVex.Mercury.General.ResultsFileMercury file)
+        {
+            if (file == null || file.TestObject == null)
+            {
+                return null;
+            }
+
+            var standard = file.TestObject.Standard as CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard;
+            if (standard == null)
+            {
+                return null;
+            }
+
+            Guid procedureGuid;
+            string procedureText;
+            if (!file.Metadata.TryGetValue("procedureGUID", out procedureText) || !Guid.TryParse(procedureText, out procedureGuid))
+            {
+                procedureGuid = Guid.Empty;
+            }
+
+            return new CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis
+            {
+                Standard = standard,
+                ResultFileProcedureGuid = procedureGuid,
+                ApplyTempOffset = true,
+                ApplyKCell = true
+            };
+        }
+
+        /// <summary>
+        /// The endset temperature of the transition near the expected temperature (Curie
+        /// standards), on the y variable against the x variable.
+        /// </summary>
+        public double GetEndsetTemp(CalroVex.Mercury.General.ResultsFileMercury file, Guid yVariable, Guid xVariable, double expectedTemperature, bool isExothermDown)
+        {
+            throw new NotImplementedException("STUBTODO");
+        }
+
+        /// <summary>
+        /// The onset temperature of the melt, on the y variable against the x variable.
+        /// </summary>
+        public double GetTempOnset(CalroVex.Mercury.General.ResultsFileMercury file, Guid yVariable, Guid xVariable, bool isExothermDown)
+        {
+            throw new NotImplementedException("STUBTODO");
+        }
+
+        /// <summary>
+        /// The enthalpy, onset temperature and onset slope of the melt, on the heat flow against
+        /// the temperature.
+        /// </summary>
+        public CalroVex.Mercury.General.TempCalKCellAnalysisResult GetEnthalpyAndTempOnset(CalroVex.Mercury.General.ResultsFileMercury file, Guid heatFlowVariable, Guid temperatureVariable)
+        {
+            throw new NotImplementedException("STUBTODO");
+        }
+
+        /// <summary>
+        /// The valid temperatures of the file's last zone, in order.
+        /// </summary>
+        private static List<double> GetLastZoneTemperatures(CalroVex.Mercury.General.ResultsFileMercury file)
+        {
+            var temperatures = new List<double>();
+            if (file == null || file.Count == 0)
+            {
+                return temperatures;
+            }
+
+            var matrix = file[file.Count - 1].Matrix;
+            if (!matrix.ContainsVariable(CalroVex.CommonComponents.Variables.VariableConstants.Temperature))
+            {
+                return temperatures;
+            }
+
+            for (int i = 0; i < matrix.PointCount; i++)
+            {
+                var value = matrix.GetDouble(CalroVex.CommonComponents.Variables.VariableConstants.Temperature, i);
+                if (!double.IsNaN(value))
+                {
+                    temperatures.Add(value);
+                }
+            }
+
+            return temperatures;
+        }
     }
 
+    /// <summary>
+    /// The results file of a Mercury instrument run: the generic results plus the run's records,
+    /// test, preamble, instrument-layer procedure and protocol versions, and the report sections
+    /// built from the records.
+    /// </summary>
     public class ResultsFileMercury : CalroVex.CommonComponents.ResultsHandler.ResultsFile
     {
-        public virtual Dictionary<string, string> Metadata { get { throw new NotImplementedException("STUBTODO"); } }
-        public virtual CalroVex.MercuryCommonSignalsService.ISignalsService SignalsService { get { throw new NotImplementedException("STUBTODO"); } }
-        public virtual CalroVex.MercuryCommonTestService.ITestService TestService { get { throw new NotImplementedException("STUBTODO"); } }
-        protected virtual void SetUniqueSummaryScalars(CalroVex.CommonComponents.General.ScalarBucket summaryScalars) { throw new NotImplementedException("STUBTODO"); }
-        public virtual CalroVex.InstrumentMercury.MercuryProcedure GetDerivedSetProcedureCommand() { throw new NotImplementedException("STUBTODO"); }
-        public virtual CalroVex.InstrumentMercury.MercuryInstrumentItemSegmentFactory GetDerivedSegmentFactory() { throw new NotImplementedException("STUBTODO"); }
-        public virtual IEnumerable<string[]> GetProcedureParameters(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket) { throw new NotImplementedException("STUBTODO"); }
-        public virtual IEnumerable<string[]> GetLocalizedSignalsList(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket) { throw new NotImplementedException("STUBTODO"); }
-        public virtual IEnumerable<string[]> GetConfigurationParameters(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket) { throw new NotImplementedException("STUBTODO"); }
-        public virtual IEnumerable<string[]> GetVersionParameters(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket) { throw new NotImplementedException("STUBTODO"); }
-        public virtual IEnumerable<string[]> GetCalibrationLog(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket) { throw new NotImplementedException("STUBTODO"); }
-        public virtual void AddRecord(CalroVex.InstrumentSupport.IMercuryRecord record) { throw new NotImplementedException("STUBTODO"); }
-        protected virtual CalroVex.MercuryCommonTestService.ITest CreateEmptyTestForDeserializing() { throw new NotImplementedException("STUBTODO"); }
-        protected virtual MercuryPrintHelper GetPrintHelper() { throw new NotImplementedException("STUBTODO"); }
+        /// <summary>
+        /// True while the file is being disposed (set by the instrument's file before the base
+        /// dispose runs).
+        /// </summary>
+        protected bool _isDisposing;
+
+        /// <summary>
+        /// The records the instrument sent during the run, in the order they came.
+        /// </summary>
+        public List<CalroVex.InstrumentSupport.IMercuryRecord> Records { get; set; } = new List<CalroVex.InstrumentSupport.IMercuryRecord>();
+
+        /// <summary>
+        /// The test that was run (null when not known).
+        /// </summary>
+        public CalroVex.MercuryCommonTestService.ITest TestObject { get; set; }
+
+        /// <summary>
+        /// The preamble of the procedure that was run (null when not known).
+        /// </summary>
+        public CalroVex.InstrumentMercury.MercuryProcedurePreamble ProcedurePreamble { get; set; }
+
+        /// <summary>
+        /// The procedure as the instrument ran it (null when not known).
+        /// </summary>
+        public CalroVex.InstrumentSupport.IMercuryProcedure InstrumentLayerProcedure { get; set; }
+
+        /// <summary>
+        /// The instrument protocol version the records were written with.
+        /// </summary>
+        public int InstrumentProtocolVersion { get; set; }
+
+        /// <summary>
+        /// The common interface version of the instrument's controller.
+        /// </summary>
+        public int InstrumentCommonIDDVersion { get; set; }
+
+        /// <summary>
+        /// The file's metadata: the generic entries plus "instrumentProtocolVersion".
+        /// </summary>
+        public override Dictionary<string, string> Metadata
+        {
+            get
+            {
+                var metadata = base.Metadata;
+                metadata["instrumentProtocolVersion"] = InstrumentProtocolVersion.ToString(CultureInfo.InvariantCulture);
+                return metadata;
+            }
+        }
+
+        /// <summary>
+        /// The signals service of the instrument the file belongs to (none in general).
+        /// </summary>
+        public virtual CalroVex.MercuryCommonSignalsService.ISignalsService SignalsService
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// The test service of the instrument the file belongs to (none in general).
+        /// </summary>
+        public virtual CalroVex.MercuryCommonTestService.ITestService TestService
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Sets the summary scalars that only this instrument has (none in general).
+        /// </summary>
+        protected virtual void SetUniqueSummaryScalars(CalroVex.CommonComponents.General.ScalarBucket summaryScalars)
+        {
+        }
+
+        /// <summary>
+        /// The instrument's own set-procedure command (none in general).
+        /// </summary>
+        public virtual CalroVex.InstrumentMercury.MercuryProcedure GetDerivedSetProcedureCommand()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The instrument's own segment factory (none in general).
+        /// </summary>
+        public virtual CalroVex.InstrumentMercury.MercuryInstrumentItemSegmentFactory GetDerivedSegmentFactory()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The procedure section of the report: the file name row.
+        /// </summary>
+        public virtual IEnumerable<string[]> GetProcedureParameters(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket)
+        {
+            return new List<string[]>
+            {
+                new[] { CalroVex.ThermalResources.Properties.Resources.FileName, Name ?? "", "FileName" }
+            };
+        }
+
+        /// <summary>
+        /// The signals section of the report: no rows in general.
+        /// </summary>
+        public virtual IEnumerable<string[]> GetLocalizedSignalsList(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket)
+        {
+            return new List<string[]>();
+        }
+
+        /// <summary>
+        /// The configuration section of the report: the instrument type row.
+        /// </summary>
+        public virtual IEnumerable<string[]> GetConfigurationParameters(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket)
+        {
+            return new List<string[]>
+            {
+                new[] { "Instrument Type", InstrumentType.ToString(), "InstrumentType" }
+            };
+        }
+
+        /// <summary>
+        /// The version section of the report: the protocol version and common interface version
+        /// rows.
+        /// </summary>
+        public virtual IEnumerable<string[]> GetVersionParameters(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket)
+        {
+            return new List<string[]>
+            {
+                new[] { "Protocol Version", InstrumentProtocolVersion.ToString(CultureInfo.CurrentCulture), "ProtocolVersion" },
+                new[] { "Common IDD Version", InstrumentCommonIDDVersion.ToString(CultureInfo.CurrentCulture), "CommonIDDVersion" }
+            };
+        }
+
+        /// <summary>
+        /// The calibration section of the report: no rows in general.
+        /// </summary>
+        public virtual IEnumerable<string[]> GetCalibrationLog(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket)
+        {
+            return new List<string[]>();
+        }
+
+        /// <summary>
+        /// Makes this file a copy of the source: the generic part, and for a Mercury source its
+        /// records (a new list of the same records), versions, and the same test, preamble and
+        /// procedure objects.
+        /// </summary>
+        public override void CopyFrom(CalroVex.CommonComponents.ResultsHandler.ResultsFile source)
+        {
+            base.CopyFrom(source);
+
+            var mercurySource = source as CalroVex.Mercury.General.ResultsFileMercury;
+            if (mercurySource == null)
+            {
+                return;
+            }
+
+            lock (Key)
+            {
+                Records = new List<CalroVex.InstrumentSupport.IMercuryRecord>(mercurySource.Records);
+                TestObject = mercurySource.TestObject;
+                ProcedurePreamble = mercurySource.ProcedurePreamble;
+                InstrumentLayerProcedure = mercurySource.InstrumentLayerProcedure;
+                InstrumentProtocolVersion = mercurySource.InstrumentProtocolVersion;
+                InstrumentCommonIDDVersion = mercurySource.InstrumentCommonIDDVersion;
+            }
+        }
+
+        /// <summary>
+        /// Stores a record the instrument sent.
+        /// </summary>
+        public virtual void AddRecord(CalroVex.InstrumentSupport.IMercuryRecord record)
+        {
+            Records.Add(record);
+        }
+
+        /// <summary>
+        /// Creates the empty test that a stored test is read into (none in general).
+        /// </summary>
+        protected virtual CalroVex.MercuryCommonTestService.ITest CreateEmptyTestForDeserializing()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Creates the helper that prints the file's report.
+        /// </summary>
+        protected virtual CalroVex.Mercury.General.MercuryPrintHelper GetPrintHelper()
+        {
+            return new CalroVex.Mercury.General.MercuryPrintHelper(Doc);
+        }
     }
 
+    /// <summary>
+    /// The analysis file a calibration transformation makes: the generic results plus the
+    /// calibration summaries made from it.
+    /// </summary>
     public class ResultsFileMercuryCalAnalysis : CalroVex.CommonComponents.ResultsHandler.ResultsFile
     {
-    }
+        /// <summary>
+        /// The MetadataEx key under which the tests of the runs the analysis was made from are
+        /// kept (a List of ITest).
+        /// </summary>
+        public const string SourceTestsKey = "InputFilesTests";
 
-    public abstract class TriosMercuryCommonInstrument
-    {
-        protected TriosMercuryCommonInstrument(CalroVex.Sys.IUIHandler uiHandler, CalroVex.Sys.INST_ACCESS instAccess)
+        /// <summary>
+        /// The calibration summaries made from the analysis (null until a transformation sets
+        /// them).
+        /// </summary>
+        public List<CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase> AnalysisSummaries { get; set; }
+
+        /// <summary>
+        /// Makes this file a copy of the source: the generic part, and for an analysis source a
+        /// new list of its summaries.
+        /// </summary>
+        public override void CopyFrom(CalroVex.CommonComponents.ResultsHandler.ResultsFile source)
         {
-        }
+            base.CopyFrom(source);
 
-        public abstract List<CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard> DefaultTemperatureKCellStandards { get; }
-        public abstract CalroVex.InstrumentSupport.IMercuryInstrument TheMercuryInstrument { get; }
-        public abstract List<CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard> TemperatureStandardsList { get; set; }
-        public abstract CalroVex.InstrumentSupport.IInstrumentItem ProcedurePreamble { get; }
-        public abstract CalroVex.InstrumentSupport.IInstrumentItem ProcedureEpilogue { get; }
-        public abstract Dictionary<int, string> ExtraSignalList(bool modulated);
-        public abstract List<int> AllKnownSignals();
-        public abstract List<CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard> GetTemperatureStandardTable();
-        public abstract List<CalroVex.InstrumentSupport.MercuryHeatCpStandard> GetHeatCpStandards();
-        public abstract List<KeyValuePair<CalroVex.InstrumentSupport.MercuryProcedureType, string>> GetTestList(CalroVex.InstrumentSupport.MercuryTestMode testMode, CalroVex.MercuryCommonApplicationService.ApplicationUserLevel userLevel = CalroVex.MercuryCommonApplicationService.ApplicationUserLevel.Service);
-        public abstract List<KeyValuePair<CalroVex.InstrumentSupport.MercuryTestMode, string>> GetModeList(CalroVex.MercuryCommonApplicationService.ApplicationUserLevel userLevel = CalroVex.MercuryCommonApplicationService.ApplicationUserLevel.Service);
-        public abstract string GetTestTypeName(CalroVex.InstrumentSupport.MercuryProcedureType testType);
-        public abstract List<KeyValuePair<CalroVex.InstrumentSupport.MercuryProcedureType, string>> GetTestList();
-        public abstract List<int> GetUserLevelSignals(CalroVex.MercuryCommonApplicationService.ApplicationUserLevel userLevel);
-        public abstract ResultsFileMercury CreateNewResultsFile();
-        protected abstract CalroVex.CommonComponents.ResultsHandler.ResultsZone InitializeZone(CalroVex.InstrumentSupport.IMercuryProcedure procedure, CalroVex.CommonComponents.ResultsHandler.ResultsFile resultsFile);
-        protected abstract List<Guid> VariablesToHideFromUser { get; set; }
-        public abstract int TriosInstrumentProtocolVersion { get; }
-        public abstract List<CalroVex.InstrumentSupport.TrayAndPans.IThermalPan> GetDefaultTray();
-        protected abstract CalroVex.Mercury.General.AutoCalClasses.IAutoCalInterface CreateAutoCalFromProcedureType(CalroVex.InstrumentSupport.MercuryProcedureType procedureType, Guid guid);
-        protected abstract void ClearTestsSampleInfo(CalroVex.MercuryCommonTestService.ITest test);
-        protected abstract CalroVex.InstrumentSupport.TrayAndPans.IThermalPan CreateThermalPan();
-        public abstract CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType InstrumentType { get; }
-        public abstract void ExecutionServiceError(Exception e);
-        public abstract CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase CreateCalSummaryFromInstrument(CalroVex.InstrumentSupport.CalibrationTypes type);
-        public abstract CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase ReadDerivedCalSummary(CalroVex.InstrumentSupport.CalibrationTypes type, System.IO.BinaryReader reader, CalroVex.MercuryCommonTestService.ITestService testService = null);
-        protected abstract void LoadInInstrumentSpecificUserViews();
-        public abstract CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase CreateSpecificCalSummary(CalroVex.InstrumentSupport.CalibrationTypes type, CalroVex.CommonComponents.ResultsHandler.ResultsFile analysisFile);
-
-        protected virtual void ProcessRecord(CalroVex.InstrumentSupport.IMercuryRecord r, CalroVex.CommonComponents.ResultsHandler.ResultsFile resultsFile = null, bool backupPoint = true)
-        {
-            throw new NotImplementedException("STUBTODO");
-        }
-
-        protected virtual void PopulateResultsHeader(CalroVex.CommonComponents.ResultsHandler.ResultsFile resultsFile, CalroVex.InstrumentSupport.IInstrumentItem procedure)
-        {
-            throw new NotImplementedException("STUBTODO");
-        }
-
-        public virtual bool ContinueSequence(CalroVex.MercuryCommonTestService.ITest test)
-        {
-            throw new NotImplementedException("STUBTODO");
-        }
-
-        public virtual void Connected(CalroVex.InstrumentSupport.InstrumentConnectionState state)
-        {
-            throw new NotImplementedException("STUBTODO");
-        }
-
-        public virtual void TheHistoryService_HistoryEvent(CalroVex.MercuryCommonHistoryService.Actions action, List<CalroVex.MercuryCommonHistoryService.Record> records)
-        {
-            throw new NotImplementedException("STUBTODO");
-        }
-
-        public virtual bool HandlesToolWindow(string key)
-        {
-            throw new NotImplementedException("STUBTODO");
-        }
-
-        public virtual CalroVex.Utils.IDockCntrl CreateToolWindow(string key)
-        {
-            throw new NotImplementedException("STUBTODO");
-        }
-
-        public virtual bool HandleCmd(CalroVex.Utils.MenuItemWrapper mi)
-        {
-            throw new NotImplementedException("STUBTODO");
-        }
-
-        public virtual bool TweakMenuItem(CalroVex.Utils.MenuItemWrapper mi)
-        {
-            throw new NotImplementedException("STUBTODO");
+            var analysisSource = source as CalroVex.Mercury.General.ResultsFileMercuryCalAnalysis;
+            if (analysisSource != null && analysisSource.AnalysisSummaries != null)
+            {
+                AnalysisSummaries = new List<CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase>(analysisSource.AnalysisSummaries);
+            }
         }
     }
 }

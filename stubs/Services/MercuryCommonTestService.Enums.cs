@@ -4,7 +4,14 @@ using System.Collections.Generic;
 
 namespace CalroVex.MercuryCommonTestService.Enums
 {
+    /// <summary>
+    /// Kinds of procedure segment.
+    /// </summary>
     public enum SegmentType
     {
+        Script = 0,
+        Ramp,
+        Type1,
+        TGAGeneric
     }
 }
