@@ -7,67 +7,42 @@ using CalroVex.InstrumentSupport;
 
 namespace CalroVex.InstrumentMercurySdt.Nodes.Transducer
 {
-    /// <summary>
-    /// The SDT transducer: the pans it tares.
-    /// </summary>
+    /// <summary>The SDT transducer: the pans it tares.</summary>
     public interface ISDTTransducer : CalroVex.InstrumentSupport.IMercuryTransducer
     {
-        /// <summary>
-        /// The pans the transducer knows, with their tare values.
-        /// </summary>
+        /// <summary>The pans the transducer knows, with their tare values.</summary>
         List<SDTTareItem> TareItems { get; }
 
-        /// <summary>
-        /// Selects for tare the pans at these tray locations, and only them.
-        /// </summary>
+        /// <summary>Selects for tare the pans at these tray locations, and only them.</summary>
         void SetPansToTare(List<int> trayLocations);
     }
 
-    /// <summary>
-    /// A pan the transducer tares.
-    /// </summary>
+    /// <summary>A pan the transducer tares.</summary>
     public class SDTTareItem
     {
-        /// <summary>
-        /// The tray location (pan number) of the pan.
-        /// </summary>
+        /// <summary>The tray location (pan number) of the pan.</summary>
         public uint TrayLocation { get; set; }
 
-        /// <summary>
-        /// The side of the balance the pan is for.
-        /// </summary>
+        /// <summary>The side of the balance the pan is for.</summary>
         public MercurySensorLocation SensorLocation { get; set; }
 
-        /// <summary>
-        /// The pan's type.
-        /// </summary>
+        /// <summary>The pan's type.</summary>
         public MercuryPanTypesEnum PanType { get; set; }
 
-        /// <summary>
-        /// Whether the pan has been tared.
-        /// </summary>
+        /// <summary>Whether the pan has been tared.</summary>
         public MercuryTareState TareState { get; set; }
 
-        /// <summary>
-        /// The pan's tare value, in mg.
-        /// </summary>
+        /// <summary>The pan's tare value, in mg.</summary>
         public float Tare { get; set; }
 
-        /// <summary>
-        /// True when the pan is to be tared next.
-        /// </summary>
+        /// <summary>True when the pan is to be tared next.</summary>
         public bool SelectForTare { get; set; }
     }
 
-    /// <summary>
-    /// The SDT transducer. It knows the pans at tray locations 1 (sample beam) and 2 (reference beam); taring
-    /// takes each selected pan's tare from the reading of its beam. "TareItems" is raised whenever the items change.
-    /// </summary>
+    /// <summary>The SDT transducer. It knows the pans at tray locations 1 (sample beam) and 2 (reference beam); taring takes each selected pan's tare from the reading of its beam. "TareItems" is raised whenever the items change.</summary>
     public class SDTTransducerNode : CalroVex.InstrumentMercurySdt.Nodes.Transducer.ISDTTransducer, INotifyPropertyChanged
     {
-        /// <summary>
-        /// A transducer with two untared pans of the given type and both beams reading 0 mg.
-        /// </summary>
+        /// <summary>A transducer with two untared pans of the given type and both beams reading 0 mg.</summary>
         public SDTTransducerNode(MercuryPanTypesEnum panType)
         {
             TareItems = new List<SDTTareItem>
@@ -77,29 +52,19 @@ namespace CalroVex.InstrumentMercurySdt.Nodes.Transducer
             };
         }
 
-        /// <summary>
-        /// Raised with "TareItems" when the tare items change.
-        /// </summary>
+        /// <summary>Raised with "TareItems" when the tare items change.</summary>
         public event PropertyChangedEventHandler PropertyChanged;
 
-        /// <summary>
-        /// The pans the transducer knows.
-        /// </summary>
+        /// <summary>The pans the transducer knows.</summary>
         public List<SDTTareItem> TareItems { get; private set; }
 
-        /// <summary>
-        /// The sample beam's reading now, in mg.
-        /// </summary>
+        /// <summary>The sample beam's reading now, in mg.</summary>
         public float SampleWeight { get; set; }
 
-        /// <summary>
-        /// The reference beam's reading now, in mg.
-        /// </summary>
+        /// <summary>The reference beam's reading now, in mg.</summary>
         public float ReferenceWeight { get; set; }
 
-        /// <summary>
-        /// Selects for tare the pans at these tray locations and deselects the others; raises "TareItems".
-        /// </summary>
+        /// <summary>Selects for tare the pans at these tray locations and deselects the others; raises "TareItems".</summary>
         public void SetPansToTare(List<int> trayLocations)
         {
             foreach (SDTTareItem item in TareItems)
@@ -109,10 +74,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes.Transducer
             RaiseTareItemsChanged();
         }
 
-        /// <summary>
-        /// Tares each selected pan: its Tare becomes the reading of its beam and it is deselected; raises
-        /// "TareItems". TareState is left as it is (the stand-in's MercuryTareState has no tared value yet).
-        /// </summary>
+        /// <summary>Tares each selected pan: its Tare becomes the reading of its beam and it is deselected; raises "TareItems". TareState is left as it is (the stand-in's MercuryTareState has no tared value yet).</summary>
         public void StartTareCalibration()
         {
             foreach (SDTTareItem item in TareItems)

@@ -3,11 +3,7 @@ using System;
 
 namespace CalroVex.InstrumentMercurySdt
 {
-    /// <summary>
-    /// The SDT signal ids 1 to 178, each named "Sd" followed by the name of the variable it carries (as the plug-in's
-    /// SdtSignalToVariableDictionary maps them); NoSignal is 0, and SDTHeatCapacity, a signal the instrument does
-    /// not send, takes the next free id.
-    /// </summary>
+    /// <summary>The SDT signal ids 1 to 178, each named "Sd" followed by the name of the variable it carries (as the plug-in's SdtSignalToVariableDictionary maps them); NoSignal is 0, and SDTHeatCapacity, a signal the instrument does not send, takes the next free id.</summary>
     public enum SdtSignalIds
     {
         NoSignal = 0,

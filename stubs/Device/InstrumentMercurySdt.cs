@@ -18,14 +18,10 @@ using CalroVex.PublicInterfaces.Utils.Enums;
 
 namespace CalroVex.InstrumentMercurySdt
 {
-    /// <summary>
-    /// User texts of SDT enums.
-    /// </summary>
+    /// <summary>User texts of SDT enums.</summary>
     public static class LocalizedEnumsValues
     {
-        /// <summary>
-        /// The user text of a thermocouple type: "None", "Type R", or the enum name for the others.
-        /// </summary>
+        /// <summary>The user text of a thermocouple type: "None", "Type R", or the enum name for the others.</summary>
         public static string ThermalCoupleType(MercuryThermocoupleTypeEnum thermocoupleType)
         {
             switch (thermocoupleType)
@@ -40,54 +36,34 @@ namespace CalroVex.InstrumentMercurySdt
         }
     }
 
-    /// <summary>
-    /// The SDT setup section of a procedure: its identifier, the pans to load and the run options.
-    /// </summary>
+    /// <summary>The SDT setup section of a procedure: its identifier, the pans to load and the run options.</summary>
     public class SDTSetupSectionData : InstrumentItemBase
     {
-        /// <summary>
-        /// The identifier of the procedure.
-        /// </summary>
+        /// <summary>The identifier of the procedure.</summary>
         public Guid ProcedureID { get; set; }
 
-        /// <summary>
-        /// The tray position of the sample (sample A) pan.
-        /// </summary>
+        /// <summary>The tray position of the sample (sample A) pan.</summary>
         public int SamplePanNumberToLoad { get; set; }
 
-        /// <summary>
-        /// The tray position of the reference (sample B) pan.
-        /// </summary>
+        /// <summary>The tray position of the reference (sample B) pan.</summary>
         public int ReferencePanNumberToLoad { get; set; }
 
-        /// <summary>
-        /// The type of the sample pan.
-        /// </summary>
+        /// <summary>The type of the sample pan.</summary>
         public MercuryPanTypesEnum MercuryPanType { get; set; }
 
-        /// <summary>
-        /// True when the run does not wait for the weight to settle.
-        /// </summary>
+        /// <summary>True when the run does not wait for the weight to settle.</summary>
         public bool SkipWeightStabilization { get; set; }
 
-        /// <summary>
-        /// True when the furnace is cooled with air at the end of the run.
-        /// </summary>
+        /// <summary>True when the furnace is cooled with air at the end of the run.</summary>
         public bool AirCoolEnable { get; set; }
 
-        /// <summary>
-        /// Air cooling goes on until the temperature is below this, in °C.
-        /// </summary>
+        /// <summary>Air cooling goes on until the temperature is below this, in °C.</summary>
         public float CoolUntilTemperature { get; set; }
 
-        /// <summary>
-        /// The delay at the end of the run, in minutes.
-        /// </summary>
+        /// <summary>The delay at the end of the run, in minutes.</summary>
         public float EndOfRunDelay { get; set; }
 
-        /// <summary>
-        /// Writes the fields in the order they are declared.
-        /// </summary>
+        /// <summary>Writes the fields in the order they are declared.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             ProtocolBinary.WriteGuid(writer, ProcedureID);
@@ -100,9 +76,7 @@ namespace CalroVex.InstrumentMercurySdt
             writer.Write(EndOfRunDelay);
         }
 
-        /// <summary>
-        /// Reads the fields in the order Write wrote them.
-        /// </summary>
+        /// <summary>Reads the fields in the order Write wrote them.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             ProcedureID = ProtocolBinary.ReadGuid(reader);
@@ -116,20 +90,12 @@ namespace CalroVex.InstrumentMercurySdt
         }
     }
 
-    /// <summary>
-    /// The SDT instrument stand-in: its nodes hold the state in memory and commands change it. It starts connected,
-    /// with the furnace closed, no autosampler and no calibration held.
-    /// </summary>
+    /// <summary>The SDT instrument stand-in: its nodes hold the state in memory and commands change it. It starts connected, with the furnace closed, no autosampler and no calibration held.</summary>
     public class SDTInstrument : CalroVex.InstrumentSupport.ISDTInstrument
     {
-        /// <summary>
-        /// The pan type of the instrument's default pan.
-        /// </summary>
         private const MercuryPanTypesEnum DefaultPanType = MercuryPanTypesEnum.Hermetic;
 
-        /// <summary>
-        /// A connected instrument speaking protocol version 3, with its nodes at rest.
-        /// </summary>
+        /// <summary>A connected instrument speaking protocol version 3, with its nodes at rest.</summary>
         public SDTInstrument()
         {
             Cortex = new SDTCortexNode();
@@ -140,66 +106,46 @@ namespace CalroVex.InstrumentMercurySdt
             InstrumentProtocolVersion = 3;
         }
 
-        /// <summary>
-        /// The controller.
-        /// </summary>
+        /// <summary>The controller.</summary>
         public SDTCortexNode Cortex { get; private set; }
 
-        /// <summary>
-        /// The power control unit.
-        /// </summary>
+        /// <summary>The power control unit.</summary>
         public SDTPCUNode PCU { get; private set; }
 
-        /// <summary>
-        /// The transducer.
-        /// </summary>
+        /// <summary>The transducer.</summary>
         public SDTTransducerNode Transducer { get; private set; }
 
-        /// <summary>
-        /// The autosampler.
-        /// </summary>
+        /// <summary>The autosampler.</summary>
         public SDTAutoSamplerNode AutoSampler { get; private set; }
 
-        /// <summary>
-        /// The controller.
-        /// </summary>
+        /// <summary>The controller.</summary>
         IMercuryCortex IMercuryInstrument.Cortex
         {
             get { return Cortex; }
         }
 
-        /// <summary>
-        /// The power control unit.
-        /// </summary>
+        /// <summary>The power control unit.</summary>
         IMercuryPCU IMercuryInstrument.PCU
         {
             get { return PCU; }
         }
 
-        /// <summary>
-        /// The transducer.
-        /// </summary>
+        /// <summary>The transducer.</summary>
         IMercuryTransducer IMercuryInstrument.Transducer
         {
             get { return Transducer; }
         }
 
-        /// <summary>
-        /// The autosampler.
-        /// </summary>
+        /// <summary>The autosampler.</summary>
         IMercuryAutoSampler IMercuryInstrument.AutoSampler
         {
             get { return AutoSampler; }
         }
 
-        /// <summary>
-        /// True while connected.
-        /// </summary>
+        /// <summary>True while connected.</summary>
         public bool IsConnected { get; set; }
 
-        /// <summary>
-        /// True when connected, not busy and the furnace is not moving.
-        /// </summary>
+        /// <summary>True when connected, not busy and the furnace is not moving.</summary>
         public bool CanTare
         {
             get
@@ -208,51 +154,35 @@ namespace CalroVex.InstrumentMercurySdt
             }
         }
 
-        /// <summary>
-        /// The protocol version the instrument speaks.
-        /// </summary>
+        /// <summary>The protocol version the instrument speaks.</summary>
         public int InstrumentProtocolVersion { get; set; }
 
-        /// <summary>
-        /// MercuryInstrumentTypes.Sdt.
-        /// </summary>
+        /// <summary>MercuryInstrumentTypes.Sdt.</summary>
         public MercuryInstrumentTypes GetInstrumentType
         {
             get { return MercuryInstrumentTypes.Sdt; }
         }
 
-        /// <summary>
-        /// The instrument's log.
-        /// </summary>
+        /// <summary>The instrument's log.</summary>
         public MercuryLogger Log { get; set; }
 
-        /// <summary>
-        /// A new untared reference pan in position 0 of the default pan type.
-        /// </summary>
+        /// <summary>A new untared reference pan in position 0 of the default pan type.</summary>
         public IThermalPan GetDefaultPanType()
         {
             return new TareablePan(0, DefaultPanType, MercurySensorLocation.Reference, MercuryTareState.NeverTared, false, 0f);
         }
     }
 
-    /// <summary>
-    /// Lists of SDT signal ids the plug-in adds to the extended signals.
-    /// </summary>
+    /// <summary>Lists of SDT signal ids the plug-in adds to the extended signals.</summary>
     public static class SdtSignalLists
     {
-        /// <summary>
-        /// The modulated TGA signals of a single-sample run: ids 99 (SdMTGAPointsPerPeriod) to 138
-        /// (SdLogPreExponentialFactor). A new list on every call.
-        /// </summary>
+        /// <summary>The modulated TGA signals of a single-sample run: ids 99 (SdMTGAPointsPerPeriod) to 138 (SdLogPreExponentialFactor). A new list on every call.</summary>
         public static List<int> ExtendedSingleSampleMTGAList
         {
             get { return Range(SdtSignalIds.SdMTGAPointsPerPeriod, SdtSignalIds.SdLogPreExponentialFactor); }
         }
 
-        /// <summary>
-        /// The modulated DSC signals: ids 142 (SdMDSCHeatFlowDeviation) to 162 (SdMDSCHeatFlow). A new list on every
-        /// call.
-        /// </summary>
+        /// <summary>The modulated DSC signals: ids 142 (SdMDSCHeatFlowDeviation) to 162 (SdMDSCHeatFlow). A new list on every call.</summary>
         public static List<int> ModulatedDSCExtendedList
         {
             get { return Range(SdtSignalIds.SdMDSCHeatFlowDeviation, SdtSignalIds.SdMDSCHeatFlow); }
@@ -264,34 +194,23 @@ namespace CalroVex.InstrumentMercurySdt
         }
     }
 
-    /// <summary>
-    /// The SDT test modes and who may choose them. Mode None stands for every test type (no mode filter).
-    /// </summary>
+    /// <summary>The SDT test modes and who may choose them. Mode None stands for every test type (no mode filter).</summary>
     public static class SdtTestModes
     {
-        /// <summary>
-        /// The modes, in the order shown: None ("All Tests"), SimulReg ("Simultaneous").
-        /// </summary>
         private static readonly List<KeyValuePair<MercuryTestMode, string>> Modes = new List<KeyValuePair<MercuryTestMode, string>>
         {
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.None, "All Tests"),
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.SimulReg, "Simultaneous")
         };
 
-        /// <summary>
-        /// The modes open to the user level (every user level may choose each mode), in a new list.
-        /// </summary>
+        /// <summary>The modes open to the user level (every user level may choose each mode), in a new list.</summary>
         public static List<KeyValuePair<MercuryTestMode, string>> GetModeList(ApplicationUserLevel userLevel)
         {
             return new List<KeyValuePair<MercuryTestMode, string>>(Modes);
         }
     }
 
-    /// <summary>
-    /// The SDT test types: name, mode and the least privileged user level that may run each. A type of mode
-    /// SimulReg can also run in dual sample mode; a type of mode None runs in single sample mode only. A type is open
-    /// to its least user level and every level above it.
-    /// </summary>
+    /// <summary>The SDT test types: name, mode and the least privileged user level that may run each. A type of mode SimulReg can also run in dual sample mode; a type of mode None runs in single sample mode only. A type is open to its least user level and every level above it.</summary>
     public static class SdtTestTypes
     {
         private static readonly List<TestTypeEntry> Table = new List<TestTypeEntry>
@@ -323,9 +242,7 @@ namespace CalroVex.InstrumentMercurySdt
             new TestTypeEntry(MercuryProcedureType.InitializeTransducer, "Initialize Transducer", MercuryTestMode.None, ApplicationUserLevel.Service)
         };
 
-        /// <summary>
-        /// The types open to the user level, in table order: all of them for mode None, else those of the mode.
-        /// </summary>
+        /// <summary>The types open to the user level, in table order: all of them for mode None, else those of the mode.</summary>
         public static List<KeyValuePair<MercuryProcedureType, string>> GetFilteredList(MercuryTestMode mode, ApplicationUserLevel userLevel)
         {
             return Table
@@ -334,26 +251,19 @@ namespace CalroVex.InstrumentMercurySdt
                 .ToList();
         }
 
-        /// <summary>
-        /// Every type, in table order, with no filter.
-        /// </summary>
+        /// <summary>Every type, in table order, with no filter.</summary>
         public static List<KeyValuePair<MercuryProcedureType, string>> GetAllTypes()
         {
             return Table.Select(entry => new KeyValuePair<MercuryProcedureType, string>(entry.Type, entry.Name)).ToList();
         }
 
-        /// <summary>
-        /// The name of the type; the enum name for a type not in the table.
-        /// </summary>
+        /// <summary>The name of the type; the enum name for a type not in the table.</summary>
         public static string GetName(MercuryProcedureType type)
         {
             TestTypeEntry entry = Table.FirstOrDefault(e => e.Type == type);
             return entry != null ? entry.Name : type.ToString();
         }
 
-        /// <summary>
-        /// A row of the table.
-        /// </summary>
         private class TestTypeEntry
         {
             public TestTypeEntry(MercuryProcedureType type, string name, MercuryTestMode mode, ApplicationUserLevel leastUserLevel)

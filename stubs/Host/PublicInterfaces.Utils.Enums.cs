@@ -4,10 +4,7 @@ using System.Collections.Generic;
 
 namespace CalroVex.PublicInterfaces.Utils.Enums
 {
-    /// <summary>
-    /// Level of a notification, from the least to the most serious. ERROR and Error are two names
-    /// of one level (the plug-in uses both).
-    /// </summary>
+    /// <summary>Level of a notification, from the least to the most serious. ERROR and Error are two names of one level (the plug-in uses both).</summary>
     public enum NotificationLevel
     {
         /// <summary>Debugging information.</summary>
@@ -32,10 +29,7 @@ namespace CalroVex.PublicInterfaces.Utils.Enums
         ERROR = Error
     }
 
-    /// <summary>
-    /// User levels, from the plain user up to service. The plug-in compares them by value: levels at or
-    /// below User get the plain signal list, levels up to Sales see the calibration details.
-    /// </summary>
+    /// <summary>User levels, from the plain user up to service. The plug-in compares them by value: levels at or below User get the plain signal list, levels up to Sales see the calibration details.</summary>
     public enum ApplicationUserLevel
     {
         /// <summary>A plain user.</summary>

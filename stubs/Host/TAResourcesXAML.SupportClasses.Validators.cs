@@ -4,14 +4,10 @@ using System.Collections.Generic;
 
 namespace CalroVex.TAResourcesXAML.SupportClasses.Validators
 {
-    /// <summary>
-    /// A property whose value the user interface validates.
-    /// </summary>
+    /// <summary>A property whose value the user interface validates.</summary>
     public interface IValidatableProperty
     {
-        /// <summary>
-        /// The property's value.
-        /// </summary>
+        /// <summary>The property's value.</summary>
         object Value { get; }
     }
 }

@@ -11,62 +11,43 @@ using CalroVex.Utils.Interfaces;
 
 namespace CalroVex.Utils
 {
-    /// <summary>
-    /// The host application: shows documents, keeps the variables handler and the tool windows.
-    /// It has no window; the user interface's calls run inline on the caller's thread.
-    /// </summary>
+    /// <summary>The host application: shows documents, keeps the variables handler and the tool windows. It has no window; the user interface's calls run inline on the caller's thread.</summary>
     public class HostApp : MainApp, IDocViewApp, IVariablesApp, IToolWindowHost
     {
-        /// <summary>
-        /// Notification id of a file that could not be loaded.
-        /// </summary>
+        /// <summary>Notification id of a file that could not be loaded.</summary>
         public const ushort FileNotLoadedMessageId = 10001;
 
-        /// <summary>
-        /// Creates the application with no documents open.
-        /// </summary>
+        /// <summary>Creates the application with no documents open.</summary>
         public HostApp()
         {
             DocumentManager = new HostDocumentManager(this);
         }
 
-        /// <summary>
-        /// The instrument the application runs; documents opened belong to it (null when none).
-        /// </summary>
+        /// <summary>The instrument the application runs; documents opened belong to it (null when none).</summary>
         public object Instrument { get; set; }
 
-        /// <summary>
-        /// The level of the user logged in (User until set).
-        /// </summary>
+        /// <summary>The level of the user logged in (User until set).</summary>
         public override ApplicationUserLevel UserLevel { get; set; }
 
-        /// <summary>
-        /// The main window: none.
-        /// </summary>
+        /// <summary>The main window: none.</summary>
         public override IWin32Window MainForm
         {
             get { return null; }
         }
 
-        /// <summary>
-        /// Always false: every caller may use the user interface directly.
-        /// </summary>
+        /// <summary>Always false: every caller may use the user interface directly.</summary>
         public override bool InvokeRequiredForUI
         {
             get { return false; }
         }
 
-        /// <summary>
-        /// Runs the method inline.
-        /// </summary>
+        /// <summary>Runs the method inline.</summary>
         public override void InvokeForUI(Delegate method)
         {
             method.DynamicInvoke();
         }
 
-        /// <summary>
-        /// The manager of the open documents.
-        /// </summary>
+        /// <summary>The manager of the open documents.</summary>
         public HostDocumentManager DocumentManager { get; }
 
         IDocumentManager IDocViewApp.DocumentManager
@@ -74,34 +55,22 @@ namespace CalroVex.Utils
             get { return DocumentManager; }
         }
 
-        /// <summary>
-        /// The context (page) shown ("" until set).
-        /// </summary>
+        /// <summary>The context (page) shown ("" until set).</summary>
         public string CurrentContext { get; set; } = string.Empty;
 
-        /// <summary>
-        /// The variables handler.
-        /// </summary>
+        /// <summary>The variables handler.</summary>
         public VariablesHandler VariablesHandler { get; } = new VariablesHandler();
 
-        /// <summary>
-        /// The keys of the tool windows toggled, oldest first.
-        /// </summary>
+        /// <summary>The keys of the tool windows toggled, oldest first.</summary>
         public List<string> ToolWindowToggles { get; } = new List<string>();
 
-        /// <summary>
-        /// Loads a results file (written by ResultsFile.Save) and opens it as a document of the
-        /// application's instrument. Throws when the file cannot be loaded.
-        /// </summary>
+        /// <summary>Loads a results file (written by ResultsFile.Save) and opens it as a document of the application's instrument. Throws when the file cannot be loaded.</summary>
         public IAppDoc LoadFileSynchronous(DocumentType type, string fileName)
         {
             return DocumentManager.Open(ResultsFile.Load(fileName));
         }
 
-        /// <summary>
-        /// Loads results files as documents, in the order of the names. A file that cannot be
-        /// loaded is reported as an error notification and left out.
-        /// </summary>
+        /// <summary>Loads results files as documents, in the order of the names. A file that cannot be loaded is reported as an error notification and left out.</summary>
         public List<IAppDoc> LoadFilesSynchronous(DocumentType type, string[] fileNames)
         {
             var docs = new List<IAppDoc>();
@@ -119,51 +88,37 @@ namespace CalroVex.Utils
             return docs;
         }
 
-        /// <summary>
-        /// The documents selected.
-        /// </summary>
+        /// <summary>The documents selected.</summary>
         public List<IAppDoc> GetSelectedDocuments()
         {
             return DocumentManager.GetSelectedDocuments();
         }
 
-        /// <summary>
-        /// Records that the tool window with the key was toggled.
-        /// </summary>
+        /// <summary>Records that the tool window with the key was toggled.</summary>
         public void ToggleToolWindowViewState(string key)
         {
             ToolWindowToggles.Add(key);
         }
     }
 
-    /// <summary>
-    /// The host's document manager: the open documents and the selected ones.
-    /// </summary>
+    /// <summary>The host's document manager: the open documents and the selected ones.</summary>
     public class HostDocumentManager : IDocumentManager
     {
         private readonly HostApp _app;
 
-        /// <summary>
-        /// Creates the manager of the application's documents.
-        /// </summary>
+        /// <summary>Creates the manager of the application's documents.</summary>
         public HostDocumentManager(HostApp app)
         {
             _app = app;
         }
 
-        /// <summary>
-        /// The open documents, in the order opened.
-        /// </summary>
+        /// <summary>The open documents, in the order opened.</summary>
         public List<IAppDoc> Documents { get; } = new List<IAppDoc>();
 
-        /// <summary>
-        /// The selected documents.
-        /// </summary>
+        /// <summary>The selected documents.</summary>
         public List<IAppDoc> SelectedDocuments { get; } = new List<IAppDoc>();
 
-        /// <summary>
-        /// Opens a results file as a document of the application's instrument.
-        /// </summary>
+        /// <summary>Opens a results file as a document of the application's instrument.</summary>
         /// <returns>the document opened</returns>
         public ResultsDoc Open(ResultsFile results)
         {
@@ -172,32 +127,23 @@ namespace CalroVex.Utils
             return doc;
         }
 
-        /// <summary>
-        /// A copy of the selected documents.
-        /// </summary>
+        /// <summary>A copy of the selected documents.</summary>
         public List<IAppDoc> GetSelectedDocuments()
         {
             return new List<IAppDoc>(SelectedDocuments);
         }
 
-        /// <summary>
-        /// Runs the analysis registered for the type on the documents.
-        /// </summary>
+        /// <summary>Runs the analysis registered for the type on the documents.</summary>
         public IList<IAppDoc> Transform(IList<IAppDoc> docs, string type)
         {
             throw new NotImplementedException("STUBTODO");
         }
     }
 
-    /// <summary>
-    /// A results document: a results file open in the application, with the instrument it
-    /// belongs to.
-    /// </summary>
+    /// <summary>A results document: a results file open in the application, with the instrument it belongs to.</summary>
     public class ResultsDoc : IAppDoc, IResultsDoc, IResults
     {
-        /// <summary>
-        /// Wraps the results file and makes this document the file's document.
-        /// </summary>
+        /// <summary>Wraps the results file and makes this document the file's document.</summary>
         /// <param name="results">the results file</param>
         /// <param name="instrument">the instrument the document belongs to (may be null)</param>
         public ResultsDoc(ResultsFile results, object instrument)
@@ -207,14 +153,10 @@ namespace CalroVex.Utils
             results.Doc = this;
         }
 
-        /// <summary>
-        /// The results file.
-        /// </summary>
+        /// <summary>The results file.</summary>
         public ResultsFile Results { get; }
 
-        /// <summary>
-        /// The instrument the document belongs to.
-        /// </summary>
+        /// <summary>The instrument the document belongs to.</summary>
         public object Instrument { get; }
     }
 }

@@ -10,71 +10,47 @@ using CalroVex.Utils.Interfaces;
 
 namespace CalroVex.Utils
 {
-    /// <summary>
-    /// A document open in the application. A document knows the instrument it belongs to, so an
-    /// analysis run on it can reach that instrument.
-    /// </summary>
+    /// <summary>A document open in the application. A document knows the instrument it belongs to, so an analysis run on it can reach that instrument.</summary>
     public interface IAppDoc : IHasInstrument
     {
     }
 
-    /// <summary>
-    /// A dockable control that the application shows as a tool window.
-    /// </summary>
+    /// <summary>A dockable control that the application shows as a tool window.</summary>
     public interface IDockCntrl
     {
     }
 
-    /// <summary>
-    /// Something that makes tool windows for the application (an instrument plug-in does).
-    /// </summary>
+    /// <summary>Something that makes tool windows for the application (an instrument plug-in does).</summary>
     public interface IToolWindowProvider
     {
-        /// <summary>
-        /// Whether this provider makes the tool window with the key.
-        /// </summary>
+        /// <summary>Whether this provider makes the tool window with the key.</summary>
         bool HandlesToolWindow(string key);
 
-        /// <summary>
-        /// Makes (or returns the already made) tool window with the key; null when there is none.
-        /// </summary>
+        /// <summary>Makes (or returns the already made) tool window with the key; null when there is none.</summary>
         IDockCntrl CreateToolWindow(string key);
     }
 
-    /// <summary>
-    /// A ribbon or menu command as the application hands it to a plug-in: the command name, and
-    /// whether its item is enabled and visible.
-    /// </summary>
+    /// <summary>A ribbon or menu command as the application hands it to a plug-in: the command name, and whether its item is enabled and visible.</summary>
     public class MenuItemWrapper
     {
-        /// <summary>
-        /// Creates the wrapper of a command; its item starts enabled and visible.
-        /// </summary>
+        /// <summary>Creates the wrapper of a command; its item starts enabled and visible.</summary>
         /// <param name="menuCmd">name of the command</param>
         public MenuItemWrapper(string menuCmd)
         {
             MenuCmd = menuCmd;
         }
 
-        /// <summary>
-        /// Name of the command.
-        /// </summary>
+        /// <summary>Name of the command.</summary>
         public string MenuCmd { get; }
 
-        /// <summary>
-        /// Whether the item can be used.
-        /// </summary>
+        /// <summary>Whether the item can be used.</summary>
         public bool Enabled { get; set; } = true;
 
-        /// <summary>
-        /// Whether the item is shown.
-        /// </summary>
+        /// <summary>Whether the item is shown.</summary>
         public bool Visible { get; set; } = true;
     }
 
-    /// <summary>
-    /// Views the application can show for a results document.
-    /// </summary>
+    /// <summary>Views the application can show for a results document.</summary>
     public enum AppViewType
     {
         /// <summary>The standard information view.</summary>
@@ -90,109 +66,68 @@ namespace CalroVex.Utils
         MercuryResultsRawSignal
     }
 
-    /// <summary>
-    /// Kinds of documents the application loads.
-    /// </summary>
+    /// <summary>Kinds of documents the application loads.</summary>
     public enum DocumentType
     {
         /// <summary>A results file.</summary>
         RESULTS = 0
     }
 
-    /// <summary>
-    /// An application that shows documents: it has a document manager, loads files as documents,
-    /// keeps the selected documents and the current context (the page shown).
-    /// </summary>
+    /// <summary>An application that shows documents: it has a document manager, loads files as documents, keeps the selected documents and the current context (the page shown).</summary>
     public interface IDocViewApp
     {
-        /// <summary>
-        /// The manager of the open documents.
-        /// </summary>
+        /// <summary>The manager of the open documents.</summary>
         IDocumentManager DocumentManager { get; }
 
-        /// <summary>
-        /// The context (page) the application shows, e.g. "Experiments".
-        /// </summary>
+        /// <summary>The context (page) the application shows, e.g. "Experiments".</summary>
         string CurrentContext { get; set; }
 
-        /// <summary>
-        /// Loads a file as a document and returns the document once it is loaded.
-        /// </summary>
+        /// <summary>Loads a file as a document and returns the document once it is loaded.</summary>
         IAppDoc LoadFileSynchronous(DocumentType type, string fileName);
 
-        /// <summary>
-        /// Loads files as documents and returns the documents once they are loaded, in the order of
-        /// the names.
-        /// </summary>
+        /// <summary>Loads files as documents and returns the documents once they are loaded, in the order of the names.</summary>
         List<IAppDoc> LoadFilesSynchronous(DocumentType type, string[] fileNames);
 
-        /// <summary>
-        /// The documents the user has selected.
-        /// </summary>
+        /// <summary>The documents the user has selected.</summary>
         List<IAppDoc> GetSelectedDocuments();
     }
 
-    /// <summary>
-    /// An application that shows tool windows.
-    /// </summary>
+    /// <summary>An application that shows tool windows.</summary>
     public interface IToolWindowHost
     {
-        /// <summary>
-        /// Shows the tool window with the key when it is hidden and hides it when it is shown.
-        /// </summary>
+        /// <summary>Shows the tool window with the key when it is hidden and hides it when it is shown.</summary>
         void ToggleToolWindowViewState(string key);
     }
 
-    /// <summary>
-    /// The running application. <see cref="App"/> is the one instance; the host sets it at start.
-    /// </summary>
+    /// <summary>The running application. <see cref="App"/> is the one instance; the host sets it at start.</summary>
     public abstract class MainApp
     {
-        /// <summary>
-        /// The running application (null until the host sets it).
-        /// </summary>
+        /// <summary>The running application (null until the host sets it).</summary>
         public static MainApp App { get; set; }
 
-        /// <summary>
-        /// The level of the user logged in.
-        /// </summary>
+        /// <summary>The level of the user logged in.</summary>
         public abstract ApplicationUserLevel UserLevel { get; set; }
 
-        /// <summary>
-        /// The main window, the owner of dialogs (null when there is none).
-        /// </summary>
+        /// <summary>The main window, the owner of dialogs (null when there is none).</summary>
         public abstract IWin32Window MainForm { get; }
 
-        /// <summary>
-        /// Whether the caller is on another thread than the user interface's and must go through
-        /// <see cref="InvokeForUI"/>.
-        /// </summary>
+        /// <summary>Whether the caller is on another thread than the user interface's and must go through <see cref="InvokeForUI"/>.</summary>
         public abstract bool InvokeRequiredForUI { get; }
 
-        /// <summary>
-        /// Runs the method on the user interface's thread and returns when it has run.
-        /// </summary>
+        /// <summary>Runs the method on the user interface's thread and returns when it has run.</summary>
         public abstract void InvokeForUI(Delegate method);
     }
 
-    /// <summary>
-    /// The application's notifications. The stand-in writes each one to the console as
-    /// "[Level] id: text" and keeps the last ones in <see cref="Notifications"/>.
-    /// </summary>
+    /// <summary>The application's notifications. The stand-in writes each one to the console as "[Level] id: text" and keeps the last ones in <see cref="Notifications"/>.</summary>
     public static class MainAppNotify
     {
-        /// <summary>
-        /// How many notifications are kept.
-        /// </summary>
+        /// <summary>How many notifications are kept.</summary>
         public const int KeptCount = 100;
 
         private static readonly List<string> _notifications = new List<string>();
         private static readonly object _lock = new object();
 
-        /// <summary>
-        /// The last notifications (at most <see cref="KeptCount"/>), oldest first, each as written
-        /// to the console.
-        /// </summary>
+        /// <summary>The last notifications (at most <see cref="KeptCount"/>), oldest first, each as written to the console.</summary>
         public static List<string> Notifications
         {
             get
@@ -204,9 +139,7 @@ namespace CalroVex.Utils
             }
         }
 
-        /// <summary>
-        /// Notifies without a dialog.
-        /// </summary>
+        /// <summary>Notifies without a dialog.</summary>
         /// <param name="level">level of the notification</param>
         /// <param name="id">notification id</param>
         /// <param name="text">text of the notification</param>
@@ -217,10 +150,7 @@ namespace CalroVex.Utils
             Write(level, id, exception == null ? text : text + " (" + exception.Message + ")");
         }
 
-        /// <summary>
-        /// Notifies with a dialog; the stand-in shows no dialog and writes the notification like
-        /// the others.
-        /// </summary>
+        /// <summary>Notifies with a dialog; the stand-in shows no dialog and writes the notification like the others.</summary>
         /// <param name="level">level of the notification</param>
         /// <param name="id">notification id</param>
         /// <param name="text">text of the notification</param>
@@ -229,9 +159,7 @@ namespace CalroVex.Utils
             Write(level, id, text);
         }
 
-        /// <summary>
-        /// Notifies a debug text (level Debug, id 0).
-        /// </summary>
+        /// <summary>Notifies a debug text (level Debug, id 0).</summary>
         /// <param name="text">text of the notification</param>
         public static void NotifyNoDialogDebug(string text)
         {
@@ -276,27 +204,17 @@ namespace CalroVex.Utils
         }
     }
 
-    /// <summary>
-    /// Notification ids the application defines.
-    /// </summary>
+    /// <summary>Notification ids the application defines.</summary>
     public static class NotificationCodes
     {
-        /// <summary>
-        /// An analysis cannot run on the files, for the reason given in the text.
-        /// </summary>
+        /// <summary>An analysis cannot run on the files, for the reason given in the text.</summary>
         public const ushort TRANSFORM_CANNOT_BECAUSE = 10832;
     }
 
-    /// <summary>
-    /// The application's message box. The stand-in shows no window: it writes the caption and the
-    /// text to the console and reads one line as the answer. "y" or "yes" (any case) is the
-    /// affirmative button (Yes, OK or Retry); nothing or anything else is the no/cancel answer.
-    /// </summary>
+    /// <summary>The application's message box. The stand-in shows no window: it writes the caption and the text to the console and reads one line as the answer. "y" or "yes" (any case) is the affirmative button (Yes, OK or Retry); nothing or anything else is the no/cancel answer.</summary>
     public class TAMessageBox
     {
-        /// <summary>
-        /// Shows a message over the owner window.
-        /// </summary>
+        /// <summary>Shows a message over the owner window.</summary>
         /// <param name="owner">owner window (may be null)</param>
         /// <param name="caption">title of the box</param>
         /// <param name="text">message</param>
@@ -309,9 +227,7 @@ namespace CalroVex.Utils
             return Ask(caption, text, buttons);
         }
 
-        /// <summary>
-        /// Shows a message.
-        /// </summary>
+        /// <summary>Shows a message.</summary>
         /// <param name="text">message</param>
         /// <param name="caption">title of the box</param>
         /// <param name="buttons">buttons offered</param>

@@ -4,34 +4,22 @@ using System.Collections.Generic;
 
 namespace CalroVex.Mercury.General.AutoCalClasses
 {
-    /// <summary>
-    /// An automatic calibration: a sequence of tests that share one calibration Guid, whose
-    /// results are analysed together once the last of them has run.
-    /// </summary>
+    /// <summary>An automatic calibration: a sequence of tests that share one calibration Guid, whose results are analysed together once the last of them has run.</summary>
     public interface IAutoCalInterface
     {
-        /// <summary>
-        /// The Guid the sequence's tests carry.
-        /// </summary>
+        /// <summary>The Guid the sequence's tests carry.</summary>
         Guid Guid { get; }
 
-        /// <summary>
-        /// Takes in a finished test of the sequence; true when the queue goes on.
-        /// </summary>
+        /// <summary>Takes in a finished test of the sequence; true when the queue goes on.</summary>
         bool ContinueSequence(CalroVex.MercuryCommonTestService.ITest test);
     }
 
-    /// <summary>
-    /// The base of the automatic calibrations. It collects the results file of each finished test
-    /// of its sequence and, once the last test is in, validates and calibrates.
-    /// </summary>
+    /// <summary>The base of the automatic calibrations. It collects the results file of each finished test of its sequence and, once the last test is in, validates and calibrates.</summary>
     public abstract class AutoCal : CalroVex.Mercury.General.AutoCalClasses.IAutoCalInterface
     {
         private readonly CalroVex.MercuryCommonExecutionService.IExecutionService _executionService;
 
-        /// <summary>
-        /// Creates the auto-calibration of a sequence.
-        /// </summary>
+        /// <summary>Creates the auto-calibration of a sequence.</summary>
         /// <param name="instrument">the instrument calibrated</param>
         /// <param name="executionService">the execution service running the sequence</param>
         /// <param name="guid">the Guid the sequence's tests carry</param>
@@ -44,43 +32,25 @@ namespace CalroVex.Mercury.General.AutoCalClasses
             Logger = logger;
         }
 
-        /// <summary>
-        /// The instrument calibrated.
-        /// </summary>
+        /// <summary>The instrument calibrated.</summary>
         protected CalroVex.InstrumentSupport.IMercuryInstrument Instrument { get; }
 
-        /// <summary>
-        /// The debug log (may be null).
-        /// </summary>
+        /// <summary>The debug log (may be null).</summary>
         protected CalroVex.MercuryCommonNotificationService.INotificationService Logger { get; }
 
-        /// <summary>
-        /// The Guid the sequence's tests carry.
-        /// </summary>
+        /// <summary>The Guid the sequence's tests carry.</summary>
         public Guid Guid { get; }
 
-        /// <summary>
-        /// The results files of the sequence's finished tests, in the order they ran.
-        /// </summary>
+        /// <summary>The results files of the sequence's finished tests, in the order they ran.</summary>
         public List<CalroVex.CommonComponents.ResultsHandler.ResultsFile> ResultsFiles { get; } = new List<CalroVex.CommonComponents.ResultsHandler.ResultsFile>();
 
-        /// <summary>
-        /// Makes the calibration from the collected results files.
-        /// </summary>
+        /// <summary>Makes the calibration from the collected results files.</summary>
         public abstract void DoCalibration();
 
-        /// <summary>
-        /// True when the collected results files may be calibrated from.
-        /// </summary>
+        /// <summary>True when the collected results files may be calibrated from.</summary>
         public abstract bool DoValidation();
 
-        /// <summary>
-        /// Takes in a finished test: its results file (loaded through the host from the test's
-        /// AbsoluteFilePath) joins ResultsFiles. The test is the last of the sequence when the
-        /// execution service's CurrentTest, which the run sets to the next test before asking,
-        /// is null, is this test, or carries another Guid; then DoValidation runs and, when it
-        /// passes, DoCalibration. The queue always goes on (true).
-        /// </summary>
+        /// <summary>Takes in a finished test: its results file (loaded through the host from the test's AbsoluteFilePath) joins ResultsFiles. The test is the last of the sequence when the execution service's CurrentTest, which the run sets to the next test before asking, is null, is this test, or carries another Guid; then DoValidation runs and, when it passes, DoCalibration. The queue always goes on (true).</summary>
         public virtual bool ContinueSequence(CalroVex.MercuryCommonTestService.ITest test)
         {
             var resultsFile = LoadResultsFile(test.AbsoluteFilePath);
@@ -103,10 +73,6 @@ namespace CalroVex.Mercury.General.AutoCalClasses
             return true;
         }
 
-        /// <summary>
-        /// Opens a results file through the host's document manager, so that it has a document;
-        /// null when there is no path, no document host or no results in the document.
-        /// </summary>
         private static CalroVex.CommonComponents.ResultsHandler.ResultsFile LoadResultsFile(string path)
         {
             var app = CalroVex.Utils.MainApp.App as CalroVex.Utils.IDocViewApp;
@@ -120,14 +86,10 @@ namespace CalroVex.Mercury.General.AutoCalClasses
         }
     }
 
-    /// <summary>
-    /// The auto-calibration of tests that belong to none: every test lets the queue go on.
-    /// </summary>
+    /// <summary>The auto-calibration of tests that belong to none: every test lets the queue go on.</summary>
     public class EmptyAutoCal : CalroVex.Mercury.General.AutoCalClasses.IAutoCalInterface
     {
-        /// <summary>
-        /// Creates the empty auto-calibration.
-        /// </summary>
+        /// <summary>Creates the empty auto-calibration.</summary>
         /// <param name="executionService">the execution service running the queue</param>
         /// <param name="guid">the Guid the tests carry</param>
         public EmptyAutoCal(CalroVex.MercuryCommonExecutionService.IExecutionService executionService, Guid guid)
@@ -135,14 +97,10 @@ namespace CalroVex.Mercury.General.AutoCalClasses
             Guid = guid;
         }
 
-        /// <summary>
-        /// The Guid the tests carry.
-        /// </summary>
+        /// <summary>The Guid the tests carry.</summary>
         public Guid Guid { get; }
 
-        /// <summary>
-        /// Always true: the queue goes on.
-        /// </summary>
+        /// <summary>Always true: the queue goes on.</summary>
         public bool ContinueSequence(CalroVex.MercuryCommonTestService.ITest test)
         {
             return true;

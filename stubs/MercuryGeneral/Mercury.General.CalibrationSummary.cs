@@ -7,26 +7,17 @@ using System.Linq;
 
 namespace CalroVex.Mercury.General.CalibrationSummary
 {
-    /// <summary>
-    /// The base of the calibration summaries: the instrument's calibration data (InstrumentResponse),
-    /// when and from which runs it was made, the runs' gas and pan type and the calibrations it
-    /// depends on. Derived summaries add their own data and serialization after the base's.
-    /// </summary>
+    /// <summary>The base of the calibration summaries: the instrument's calibration data (InstrumentResponse), when and from which runs it was made, the runs' gas and pan type and the calibrations it depends on. Derived summaries add their own data and serialization after the base's.</summary>
     public abstract class CalibrationSummaryBase : CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase, CalroVex.CommonComponents.General.FastSerialization.IVeryFastSerializable, INotifyPropertyChanged, IDisposable
     {
         private CalroVex.InstrumentSupport.IMercuryCalibration _instrumentResponse;
 
-        /// <summary>
-        /// Creates an empty summary (for copying and reading).
-        /// </summary>
+        /// <summary>Creates an empty summary (for copying and reading).</summary>
         protected CalibrationSummaryBase()
         {
         }
 
-        /// <summary>
-        /// Creates the summary of an analysis file, made now, from the runs whose tests the
-        /// analysis file holds (under ResultsFileMercuryCalAnalysis.SourceTestsKey).
-        /// </summary>
+        /// <summary>Creates the summary of an analysis file, made now, from the runs whose tests the analysis file holds (under ResultsFileMercuryCalAnalysis.SourceTestsKey).</summary>
         /// <param name="instrumentService">the instrument</param>
         /// <param name="testService">the test service</param>
         /// <param name="analysisFile">the analysis file</param>
@@ -47,9 +38,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             }
         }
 
-        /// <summary>
-        /// Creates an empty summary for an instrument and test service, made now.
-        /// </summary>
+        /// <summary>Creates an empty summary for an instrument and test service, made now.</summary>
         /// <param name="instrumentService">the instrument</param>
         /// <param name="testService">the test service</param>
         protected CalibrationSummaryBase(CalroVex.InstrumentSupport.IMercuryInstrument instrumentService, CalroVex.MercuryCommonTestService.ITestService testService)
@@ -59,9 +48,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             Date = DateTime.Now;
         }
 
-        /// <summary>
-        /// Creates the summary of a calibration the instrument holds, made now.
-        /// </summary>
+        /// <summary>Creates the summary of a calibration the instrument holds, made now.</summary>
         /// <param name="theMercuryInstrument">the instrument</param>
         /// <param name="instrumentResponse">the calibration as the instrument holds it</param>
         protected CalibrationSummaryBase(CalroVex.InstrumentSupport.IMercuryInstrument theMercuryInstrument, CalroVex.InstrumentSupport.IMercuryCalibration instrumentResponse)
@@ -71,29 +58,19 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             Date = DateTime.Now;
         }
 
-        /// <summary>
-        /// Raised when a property changes.
-        /// </summary>
+        /// <summary>Raised when a property changes.</summary>
         public event PropertyChangedEventHandler PropertyChanged;
 
-        /// <summary>
-        /// The lock the summary is copied under.
-        /// </summary>
+        /// <summary>The lock the summary is copied under.</summary>
         public object Key { get; } = new object();
 
-        /// <summary>
-        /// The instrument (null for a summary read from a stream).
-        /// </summary>
+        /// <summary>The instrument (null for a summary read from a stream).</summary>
         protected CalroVex.InstrumentSupport.IMercuryInstrument InstrumentService { get; private set; }
 
-        /// <summary>
-        /// The test service (null when none was given).
-        /// </summary>
+        /// <summary>The test service (null when none was given).</summary>
         protected CalroVex.MercuryCommonTestService.ITestService TestService { get; private set; }
 
-        /// <summary>
-        /// The calibration as the instrument holds it (null until set).
-        /// </summary>
+        /// <summary>The calibration as the instrument holds it (null until set).</summary>
         public CalroVex.InstrumentSupport.IMercuryCalibration InstrumentResponse
         {
             get { return _instrumentResponse; }
@@ -104,47 +81,31 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             }
         }
 
-        /// <summary>
-        /// When the calibration was made.
-        /// </summary>
+        /// <summary>When the calibration was made.</summary>
         public DateTime Date { get; set; }
 
-        /// <summary>
-        /// The user's description of the calibration.
-        /// </summary>
+        /// <summary>The user's description of the calibration.</summary>
         public string Description { get; set; } = "";
 
-        /// <summary>
-        /// The purge gas of the runs.
-        /// </summary>
+        /// <summary>The purge gas of the runs.</summary>
         public CalroVex.InstrumentSupport.MercurySourceTwoGasType GasType { get; set; }
 
-        /// <summary>
-        /// The pan type of the runs.
-        /// </summary>
+        /// <summary>The pan type of the runs.</summary>
         public CalroVex.InstrumentSupport.MercuryPanTypesEnum PanType { get; set; }
 
-        /// <summary>
-        /// The tests of the runs the calibration was made from.
-        /// </summary>
+        /// <summary>The tests of the runs the calibration was made from.</summary>
         public List<CalroVex.MercuryCommonTestService.ITest> SourceFiles { get; set; } = new List<CalroVex.MercuryCommonTestService.ITest>();
 
-        /// <summary>
-        /// The calibrations this one was made on, by type with their Guids.
-        /// </summary>
+        /// <summary>The calibrations this one was made on, by type with their Guids.</summary>
         public Dictionary<CalroVex.InstrumentSupport.CalibrationTypes, Guid> Dependencies { get; set; } = new Dictionary<CalroVex.InstrumentSupport.CalibrationTypes, Guid>();
 
-        /// <summary>
-        /// The calibration's type as the user sees it: the response's type name.
-        /// </summary>
+        /// <summary>The calibration's type as the user sees it: the response's type name.</summary>
         public virtual string LocalizedType
         {
             get { return InstrumentResponse == null ? "" : InstrumentResponse.CalibrationType.ToString(); }
         }
 
-        /// <summary>
-        /// A copy of the summary, of the same type.
-        /// </summary>
+        /// <summary>A copy of the summary, of the same type.</summary>
         public virtual object Clone()
         {
             lock (Key)
@@ -155,11 +116,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             }
         }
 
-        /// <summary>
-        /// Takes the base fields of another summary: instrument, test service, response (a copy
-        /// when it is a protocol item), date, description, gas, pan type, source tests and
-        /// dependencies.
-        /// </summary>
+        /// <summary>Takes the base fields of another summary: instrument, test service, response (a copy when it is a protocol item), date, description, gas, pan type, source tests and dependencies.</summary>
         public virtual void CopyFrom(object theObject)
         {
             var source = theObject as CalibrationSummaryBase;
@@ -180,10 +137,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             Dependencies = new Dictionary<CalroVex.InstrumentSupport.CalibrationTypes, Guid>(source.Dependencies);
         }
 
-        /// <summary>
-        /// Writes the base fields: date, description, gas type, pan type, the source tests' file
-        /// paths and the dependencies. The response is left to the derived summary.
-        /// </summary>
+        /// <summary>Writes the base fields: date, description, gas type, pan type, the source tests' file paths and the dependencies. The response is left to the derived summary.</summary>
         public virtual void FastWrite(BinaryWriter writer, object theObject)
         {
             writer.Write(Date.ToBinary());
@@ -205,10 +159,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             }
         }
 
-        /// <summary>
-        /// Reads the base fields in the order FastWrite wrote them. The source tests come back as
-        /// their file paths only (SourceFilePaths); SourceFiles is left empty. True when read.
-        /// </summary>
+        /// <summary>Reads the base fields in the order FastWrite wrote them. The source tests come back as their file paths only (SourceFilePaths); SourceFiles is left empty. True when read.</summary>
         public virtual bool FastRead(BinaryReader reader, CalroVex.CommonComponents.General.FastSerialization.IFastSerializationLog log, object theObject)
         {
             Date = DateTime.FromBinary(reader.ReadInt64());
@@ -236,23 +187,17 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             return true;
         }
 
-        /// <summary>
-        /// The file paths of the source tests read by FastRead (empty otherwise).
-        /// </summary>
+        /// <summary>The file paths of the source tests read by FastRead (empty otherwise).</summary>
         public List<string> SourceFilePaths { get; private set; } = new List<string>();
 
-        /// <summary>
-        /// Lets go of the source tests and the dependencies.
-        /// </summary>
+        /// <summary>Lets go of the source tests and the dependencies.</summary>
         public virtual void Dispose()
         {
             SourceFiles.Clear();
             Dependencies.Clear();
         }
 
-        /// <summary>
-        /// Raises PropertyChanged for the property.
-        /// </summary>
+        /// <summary>Raises PropertyChanged for the property.</summary>
         protected void RaisePropertyChanged(string propertyName)
         {
             var handler = PropertyChanged;
@@ -263,49 +208,31 @@ namespace CalroVex.Mercury.General.CalibrationSummary
         }
     }
 
-    /// <summary>
-    /// The analysis of one temperature-calibration or cell-constant run: its standard, the
-    /// temperature, cell constant and onset slope measured (by heat-flow model), and whether the
-    /// temperature offset and the cell constant are applied.
-    /// </summary>
+    /// <summary>The analysis of one temperature-calibration or cell-constant run: its standard, the temperature, cell constant and onset slope measured (by heat-flow model), and whether the temperature offset and the cell constant are applied.</summary>
     public class TempCalKCellAnalysis : INotifyPropertyChanged
     {
         private bool _applyTempOffset;
         private bool _applyKCell;
 
-        /// <summary>
-        /// Raised when ApplyTempOffset or ApplyKCell changes.
-        /// </summary>
+        /// <summary>Raised when ApplyTempOffset or ApplyKCell changes.</summary>
         public event PropertyChangedEventHandler PropertyChanged;
 
-        /// <summary>
-        /// The standard the run was made on.
-        /// </summary>
+        /// <summary>The standard the run was made on.</summary>
         public CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard Standard { get; set; }
 
-        /// <summary>
-        /// The temperature measured, by heat-flow model.
-        /// </summary>
+        /// <summary>The temperature measured, by heat-flow model.</summary>
         public Dictionary<CalroVex.InstrumentSupport.MercuryHeatFlowType, CalroVex.CommonComponents.General.FloatPropertyChangeWrapper> TempMeasured { get; set; } = new Dictionary<CalroVex.InstrumentSupport.MercuryHeatFlowType, CalroVex.CommonComponents.General.FloatPropertyChangeWrapper>();
 
-        /// <summary>
-        /// The cell constant (enthalpy) measured, by heat-flow model.
-        /// </summary>
+        /// <summary>The cell constant (enthalpy) measured, by heat-flow model.</summary>
         public Dictionary<CalroVex.InstrumentSupport.MercuryHeatFlowType, CalroVex.CommonComponents.General.FloatPropertyChangeWrapper> KCellMeasured { get; set; } = new Dictionary<CalroVex.InstrumentSupport.MercuryHeatFlowType, CalroVex.CommonComponents.General.FloatPropertyChangeWrapper>();
 
-        /// <summary>
-        /// The onset slope measured, by heat-flow model.
-        /// </summary>
+        /// <summary>The onset slope measured, by heat-flow model.</summary>
         public Dictionary<CalroVex.InstrumentSupport.MercuryHeatFlowType, CalroVex.CommonComponents.General.FloatPropertyChangeWrapper> OnsetSlope { get; set; } = new Dictionary<CalroVex.InstrumentSupport.MercuryHeatFlowType, CalroVex.CommonComponents.General.FloatPropertyChangeWrapper>();
 
-        /// <summary>
-        /// The procedure Guid of the run's results file.
-        /// </summary>
+        /// <summary>The procedure Guid of the run's results file.</summary>
         public Guid ResultFileProcedureGuid { get; set; }
 
-        /// <summary>
-        /// True when the run's temperature offset is applied.
-        /// </summary>
+        /// <summary>True when the run's temperature offset is applied.</summary>
         public bool ApplyTempOffset
         {
             get { return _applyTempOffset; }
@@ -316,9 +243,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             }
         }
 
-        /// <summary>
-        /// True when the run's cell constant is applied.
-        /// </summary>
+        /// <summary>True when the run's cell constant is applied.</summary>
         public bool ApplyKCell
         {
             get { return _applyKCell; }
@@ -329,10 +254,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             }
         }
 
-        /// <summary>
-        /// Writes the analysis: the standard (as a protocol item), the three measurement tables
-        /// (count, then model and value pairs), the two applied flags and the procedure Guid.
-        /// </summary>
+        /// <summary>Writes the analysis: the standard (as a protocol item), the three measurement tables (count, then model and value pairs), the two applied flags and the procedure Guid.</summary>
         public void FastWrite(BinaryWriter writer, object theObject)
         {
             writer.Write(Standard != null);
@@ -349,9 +271,7 @@ namespace CalroVex.Mercury.General.CalibrationSummary
             writer.Write(ResultFileProcedureGuid.ToByteArray());
         }
 
-        /// <summary>
-        /// Reads the analysis in the order FastWrite wrote it; false when the stream runs short.
-        /// </summary>
+        /// <summary>Reads the analysis in the order FastWrite wrote it; false when the stream runs short.</summary>
         public bool FastRead(BinaryReader reader, CalroVex.CommonComponents.General.FastSerialization.IFastSerializationLog log, object theObject)
         {
             try

@@ -7,42 +7,25 @@ using System.Windows.Threading;
 
 namespace CalroVex.Mercury.General
 {
-    /// <summary>
-    /// The base of a Mercury instrument plug-in: it holds the instrument's services (test,
-    /// execution, notification, application, signals, units), the results file of the run and
-    /// the auto-calibration in progress, and gives the suite's calls their common behaviour.
-    /// </summary>
+    /// <summary>The base of a Mercury instrument plug-in: it holds the instrument's services (test, execution, notification, application, signals, units), the results file of the run and the auto-calibration in progress, and gives the suite's calls their common behaviour.</summary>
     public abstract class TriosMercuryCommonInstrument : CalroVex.MercuryCommonTestService.IMercuryFunctions
     {
-        /// <summary>
-        /// The instrument (created by the derived class on first use).
-        /// </summary>
+        /// <summary>The instrument (created by the derived class on first use).</summary>
         protected CalroVex.InstrumentSupport.IMercuryInstrument _theMercuryInstrument;
 
-        /// <summary>
-        /// The signals service.
-        /// </summary>
+        /// <summary>The signals service.</summary>
         protected CalroVex.MercuryCommonSignalsService.ISignalsService _theSignalsService;
 
-        /// <summary>
-        /// The auto-calibration of the test sequence in progress (an empty one when none is).
-        /// </summary>
+        /// <summary>The auto-calibration of the test sequence in progress (an empty one when none is).</summary>
         protected CalroVex.Mercury.General.AutoCalClasses.IAutoCalInterface _autoCal;
 
-        /// <summary>
-        /// The results file of the run.
-        /// </summary>
+        /// <summary>The results file of the run.</summary>
         protected CalroVex.Mercury.General.ResultsFileMercury _resultsFile;
 
-        /// <summary>
-        /// The preamble of the procedure being run (null until a run sets it).
-        /// </summary>
+        /// <summary>The preamble of the procedure being run (null until a run sets it).</summary>
         protected CalroVex.InstrumentMercury.MercuryProcedurePreamble _procedurePreamble;
 
-        /// <summary>
-        /// Creates the services: signals, application, units, notification, execution and test
-        /// service (the test service works for this instrument), and an empty auto-calibration.
-        /// </summary>
+        /// <summary>Creates the services: signals, application, units, notification, execution and test service (the test service works for this instrument), and an empty auto-calibration.</summary>
         /// <param name="uiHandler">the suite's UI handler</param>
         /// <param name="instAccess">how the suite gives access to the instrument</param>
         protected TriosMercuryCommonInstrument(CalroVex.Sys.IUIHandler uiHandler, CalroVex.Sys.INST_ACCESS instAccess)
@@ -61,225 +44,141 @@ namespace CalroVex.Mercury.General
             _autoCal = new CalroVex.Mercury.General.AutoCalClasses.EmptyAutoCal(TheExecutionService, Guid.Empty);
         }
 
-        /// <summary>
-        /// How the suite gives access to the instrument.
-        /// </summary>
+        /// <summary>How the suite gives access to the instrument.</summary>
         protected CalroVex.Sys.INST_ACCESS InstAccess { get; }
 
-        /// <summary>
-        /// The test service.
-        /// </summary>
+        /// <summary>The test service.</summary>
         public CalroVex.MercuryCommonTestService.ITestService TheTestService { get; }
 
-        /// <summary>
-        /// The execution service.
-        /// </summary>
+        /// <summary>The execution service.</summary>
         public CalroVex.MercuryCommonExecutionService.IExecutionService TheExecutionService { get; }
 
-        /// <summary>
-        /// The notification service.
-        /// </summary>
+        /// <summary>The notification service.</summary>
         public CalroVex.MercuryCommonNotificationService.INotificationService TheNotificationService { get; }
 
-        /// <summary>
-        /// The application service.
-        /// </summary>
+        /// <summary>The application service.</summary>
         public CalroVex.MercuryCommonApplicationService.IApplicationService TheApplicationService { get; }
 
-        /// <summary>
-        /// The signals service.
-        /// </summary>
+        /// <summary>The signals service.</summary>
         public CalroVex.MercuryCommonSignalsService.ISignalsService TheSignalsService
         {
             get { return _theSignalsService; }
         }
 
-        /// <summary>
-        /// The units service.
-        /// </summary>
+        /// <summary>The units service.</summary>
         public CalroVex.MercuryCommonApplicationService.IUnitsService TheUnitsService { get; }
 
-        /// <summary>
-        /// The results file of the run (null before the first run).
-        /// </summary>
+        /// <summary>The results file of the run (null before the first run).</summary>
         public CalroVex.CommonComponents.ResultsHandler.ResultsFile Results
         {
             get { return _resultsFile; }
         }
 
-        /// <summary>
-        /// The process-wide bootstrapper.
-        /// </summary>
+        /// <summary>The process-wide bootstrapper.</summary>
         public CalroVex.AppCommonContainer.IBootstrapper Bootstrapper
         {
             get { return CalroVex.AppCommonContainer.BootstrapperSingleton.TheBootstrapper; }
         }
 
-        /// <summary>
-        /// True while a test is running.
-        /// </summary>
+        /// <summary>True while a test is running.</summary>
         public bool IsRunning
         {
             get { return TheExecutionService.IsRunning; }
         }
 
-        /// <summary>
-        /// The connection state last reported to Connected.
-        /// </summary>
+        /// <summary>The connection state last reported to Connected.</summary>
         public CalroVex.InstrumentSupport.InstrumentConnectionState ConnectionState { get; private set; }
 
-        /// <summary>
-        /// The instrument's default temperature and cell-constant standards.
-        /// </summary>
+        /// <summary>The instrument's default temperature and cell-constant standards.</summary>
         public abstract List<CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard> DefaultTemperatureKCellStandards { get; }
 
-        /// <summary>
-        /// The instrument.
-        /// </summary>
+        /// <summary>The instrument.</summary>
         public abstract CalroVex.InstrumentSupport.IMercuryInstrument TheMercuryInstrument { get; }
 
-        /// <summary>
-        /// The temperature and cell-constant standards in use.
-        /// </summary>
+        /// <summary>The temperature and cell-constant standards in use.</summary>
         public abstract List<CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard> TemperatureStandardsList { get; set; }
 
-        /// <summary>
-        /// The preamble written with a procedure.
-        /// </summary>
+        /// <summary>The preamble written with a procedure.</summary>
         public abstract CalroVex.InstrumentSupport.IInstrumentItem ProcedurePreamble { get; }
 
-        /// <summary>
-        /// The epilogue written with a procedure.
-        /// </summary>
+        /// <summary>The epilogue written with a procedure.</summary>
         public abstract CalroVex.InstrumentSupport.IInstrumentItem ProcedureEpilogue { get; }
 
-        /// <summary>
-        /// The signals offered besides the standard ones, by id with their names.
-        /// </summary>
+        /// <summary>The signals offered besides the standard ones, by id with their names.</summary>
         public abstract Dictionary<int, string> ExtraSignalList(bool modulated);
 
-        /// <summary>
-        /// Every signal id the signals service knows for the instrument.
-        /// </summary>
+        /// <summary>Every signal id the signals service knows for the instrument.</summary>
         public abstract List<int> AllKnownSignals();
 
-        /// <summary>
-        /// The temperature standards table.
-        /// </summary>
+        /// <summary>The temperature standards table.</summary>
         public abstract List<CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard> GetTemperatureStandardTable();
 
-        /// <summary>
-        /// The heat-capacity standards.
-        /// </summary>
+        /// <summary>The heat-capacity standards.</summary>
         public abstract List<CalroVex.InstrumentSupport.MercuryHeatCpStandard> GetHeatCpStandards();
 
-        /// <summary>
-        /// The test types of a mode for a user level, with their names.
-        /// </summary>
+        /// <summary>The test types of a mode for a user level, with their names.</summary>
         public abstract List<KeyValuePair<CalroVex.InstrumentSupport.MercuryProcedureType, string>> GetTestList(CalroVex.InstrumentSupport.MercuryTestMode testMode, CalroVex.PublicInterfaces.Utils.Enums.ApplicationUserLevel userLevel = CalroVex.PublicInterfaces.Utils.Enums.ApplicationUserLevel.Service);
 
-        /// <summary>
-        /// The test modes for a user level, with their names.
-        /// </summary>
+        /// <summary>The test modes for a user level, with their names.</summary>
         public abstract List<KeyValuePair<CalroVex.InstrumentSupport.MercuryTestMode, string>> GetModeList(CalroVex.PublicInterfaces.Utils.Enums.ApplicationUserLevel userLevel = CalroVex.PublicInterfaces.Utils.Enums.ApplicationUserLevel.Service);
 
-        /// <summary>
-        /// The name of a test type.
-        /// </summary>
+        /// <summary>The name of a test type.</summary>
         public abstract string GetTestTypeName(CalroVex.InstrumentSupport.MercuryProcedureType testType);
 
-        /// <summary>
-        /// Every test type of the instrument, with its name.
-        /// </summary>
+        /// <summary>Every test type of the instrument, with its name.</summary>
         public abstract List<KeyValuePair<CalroVex.InstrumentSupport.MercuryProcedureType, string>> GetTestList();
 
-        /// <summary>
-        /// The signals a user level sees.
-        /// </summary>
+        /// <summary>The signals a user level sees.</summary>
         public abstract List<int> GetUserLevelSignals(CalroVex.PublicInterfaces.Utils.Enums.ApplicationUserLevel userLevel);
 
-        /// <summary>
-        /// Creates an empty results file of the instrument.
-        /// </summary>
+        /// <summary>Creates an empty results file of the instrument.</summary>
         public abstract CalroVex.Mercury.General.ResultsFileMercury CreateNewResultsFile();
 
-        /// <summary>
-        /// Adds the zone a procedure's data goes into.
-        /// </summary>
+        /// <summary>Adds the zone a procedure's data goes into.</summary>
         protected abstract CalroVex.CommonComponents.ResultsHandler.ResultsZone InitializeZone(CalroVex.InstrumentSupport.IMercuryProcedure procedure, CalroVex.CommonComponents.ResultsHandler.ResultsFile resultsFile);
 
-        /// <summary>
-        /// The variables the user is not shown.
-        /// </summary>
+        /// <summary>The variables the user is not shown.</summary>
         protected abstract List<Guid> VariablesToHideFromUser { get; set; }
 
-        /// <summary>
-        /// The protocol version the plug-in reports to the application.
-        /// </summary>
+        /// <summary>The protocol version the plug-in reports to the application.</summary>
         public abstract int TriosInstrumentProtocolVersion { get; }
 
-        /// <summary>
-        /// The tray the instrument uses by default.
-        /// </summary>
+        /// <summary>The tray the instrument uses by default.</summary>
         public abstract List<CalroVex.InstrumentSupport.TrayAndPans.IThermalPan> GetDefaultTray();
 
-        /// <summary>
-        /// Creates the auto-calibration for a test type.
-        /// </summary>
+        /// <summary>Creates the auto-calibration for a test type.</summary>
         protected abstract CalroVex.Mercury.General.AutoCalClasses.IAutoCalInterface CreateAutoCalFromProcedureType(CalroVex.InstrumentSupport.MercuryProcedureType procedureType, Guid guid);
 
-        /// <summary>
-        /// Clears the sample information of a test.
-        /// </summary>
+        /// <summary>Clears the sample information of a test.</summary>
         protected abstract void ClearTestsSampleInfo(CalroVex.MercuryCommonTestService.ITest test);
 
-        /// <summary>
-        /// Creates an empty pan of the instrument's kind.
-        /// </summary>
+        /// <summary>Creates an empty pan of the instrument's kind.</summary>
         protected abstract CalroVex.InstrumentSupport.TrayAndPans.IThermalPan CreateThermalPan();
 
-        /// <summary>
-        /// The results instrument type.
-        /// </summary>
+        /// <summary>The results instrument type.</summary>
         public abstract CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.InstrumentType InstrumentType { get; }
 
-        /// <summary>
-        /// Tells the user about an error of the execution service.
-        /// </summary>
+        /// <summary>Tells the user about an error of the execution service.</summary>
         public abstract void ExecutionServiceError(Exception e);
 
-        /// <summary>
-        /// The summary of a calibration the instrument holds (null when it holds none).
-        /// </summary>
+        /// <summary>The summary of a calibration the instrument holds (null when it holds none).</summary>
         public abstract CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase CreateCalSummaryFromInstrument(CalroVex.InstrumentSupport.CalibrationTypes type);
 
-        /// <summary>
-        /// Reads a stored calibration summary of the type (null when it cannot be read).
-        /// </summary>
+        /// <summary>Reads a stored calibration summary of the type (null when it cannot be read).</summary>
         public abstract CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase ReadDerivedCalSummary(CalroVex.InstrumentSupport.CalibrationTypes type, BinaryReader reader, CalroVex.MercuryCommonTestService.ITestService testService = null);
 
-        /// <summary>
-        /// Shows the instrument's own views.
-        /// </summary>
+        /// <summary>Shows the instrument's own views.</summary>
         protected abstract void LoadInInstrumentSpecificUserViews();
 
-        /// <summary>
-        /// The summary of a calibration made from an analysis file (null for unsupported types).
-        /// </summary>
+        /// <summary>The summary of a calibration made from an analysis file (null for unsupported types).</summary>
         public abstract CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase CreateSpecificCalSummary(CalroVex.InstrumentSupport.CalibrationTypes type, CalroVex.CommonComponents.ResultsHandler.ResultsFile analysisFile);
 
-        /// <summary>
-        /// Prepares the instrument's logging. The stand-in's logger needs no setup, so there is
-        /// nothing to open.
-        /// </summary>
+        /// <summary>Prepares the instrument's logging. The stand-in's logger needs no setup, so there is nothing to open.</summary>
         protected void InitializeSyslog()
         {
         }
 
-        /// <summary>
-        /// Returns a copy of the default temperature standards and makes it the list in use
-        /// (through TemperatureStandardsList, which also gives it to the test service).
-        /// </summary>
+        /// <summary>Returns a copy of the default temperature standards and makes it the list in use (through TemperatureStandardsList, which also gives it to the test service).</summary>
         protected List<CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard> GetTemperatureStandardsList()
         {
             var list = new List<CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard>(DefaultTemperatureKCellStandards);
@@ -287,10 +186,7 @@ namespace CalroVex.Mercury.General
             return list;
         }
 
-        /// <summary>
-        /// Puts a copy of a results file's test at the end of a queue. The sample information is
-        /// kept only when populateSample is true. A file without a test sends nothing.
-        /// </summary>
+        /// <summary>Puts a copy of a results file's test at the end of a queue. The sample information is kept only when populateSample is true. A file without a test sends nothing.</summary>
         /// <param name="queue">Scheduled (to run) or Completed (to design)</param>
         /// <param name="results">the results file whose test is sent</param>
         /// <param name="populateSample">true to keep the test's sample information</param>
@@ -317,88 +213,66 @@ namespace CalroVex.Mercury.General
             TheTestService.AddToQueue(queue, test);
         }
 
-        /// <summary>
-        /// Creates the instrument's test service (the SDT test service).
-        /// </summary>
+        /// <summary>Creates the instrument's test service (the SDT test service).</summary>
         protected virtual CalroVex.MercuryCommonTestService.ITestService CreateTestService()
         {
             return new CalroVex.MercurySDTTestService.SdtTestService(TheUnitsService, TheMercuryInstrument, TheApplicationService, TheNotificationService, TheSignalsService);
         }
 
-        /// <summary>
-        /// Creates an empty test of the instrument's kind (an SDT test) in the given queue.
-        /// </summary>
+        /// <summary>Creates an empty test of the instrument's kind (an SDT test) in the given queue.</summary>
         protected virtual CalroVex.MercuryCommonTestService.ITest CreateTest(CalroVex.MercuryCommonTestService.MercuryTestStatus status)
         {
             return new CalroVex.MercurySDTTestService.SdtTest(TheTestService, Dispatcher.CurrentDispatcher, TheUnitsService, TheMercuryInstrument, TheApplicationService, status);
         }
 
-        /// <summary>
-        /// Handles a record the instrument sent during a run.
-        /// </summary>
+        /// <summary>Handles a record the instrument sent during a run.</summary>
         protected virtual void ProcessRecord(CalroVex.InstrumentSupport.IMercuryRecord r, CalroVex.CommonComponents.ResultsHandler.ResultsFile resultsFile = null, bool backupPoint = true)
         {
             throw new NotImplementedException("STUBTODO");
         }
 
-        /// <summary>
-        /// Fills the header (the sample) of a run's results file.
-        /// </summary>
+        /// <summary>Fills the header (the sample) of a run's results file.</summary>
         protected virtual void PopulateResultsHeader(CalroVex.CommonComponents.ResultsHandler.ResultsFile resultsFile, CalroVex.InstrumentSupport.IInstrumentItem procedure)
         {
             throw new NotImplementedException("STUBTODO");
         }
 
-        /// <summary>
-        /// Whether the test sequence goes on after a test: always in general.
-        /// </summary>
+        /// <summary>Whether the test sequence goes on after a test: always in general.</summary>
         public virtual bool ContinueSequence(CalroVex.MercuryCommonTestService.ITest test)
         {
             return true;
         }
 
-        /// <summary>
-        /// Remembers the instrument's connection state.
-        /// </summary>
+        /// <summary>Remembers the instrument's connection state.</summary>
         public virtual void Connected(CalroVex.InstrumentSupport.InstrumentConnectionState state)
         {
             ConnectionState = state;
         }
 
-        /// <summary>
-        /// Handles an action of the history view; in general none is handled.
-        /// </summary>
+        /// <summary>Handles an action of the history view; in general none is handled.</summary>
         public virtual void TheHistoryService_HistoryEvent(CalroVex.MercuryCommonHistoryService.Actions action, List<CalroVex.MercuryCommonHistoryService.Record> records)
         {
         }
 
-        /// <summary>
-        /// Whether the instrument provides the tool window: none in general.
-        /// </summary>
+        /// <summary>Whether the instrument provides the tool window: none in general.</summary>
         public virtual bool HandlesToolWindow(string key)
         {
             return false;
         }
 
-        /// <summary>
-        /// Creates a tool window: none in general (null).
-        /// </summary>
+        /// <summary>Creates a tool window: none in general (null).</summary>
         public virtual CalroVex.Utils.IDockCntrl CreateToolWindow(string key)
         {
             return null;
         }
 
-        /// <summary>
-        /// Handles a ribbon command: none in general (false).
-        /// </summary>
+        /// <summary>Handles a ribbon command: none in general (false).</summary>
         public virtual bool HandleCmd(CalroVex.Utils.MenuItemWrapper mi)
         {
             return false;
         }
 
-        /// <summary>
-        /// Updates a ribbon item's state: none in general (false).
-        /// </summary>
+        /// <summary>Updates a ribbon item's state: none in general (false).</summary>
         public virtual bool TweakMenuItem(CalroVex.Utils.MenuItemWrapper mi)
         {
             return false;

@@ -7,35 +7,23 @@ using System.Text;
 
 namespace CalroVex.Mercury.General
 {
-    /// <summary>
-    /// One row of a printed report: a name, its value and the value's units.
-    /// </summary>
+    /// <summary>One row of a printed report: a name, its value and the value's units.</summary>
     public interface IParameterInformation
     {
-        /// <summary>
-        /// The parameter's name.
-        /// </summary>
+        /// <summary>The parameter's name.</summary>
         string Name { get; }
 
-        /// <summary>
-        /// The parameter's value as text.
-        /// </summary>
+        /// <summary>The parameter's value as text.</summary>
         string Value { get; }
 
-        /// <summary>
-        /// The units of the value ("" when it has none).
-        /// </summary>
+        /// <summary>The units of the value ("" when it has none).</summary>
         string Units { get; }
     }
 
-    /// <summary>
-    /// A row of a printed report, as MercuryPrintHelper.AppendParameter makes it.
-    /// </summary>
+    /// <summary>A row of a printed report, as MercuryPrintHelper.AppendParameter makes it.</summary>
     public class ParameterInformation : CalroVex.Mercury.General.IParameterInformation
     {
-        /// <summary>
-        /// Creates the row.
-        /// </summary>
+        /// <summary>Creates the row.</summary>
         /// <param name="name">the parameter's name</param>
         /// <param name="value">the value as text</param>
         /// <param name="units">the units ("" when none)</param>
@@ -46,46 +34,30 @@ namespace CalroVex.Mercury.General
             Units = units ?? "";
         }
 
-        /// <summary>
-        /// The parameter's name.
-        /// </summary>
+        /// <summary>The parameter's name.</summary>
         public string Name { get; }
 
-        /// <summary>
-        /// The parameter's value as text.
-        /// </summary>
+        /// <summary>The parameter's value as text.</summary>
         public string Value { get; }
 
-        /// <summary>
-        /// The units of the value ("" when it has none).
-        /// </summary>
+        /// <summary>The units of the value ("" when it has none).</summary>
         public string Units { get; }
     }
 
-    /// <summary>
-    /// Builds the printed report of a Mercury results document: the sample text, the sample
-    /// parameters and the advanced procedure parameters. Instruments override the Retrieve
-    /// members to add their own rows.
-    /// </summary>
+    /// <summary>Builds the printed report of a Mercury results document: the sample text, the sample parameters and the advanced procedure parameters. Instruments override the Retrieve members to add their own rows.</summary>
     public class MercuryPrintHelper
     {
-        /// <summary>
-        /// Creates the helper for a document.
-        /// </summary>
+        /// <summary>Creates the helper for a document.</summary>
         /// <param name="appDoc">the results document the report is about</param>
         public MercuryPrintHelper(CalroVex.Utils.IAppDoc appDoc)
         {
             Doc = appDoc;
         }
 
-        /// <summary>
-        /// The document the report is about.
-        /// </summary>
+        /// <summary>The document the report is about.</summary>
         public CalroVex.Utils.IAppDoc Doc { get; }
 
-        /// <summary>
-        /// The Mercury results file of the document (null when the document holds none).
-        /// </summary>
+        /// <summary>The Mercury results file of the document (null when the document holds none).</summary>
         protected CalroVex.Mercury.General.ResultsFileMercury Results
         {
             get
@@ -95,9 +67,7 @@ namespace CalroVex.Mercury.General
             }
         }
 
-        /// <summary>
-        /// The test of the document's results file (null when there is none).
-        /// </summary>
+        /// <summary>The test of the document's results file (null when there is none).</summary>
         public CalroVex.MercuryCommonTestService.ITest CurrentTest
         {
             get
@@ -107,20 +77,14 @@ namespace CalroVex.Mercury.General
             }
         }
 
-        /// <summary>
-        /// Returns the sample of the document's results file, or null when it is not a thermal
-        /// sample.
-        /// </summary>
+        /// <summary>Returns the sample of the document's results file, or null when it is not a thermal sample.</summary>
         public CalroVex.ThermalCommon.SampleThermal GetSample()
         {
             var results = Results;
             return results == null ? null : results.Sample as CalroVex.ThermalCommon.SampleThermal;
         }
 
-        /// <summary>
-        /// Returns the sample's mass in mg with three decimals (the sample size is held in kg), or
-        /// "" when there is no sample or its size is not known.
-        /// </summary>
+        /// <summary>Returns the sample's mass in mg with three decimals (the sample size is held in kg), or "" when there is no sample or its size is not known.</summary>
         public string GetSampleWeight()
         {
             var sample = GetSample();
@@ -132,9 +96,7 @@ namespace CalroVex.Mercury.General
             return (sample.SampleSize * 1e6).ToString("F3", CultureInfo.CurrentCulture);
         }
 
-        /// <summary>
-        /// Adds a row without units; the value is shown as text in the current culture.
-        /// </summary>
+        /// <summary>Adds a row without units; the value is shown as text in the current culture.</summary>
         /// <param name="parameters">the rows to add to</param>
         /// <param name="name">the row's name</param>
         /// <param name="value">the row's value</param>
@@ -143,10 +105,7 @@ namespace CalroVex.Mercury.General
             AppendParameter(parameters, name, value, "");
         }
 
-        /// <summary>
-        /// Adds a row with its units; the value and the units are shown as text in the current
-        /// culture.
-        /// </summary>
+        /// <summary>Adds a row with its units; the value and the units are shown as text in the current culture.</summary>
         /// <param name="parameters">the rows to add to</param>
         /// <param name="name">the row's name</param>
         /// <param name="value">the row's value</param>
@@ -159,10 +118,7 @@ namespace CalroVex.Mercury.General
                 Convert.ToString(units, CultureInfo.CurrentCulture)));
         }
 
-        /// <summary>
-        /// Builds the report: the sample text, then one "name : value units" line for each sample
-        /// parameter and each advanced procedure parameter.
-        /// </summary>
+        /// <summary>Builds the report: the sample text, then one "name : value units" line for each sample parameter and each advanced procedure parameter.</summary>
         public string BuildReport()
         {
             var report = new StringBuilder();
@@ -177,18 +133,14 @@ namespace CalroVex.Mercury.General
             return report.ToString();
         }
 
-        /// <summary>
-        /// The sample section's text: the sample name line, or "" when there is no sample.
-        /// </summary>
+        /// <summary>The sample section's text: the sample name line, or "" when there is no sample.</summary>
         protected virtual string RetrieveSampleText()
         {
             var sample = GetSample();
             return sample == null ? "" : string.Format("{0} : {1}", CalroVex.ThermalResources.Properties.Resources.SampleName, sample.Name) + Environment.NewLine;
         }
 
-        /// <summary>
-        /// The sample parameters: the sample name, or no row when there is no sample.
-        /// </summary>
+        /// <summary>The sample parameters: the sample name, or no row when there is no sample.</summary>
         protected virtual List<CalroVex.Mercury.General.IParameterInformation> RetrieveSampleParameters()
         {
             var parameters = new List<CalroVex.Mercury.General.IParameterInformation>();
@@ -201,82 +153,53 @@ namespace CalroVex.Mercury.General
             return parameters;
         }
 
-        /// <summary>
-        /// The advanced procedure parameters: none in general.
-        /// </summary>
+        /// <summary>The advanced procedure parameters: none in general.</summary>
         protected virtual List<CalroVex.Mercury.General.IParameterInformation> RetrieveAdvancedProcedureParameters()
         {
             return new List<CalroVex.Mercury.General.IParameterInformation>();
         }
     }
 
-    /// <summary>
-    /// What GetEnthalpyAndTempOnset measures on a cell-constant run.
-    /// </summary>
+    /// <summary>What GetEnthalpyAndTempOnset measures on a cell-constant run.</summary>
     public class TempCalKCellAnalysisResult
     {
-        /// <summary>
-        /// The melting enthalpy measured.
-        /// </summary>
+        /// <summary>The melting enthalpy measured.</summary>
         public double Enthalpy { get; set; }
 
-        /// <summary>
-        /// The onset temperature of the melt.
-        /// </summary>
+        /// <summary>The onset temperature of the melt.</summary>
         public double TemperatureOnset { get; set; }
 
-        /// <summary>
-        /// The slope of the onset tangent.
-        /// </summary>
+        /// <summary>The slope of the onset tangent.</summary>
         public double OnsetSlope { get; set; }
     }
 
-    /// <summary>
-    /// Measures temperature-calibration and cell-constant runs: the row of one run, its
-    /// temperatures, onset, endset and enthalpy. The last analysis window is kept in LeftTemp,
-    /// RightTemp and RightTemp2.
-    /// </summary>
+    /// <summary>Measures temperature-calibration and cell-constant runs: the row of one run, its temperatures, onset, endset and enthalpy. The last analysis window is kept in LeftTemp, RightTemp and RightTemp2.</summary>
     public class MercuryTempCalKCellAnalysisHelper
     {
-        /// <summary>
-        /// Left limit of the last analysis window, in °C.
-        /// </summary>
+        /// <summary>Left limit of the last analysis window, in °C.</summary>
         public double LeftTemp { get; set; }
 
-        /// <summary>
-        /// Right limit of the last analysis window, in °C.
-        /// </summary>
+        /// <summary>Right limit of the last analysis window, in °C.</summary>
         public double RightTemp { get; set; }
 
-        /// <summary>
-        /// Second right limit of the last analysis window (Curie standards), in °C.
-        /// </summary>
+        /// <summary>Second right limit of the last analysis window (Curie standards), in °C.</summary>
         public double RightTemp2 { get; set; }
 
-        /// <summary>
-        /// The first valid temperature of the file's last zone, or NaN when there is none.
-        /// </summary>
+        /// <summary>The first valid temperature of the file's last zone, or NaN when there is none.</summary>
         public static double GetStartTemp(CalroVex.Mercury.General.ResultsFileMercury file)
         {
             var temperatures = GetLastZoneTemperatures(file);
             return temperatures.Count == 0 ? double.NaN : temperatures[0];
         }
 
-        /// <summary>
-        /// The highest temperature the file's last zone reaches (the end of its ramp), or NaN when
-        /// there is none.
-        /// </summary>
+        /// <summary>The highest temperature the file's last zone reaches (the end of its ramp), or NaN when there is none.</summary>
         public static double GetRampStopTemp(CalroVex.Mercury.General.ResultsFileMercury file)
         {
             var temperatures = GetLastZoneTemperatures(file);
             return temperatures.Count == 0 ? double.NaN : temperatures.Max();
         }
 
-        /// <summary>
-        /// Creates the analysis row of a run: the run's standard and procedure, applied for both
-        /// the temperature offset and the cell constant. Null when the run has no test or its
-        /// standard is not a temperature standard.
-        /// </summary>
+        /// <summary>Creates the analysis row of a run: the run's standard and procedure, applied for both the temperature offset and the cell constant. Null when the run has no test or its standard is not a temperature standard.</summary>
         public CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis CreateFileAnalysisObject(CalroVex.Mercury.General.ResultsFileMercury file)
         {
             if (file == null || file.TestObject == null)
@@ -306,35 +229,24 @@ namespace CalroVex.Mercury.General
             };
         }
 
-        /// <summary>
-        /// The endset temperature of the transition near the expected temperature (Curie
-        /// standards), on the y variable against the x variable.
-        /// </summary>
+        /// <summary>The endset temperature of the transition near the expected temperature (Curie standards), on the y variable against the x variable.</summary>
         public double GetEndsetTemp(CalroVex.Mercury.General.ResultsFileMercury file, Guid yVariable, Guid xVariable, double expectedTemperature, bool isExothermDown)
         {
             throw new NotImplementedException("STUBTODO");
         }
 
-        /// <summary>
-        /// The onset temperature of the melt, on the y variable against the x variable.
-        /// </summary>
+        /// <summary>The onset temperature of the melt, on the y variable against the x variable.</summary>
         public double GetTempOnset(CalroVex.Mercury.General.ResultsFileMercury file, Guid yVariable, Guid xVariable, bool isExothermDown)
         {
             throw new NotImplementedException("STUBTODO");
         }
 
-        /// <summary>
-        /// The enthalpy, onset temperature and onset slope of the melt, on the heat flow against
-        /// the temperature.
-        /// </summary>
+        /// <summary>The enthalpy, onset temperature and onset slope of the melt, on the heat flow against the temperature.</summary>
         public CalroVex.Mercury.General.TempCalKCellAnalysisResult GetEnthalpyAndTempOnset(CalroVex.Mercury.General.ResultsFileMercury file, Guid heatFlowVariable, Guid temperatureVariable)
         {
             throw new NotImplementedException("STUBTODO");
         }
 
-        /// <summary>
-        /// The valid temperatures of the file's last zone, in order.
-        /// </summary>
         private static List<double> GetLastZoneTemperatures(CalroVex.Mercury.General.ResultsFileMercury file)
         {
             var temperatures = new List<double>();
@@ -362,52 +274,31 @@ namespace CalroVex.Mercury.General
         }
     }
 
-    /// <summary>
-    /// The results file of a Mercury instrument run: the generic results plus the run's records,
-    /// test, preamble, instrument-layer procedure and protocol versions, and the report sections
-    /// built from the records.
-    /// </summary>
+    /// <summary>The results file of a Mercury instrument run: the generic results plus the run's records, test, preamble, instrument-layer procedure and protocol versions, and the report sections built from the records.</summary>
     public class ResultsFileMercury : CalroVex.CommonComponents.ResultsHandler.ResultsFile
     {
-        /// <summary>
-        /// True while the file is being disposed (set by the instrument's file before the base
-        /// dispose runs).
-        /// </summary>
+        /// <summary>True while the file is being disposed (set by the instrument's file before the base dispose runs).</summary>
         protected bool _isDisposing;
 
-        /// <summary>
-        /// The records the instrument sent during the run, in the order they came.
-        /// </summary>
+        /// <summary>The records the instrument sent during the run, in the order they came.</summary>
         public List<CalroVex.InstrumentSupport.IMercuryRecord> Records { get; set; } = new List<CalroVex.InstrumentSupport.IMercuryRecord>();
 
-        /// <summary>
-        /// The test that was run (null when not known).
-        /// </summary>
+        /// <summary>The test that was run (null when not known).</summary>
         public CalroVex.MercuryCommonTestService.ITest TestObject { get; set; }
 
-        /// <summary>
-        /// The preamble of the procedure that was run (null when not known).
-        /// </summary>
+        /// <summary>The preamble of the procedure that was run (null when not known).</summary>
         public CalroVex.InstrumentMercury.MercuryProcedurePreamble ProcedurePreamble { get; set; }
 
-        /// <summary>
-        /// The procedure as the instrument ran it (null when not known).
-        /// </summary>
+        /// <summary>The procedure as the instrument ran it (null when not known).</summary>
         public CalroVex.InstrumentSupport.IMercuryProcedure InstrumentLayerProcedure { get; set; }
 
-        /// <summary>
-        /// The instrument protocol version the records were written with.
-        /// </summary>
+        /// <summary>The instrument protocol version the records were written with.</summary>
         public int InstrumentProtocolVersion { get; set; }
 
-        /// <summary>
-        /// The common interface version of the instrument's controller.
-        /// </summary>
+        /// <summary>The common interface version of the instrument's controller.</summary>
         public int InstrumentCommonIDDVersion { get; set; }
 
-        /// <summary>
-        /// The file's metadata: the generic entries plus "instrumentProtocolVersion".
-        /// </summary>
+        /// <summary>The file's metadata: the generic entries plus "instrumentProtocolVersion".</summary>
         public override Dictionary<string, string> Metadata
         {
             get
@@ -418,48 +309,36 @@ namespace CalroVex.Mercury.General
             }
         }
 
-        /// <summary>
-        /// The signals service of the instrument the file belongs to (none in general).
-        /// </summary>
+        /// <summary>The signals service of the instrument the file belongs to (none in general).</summary>
         public virtual CalroVex.MercuryCommonSignalsService.ISignalsService SignalsService
         {
             get { return null; }
         }
 
-        /// <summary>
-        /// The test service of the instrument the file belongs to (none in general).
-        /// </summary>
+        /// <summary>The test service of the instrument the file belongs to (none in general).</summary>
         public virtual CalroVex.MercuryCommonTestService.ITestService TestService
         {
             get { return null; }
         }
 
-        /// <summary>
-        /// Sets the summary scalars that only this instrument has (none in general).
-        /// </summary>
+        /// <summary>Sets the summary scalars that only this instrument has (none in general).</summary>
         protected virtual void SetUniqueSummaryScalars(CalroVex.CommonComponents.General.ScalarBucket summaryScalars)
         {
         }
 
-        /// <summary>
-        /// The instrument's own set-procedure command (none in general).
-        /// </summary>
+        /// <summary>The instrument's own set-procedure command (none in general).</summary>
         public virtual CalroVex.InstrumentMercury.MercuryProcedure GetDerivedSetProcedureCommand()
         {
             return null;
         }
 
-        /// <summary>
-        /// The instrument's own segment factory (none in general).
-        /// </summary>
+        /// <summary>The instrument's own segment factory (none in general).</summary>
         public virtual CalroVex.InstrumentMercury.MercuryInstrumentItemSegmentFactory GetDerivedSegmentFactory()
         {
             return null;
         }
 
-        /// <summary>
-        /// The procedure section of the report: the file name row.
-        /// </summary>
+        /// <summary>The procedure section of the report: the file name row.</summary>
         public virtual IEnumerable<string[]> GetProcedureParameters(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket)
         {
             return new List<string[]>
@@ -468,17 +347,13 @@ namespace CalroVex.Mercury.General
             };
         }
 
-        /// <summary>
-        /// The signals section of the report: no rows in general.
-        /// </summary>
+        /// <summary>The signals section of the report: no rows in general.</summary>
         public virtual IEnumerable<string[]> GetLocalizedSignalsList(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket)
         {
             return new List<string[]>();
         }
 
-        /// <summary>
-        /// The configuration section of the report: the instrument type row.
-        /// </summary>
+        /// <summary>The configuration section of the report: the instrument type row.</summary>
         public virtual IEnumerable<string[]> GetConfigurationParameters(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket)
         {
             return new List<string[]>
@@ -487,10 +362,7 @@ namespace CalroVex.Mercury.General
             };
         }
 
-        /// <summary>
-        /// The version section of the report: the protocol version and common interface version
-        /// rows.
-        /// </summary>
+        /// <summary>The version section of the report: the protocol version and common interface version rows.</summary>
         public virtual IEnumerable<string[]> GetVersionParameters(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket)
         {
             return new List<string[]>
@@ -500,19 +372,13 @@ namespace CalroVex.Mercury.General
             };
         }
 
-        /// <summary>
-        /// The calibration section of the report: no rows in general.
-        /// </summary>
+        /// <summary>The calibration section of the report: no rows in general.</summary>
         public virtual IEnumerable<string[]> GetCalibrationLog(List<CalroVex.InstrumentSupport.MercuryGetRecord> getBucket)
         {
             return new List<string[]>();
         }
 
-        /// <summary>
-        /// Makes this file a copy of the source: the generic part, and for a Mercury source its
-        /// records (a new list of the same records), versions, and the same test, preamble and
-        /// procedure objects.
-        /// </summary>
+        /// <summary>Makes this file a copy of the source: the generic part, and for a Mercury source its records (a new list of the same records), versions, and the same test, preamble and procedure objects.</summary>
         public override void CopyFrom(CalroVex.CommonComponents.ResultsHandler.ResultsFile source)
         {
             base.CopyFrom(source);
@@ -534,53 +400,35 @@ namespace CalroVex.Mercury.General
             }
         }
 
-        /// <summary>
-        /// Stores a record the instrument sent.
-        /// </summary>
+        /// <summary>Stores a record the instrument sent.</summary>
         public virtual void AddRecord(CalroVex.InstrumentSupport.IMercuryRecord record)
         {
             Records.Add(record);
         }
 
-        /// <summary>
-        /// Creates the empty test that a stored test is read into (none in general).
-        /// </summary>
+        /// <summary>Creates the empty test that a stored test is read into (none in general).</summary>
         protected virtual CalroVex.MercuryCommonTestService.ITest CreateEmptyTestForDeserializing()
         {
             return null;
         }
 
-        /// <summary>
-        /// Creates the helper that prints the file's report.
-        /// </summary>
+        /// <summary>Creates the helper that prints the file's report.</summary>
         protected virtual CalroVex.Mercury.General.MercuryPrintHelper GetPrintHelper()
         {
             return new CalroVex.Mercury.General.MercuryPrintHelper(Doc);
         }
     }
 
-    /// <summary>
-    /// The analysis file a calibration transformation makes: the generic results plus the
-    /// calibration summaries made from it.
-    /// </summary>
+    /// <summary>The analysis file a calibration transformation makes: the generic results plus the calibration summaries made from it.</summary>
     public class ResultsFileMercuryCalAnalysis : CalroVex.CommonComponents.ResultsHandler.ResultsFile
     {
-        /// <summary>
-        /// The MetadataEx key under which the tests of the runs the analysis was made from are
-        /// kept (a List of ITest).
-        /// </summary>
+        /// <summary>The MetadataEx key under which the tests of the runs the analysis was made from are kept (a List of ITest).</summary>
         public const string SourceTestsKey = "InputFilesTests";
 
-        /// <summary>
-        /// The calibration summaries made from the analysis (null until a transformation sets
-        /// them).
-        /// </summary>
+        /// <summary>The calibration summaries made from the analysis (null until a transformation sets them).</summary>
         public List<CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase> AnalysisSummaries { get; set; }
 
-        /// <summary>
-        /// Makes this file a copy of the source: the generic part, and for an analysis source a
-        /// new list of its summaries.
-        /// </summary>
+        /// <summary>Makes this file a copy of the source: the generic part, and for an analysis source a new list of its summaries.</summary>
         public override void CopyFrom(CalroVex.CommonComponents.ResultsHandler.ResultsFile source)
         {
             base.CopyFrom(source);

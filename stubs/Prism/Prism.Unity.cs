@@ -5,15 +5,10 @@ using Unity;
 
 namespace Prism.Unity
 {
-    /// <summary>
-    /// Extensions of the Unity container that <c>using Prism.Unity;</c> brings.
-    /// </summary>
+    /// <summary>Extensions of the Unity container that <c>using Prism.Unity;</c> brings.</summary>
     public static class PrismUnityExtensions
     {
-        /// <summary>
-        /// Returns the instance registered for the type, or the type's default when none is
-        /// registered.
-        /// </summary>
+        /// <summary>Returns the instance registered for the type, or the type's default when none is registered.</summary>
         /// <typeparam name="T">type asked for</typeparam>
         /// <param name="container">the container</param>
         /// <returns>the registered instance, or default(T)</returns>

@@ -8,9 +8,7 @@ using CalroVex.InstrumentSupport;
 
 namespace CalroVex.InstrumentMercuryTypes.Actions.Commands.BlendingGDM
 {
-    /// <summary>
-    /// A gas input of the blending module.
-    /// </summary>
+    /// <summary>A gas input of the blending module.</summary>
     public enum BlendingChannelSelectionEnum
     {
         Input1 = 0,
@@ -19,9 +17,7 @@ namespace CalroVex.InstrumentMercuryTypes.Actions.Commands.BlendingGDM
         Input4
     }
 
-    /// <summary>
-    /// GET actions of the blending gas delivery module; the substatus of each answer.
-    /// </summary>
+    /// <summary>GET actions of the blending gas delivery module; the substatus of each answer.</summary>
     public enum MercuryBlendingGDMGenericActions
     {
         GetGas03Type = 0x01020000,
@@ -29,88 +25,60 @@ namespace CalroVex.InstrumentMercuryTypes.Actions.Commands.BlendingGDM
         GetSampleFlowRate = 0x01020002
     }
 
-    /// <summary>
-    /// Answer to GetGas03Type: the gas on input 3.
-    /// </summary>
+    /// <summary>Answer to GetGas03Type: the gas on input 3.</summary>
     public class MercuryBlendingGDMGetGas3TypeResponse : InstrumentItemBase
     {
-        /// <summary>
-        /// The gas type on input 3.
-        /// </summary>
+        /// <summary>The gas type on input 3.</summary>
         public MercurySourceTwoGasType GasType { get; set; }
 
-        /// <summary>
-        /// Writes GasType.
-        /// </summary>
+        /// <summary>Writes GasType.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             writer.Write((int)GasType);
         }
 
-        /// <summary>
-        /// Reads GasType.
-        /// </summary>
+        /// <summary>Reads GasType.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             GasType = (MercurySourceTwoGasType)reader.ReadInt32();
         }
     }
 
-    /// <summary>
-    /// Answer to GetGas04Type: the gas on input 4.
-    /// </summary>
+    /// <summary>Answer to GetGas04Type: the gas on input 4.</summary>
     public class MercuryBlendingGDMGetGas4TypeResponse : InstrumentItemBase
     {
-        /// <summary>
-        /// The gas type on input 4.
-        /// </summary>
+        /// <summary>The gas type on input 4.</summary>
         public MercurySourceTwoGasType GasType { get; set; }
 
-        /// <summary>
-        /// Writes GasType.
-        /// </summary>
+        /// <summary>Writes GasType.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             writer.Write((int)GasType);
         }
 
-        /// <summary>
-        /// Reads GasType.
-        /// </summary>
+        /// <summary>Reads GasType.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             GasType = (MercurySourceTwoGasType)reader.ReadInt32();
         }
     }
 
-    /// <summary>
-    /// Answer to GetSampleFlowRate: the total sample flow and how it is blended from two channels.
-    /// </summary>
+    /// <summary>Answer to GetSampleFlowRate: the total sample flow and how it is blended from two channels.</summary>
     public class MercuryBlendingGDMGetSampleFlowRateResponse : InstrumentItemBase
     {
-        /// <summary>
-        /// The total sample flow, in mL/min.
-        /// </summary>
+        /// <summary>The total sample flow, in mL/min.</summary>
         public float FlowRate { get; set; }
 
-        /// <summary>
-        /// The share of the primary channel (A), in percent; channel B has the rest.
-        /// </summary>
+        /// <summary>The share of the primary channel (A), in percent; channel B has the rest.</summary>
         public float PrimaryGasPercent { get; set; }
 
-        /// <summary>
-        /// The gas input of channel A.
-        /// </summary>
+        /// <summary>The gas input of channel A.</summary>
         public BlendingChannelSelectionEnum PrimaryChannel { get; set; }
 
-        /// <summary>
-        /// The gas input of channel B.
-        /// </summary>
+        /// <summary>The gas input of channel B.</summary>
         public BlendingChannelSelectionEnum SecondaryChannel { get; set; }
 
-        /// <summary>
-        /// Writes FlowRate, PrimaryGasPercent, PrimaryChannel, SecondaryChannel.
-        /// </summary>
+        /// <summary>Writes FlowRate, PrimaryGasPercent, PrimaryChannel, SecondaryChannel.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             writer.Write(FlowRate);
@@ -119,9 +87,7 @@ namespace CalroVex.InstrumentMercuryTypes.Actions.Commands.BlendingGDM
             writer.Write((int)SecondaryChannel);
         }
 
-        /// <summary>
-        /// Reads FlowRate, PrimaryGasPercent, PrimaryChannel, SecondaryChannel.
-        /// </summary>
+        /// <summary>Reads FlowRate, PrimaryGasPercent, PrimaryChannel, SecondaryChannel.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             FlowRate = reader.ReadSingle();

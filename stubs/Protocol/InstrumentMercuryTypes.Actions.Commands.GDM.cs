@@ -7,90 +7,64 @@ using CalroVex.InstrumentSupport;
 
 namespace CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM
 {
-    /// <summary>
-    /// Answer to GetSampleGasInput: the gas input the sample gas comes from.
-    /// </summary>
+    /// <summary>Answer to GetSampleGasInput: the gas input the sample gas comes from.</summary>
     public class MercuryGDMGetSampleGasInputResponse : InstrumentItemBase
     {
-        /// <summary>
-        /// The selected sample gas input.
-        /// </summary>
+        /// <summary>The selected sample gas input.</summary>
         public MercurySampleGasInputState SampleGasInput { get; set; }
 
-        /// <summary>
-        /// Writes SampleGasInput.
-        /// </summary>
+        /// <summary>Writes SampleGasInput.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             writer.Write((int)SampleGasInput);
         }
 
-        /// <summary>
-        /// Reads SampleGasInput.
-        /// </summary>
+        /// <summary>Reads SampleGasInput.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             SampleGasInput = (MercurySampleGasInputState)reader.ReadInt32();
         }
     }
 
-    /// <summary>
-    /// Answer to GetSourceOneGasType: the gas on source one.
-    /// </summary>
+    /// <summary>Answer to GetSourceOneGasType: the gas on source one.</summary>
     public class MercuryGDMGetSourceOneGasResponse : InstrumentItemBase
     {
-        /// <summary>
-        /// The gas type on source one.
-        /// </summary>
+        /// <summary>The gas type on source one.</summary>
         public MercurySourceTwoGasType SourceOneSampleGas { get; set; }
 
-        /// <summary>
-        /// Writes SourceOneSampleGas.
-        /// </summary>
+        /// <summary>Writes SourceOneSampleGas.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             writer.Write((int)SourceOneSampleGas);
         }
 
-        /// <summary>
-        /// Reads SourceOneSampleGas.
-        /// </summary>
+        /// <summary>Reads SourceOneSampleGas.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             SourceOneSampleGas = (MercurySourceTwoGasType)reader.ReadInt32();
         }
     }
 
-    /// <summary>
-    /// Answer to GetSourceTwoGasType: the gas on source two.
-    /// </summary>
+    /// <summary>Answer to GetSourceTwoGasType: the gas on source two.</summary>
     public class MercuryGDMGetSourceTwoGasTypeResponse : InstrumentItemBase
     {
-        /// <summary>
-        /// The gas type on source two.
-        /// </summary>
+        /// <summary>The gas type on source two.</summary>
         public MercurySourceTwoGasType SourceTwoSampleGas { get; set; }
 
-        /// <summary>
-        /// Writes SourceTwoSampleGas.
-        /// </summary>
+        /// <summary>Writes SourceTwoSampleGas.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             writer.Write((int)SourceTwoSampleGas);
         }
 
-        /// <summary>
-        /// Reads SourceTwoSampleGas.
-        /// </summary>
+        /// <summary>Reads SourceTwoSampleGas.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             SourceTwoSampleGas = (MercurySourceTwoGasType)reader.ReadInt32();
         }
     }
 
-    /// <summary>
-    /// GET actions of the gas delivery module; the substatus of each answer.
-    /// </summary>
+    /// <summary>GET actions of the gas delivery module; the substatus of each answer.</summary>
     public enum GDMGenericActions
     {
         GetStopOnFlowError = 0x01010000,
@@ -99,27 +73,19 @@ namespace CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM
         GetSampleGasInput = 0x01010007
     }
 
-    /// <summary>
-    /// Answer to GetStopOnFlowError: whether a flow error stops the run.
-    /// </summary>
+    /// <summary>Answer to GetStopOnFlowError: whether a flow error stops the run.</summary>
     public class MercuryGDMGetStopOnFlowErrorResponse : InstrumentItemBase
     {
-        /// <summary>
-        /// True when a flow error stops the run.
-        /// </summary>
+        /// <summary>True when a flow error stops the run.</summary>
         public bool StopOnFlowError { get; set; }
 
-        /// <summary>
-        /// Writes StopOnFlowError.
-        /// </summary>
+        /// <summary>Writes StopOnFlowError.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             writer.Write(StopOnFlowError);
         }
 
-        /// <summary>
-        /// Reads StopOnFlowError.
-        /// </summary>
+        /// <summary>Reads StopOnFlowError.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             StopOnFlowError = reader.ReadBoolean();

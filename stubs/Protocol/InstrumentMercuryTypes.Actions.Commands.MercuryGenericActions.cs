@@ -7,37 +7,25 @@ using CalroVex.InstrumentSupport;
 
 namespace CalroVex.InstrumentMercuryTypes.Actions.Commands.MercuryGenericActions
 {
-    /// <summary>
-    /// Answer to a version request: the firmware version of a node.
-    /// </summary>
+    /// <summary>Answer to a version request: the firmware version of a node.</summary>
     public class MercuryGetVersionResponse : InstrumentItemBase
     {
-        /// <summary>
-        /// The major version.
-        /// </summary>
+        /// <summary>The major version.</summary>
         public int Major { get; set; }
 
-        /// <summary>
-        /// The minor version.
-        /// </summary>
+        /// <summary>The minor version.</summary>
         public int Minor { get; set; }
 
-        /// <summary>
-        /// The build number.
-        /// </summary>
+        /// <summary>The build number.</summary>
         public int Build { get; set; }
 
-        /// <summary>
-        /// The version as "Major.Minor.Build".
-        /// </summary>
+        /// <summary>The version as "Major.Minor.Build".</summary>
         public override string ToString()
         {
             return string.Format("{0}.{1}.{2}", Major, Minor, Build);
         }
 
-        /// <summary>
-        /// Writes Major, Minor, Build.
-        /// </summary>
+        /// <summary>Writes Major, Minor, Build.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             writer.Write(Major);
@@ -45,9 +33,7 @@ namespace CalroVex.InstrumentMercuryTypes.Actions.Commands.MercuryGenericActions
             writer.Write(Build);
         }
 
-        /// <summary>
-        /// Reads Major, Minor, Build.
-        /// </summary>
+        /// <summary>Reads Major, Minor, Build.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             Major = reader.ReadInt32();
@@ -56,9 +42,7 @@ namespace CalroVex.InstrumentMercuryTypes.Actions.Commands.MercuryGenericActions
         }
     }
 
-    /// <summary>
-    /// GET actions for the nodes' firmware versions; the substatus of each answer.
-    /// </summary>
+    /// <summary>GET actions for the nodes' firmware versions; the substatus of each answer.</summary>
     public enum MercuryVersionActions
     {
         GetTransducerVersion = 0x00010000,

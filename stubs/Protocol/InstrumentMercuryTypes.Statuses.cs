@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 namespace CalroVex.InstrumentMercuryTypes.Statuses
 {
-    /// <summary>
-    /// Where the furnace is.
-    /// </summary>
+    /// <summary>Where the furnace is.</summary>
     public enum MercuryFurnacePositionState
     {
         InMotion = 0,
@@ -14,32 +12,24 @@ namespace CalroVex.InstrumentMercuryTypes.Statuses
         NotClosed
     }
 
-    /// <summary>
-    /// Progress flags of the instrument's running action.
-    /// </summary>
+    /// <summary>Progress flags of the instrument's running action.</summary>
     public enum MercuryProgressModeEnum
     {
         SDTPreloadDetected = 0
     }
 
-    /// <summary>
-    /// The set of progress flags raised now.
-    /// </summary>
+    /// <summary>The set of progress flags raised now.</summary>
     public class MercuryProgressMode
     {
         private readonly HashSet<MercuryProgressModeEnum> _flags = new HashSet<MercuryProgressModeEnum>();
 
-        /// <summary>
-        /// True when the flag is raised.
-        /// </summary>
+        /// <summary>True when the flag is raised.</summary>
         public bool isSet(MercuryProgressModeEnum flag)
         {
             return _flags.Contains(flag);
         }
 
-        /// <summary>
-        /// Raises (true) or lowers (false) the flag.
-        /// </summary>
+        /// <summary>Raises (true) or lowers (false) the flag.</summary>
         public void Set(MercuryProgressModeEnum flag, bool raised)
         {
             if (raised)

@@ -7,15 +7,10 @@ using CalroVex.InstrumentMercurySdt;
 
 namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX.Misc
 {
-    /// <summary>
-    /// Answer to GetProcedure: the procedure the SDT holds. Its SetupSection is an SDTSetupSectionData from
-    /// construction on, and FromBinary fills that same object.
-    /// </summary>
+    /// <summary>Answer to GetProcedure: the procedure the SDT holds. Its SetupSection is an SDTSetupSectionData from construction on, and FromBinary fills that same object.</summary>
     public class SDTCmdGetProcedureAction : CalroVex.InstrumentMercury.MercuryProcedure
     {
-        /// <summary>
-        /// An empty procedure with an empty SDT setup section.
-        /// </summary>
+        /// <summary>An empty procedure with an empty SDT setup section.</summary>
         public SDTCmdGetProcedureAction()
         {
             SetupSection = new SDTSetupSectionData();

@@ -7,63 +7,45 @@ using CalroVex.InstrumentSupport;
 
 namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer
 {
-    /// <summary>
-    /// GET actions of the SDT transducer; the substatus of each answer.
-    /// </summary>
+    /// <summary>GET actions of the SDT transducer; the substatus of each answer.</summary>
     public enum SDTTransducerGenericActions
     {
         GetSamplePreWeighData = 0x04000000,
         GetRefPreWeighData = 0x04000001
     }
 
-    /// <summary>
-    /// Answer to GetRefPreWeighData: the reference (sample B) pre-weigh reading.
-    /// </summary>
+    /// <summary>Answer to GetRefPreWeighData: the reference (sample B) pre-weigh reading.</summary>
     public class SDTTransducerGetRefPreWeighDataResponse : InstrumentItemBase
     {
-        /// <summary>
-        /// The weight read, in mg.
-        /// </summary>
+        /// <summary>The weight read, in mg.</summary>
         public float WeightReading { get; set; }
 
-        /// <summary>
-        /// Writes WeightReading.
-        /// </summary>
+        /// <summary>Writes WeightReading.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             writer.Write(WeightReading);
         }
 
-        /// <summary>
-        /// Reads WeightReading.
-        /// </summary>
+        /// <summary>Reads WeightReading.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             WeightReading = reader.ReadSingle();
         }
     }
 
-    /// <summary>
-    /// Answer to GetSamplePreWeighData: the sample pre-weigh reading.
-    /// </summary>
+    /// <summary>Answer to GetSamplePreWeighData: the sample pre-weigh reading.</summary>
     public class SDTTransducerGetSamplePreWeighDataResponse : InstrumentItemBase
     {
-        /// <summary>
-        /// The weight read, in mg.
-        /// </summary>
+        /// <summary>The weight read, in mg.</summary>
         public float WeightReading { get; set; }
 
-        /// <summary>
-        /// Writes WeightReading.
-        /// </summary>
+        /// <summary>Writes WeightReading.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             writer.Write(WeightReading);
         }
 
-        /// <summary>
-        /// Reads WeightReading.
-        /// </summary>
+        /// <summary>Reads WeightReading.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             WeightReading = reader.ReadSingle();

@@ -7,30 +7,20 @@ using System.IO;
 
 namespace CalroVex.InstrumentSupport
 {
-    /// <summary>
-    /// An item of the instrument protocol that travels as bytes.
-    /// </summary>
+    /// <summary>An item of the instrument protocol that travels as bytes.</summary>
     public interface IInstrumentItem
     {
-        /// <summary>
-        /// Fills this item from its bytes; false, with the exception, when the bytes cannot be read.
-        /// </summary>
+        /// <summary>Fills this item from its bytes; false, with the exception, when the bytes cannot be read.</summary>
         bool FromBinary(List<byte> data, int protocolVersion, out Exception error);
 
-        /// <summary>
-        /// The bytes of this item, as FromBinary reads them.
-        /// </summary>
+        /// <summary>The bytes of this item, as FromBinary reads them.</summary>
         List<byte> ToBinary(int protocolVersion);
     }
 
-    /// <summary>
-    /// Base of the protocol items: FromBinary and ToBinary go through the item's own Read and Write.
-    /// </summary>
+    /// <summary>Base of the protocol items: FromBinary and ToBinary go through the item's own Read and Write.</summary>
     public abstract class InstrumentItemBase : IInstrumentItem
     {
-        /// <summary>
-        /// Fills this item from its bytes; false, with the exception, when the bytes run short or are invalid.
-        /// </summary>
+        /// <summary>Fills this item from its bytes; false, with the exception, when the bytes run short or are invalid.</summary>
         public bool FromBinary(List<byte> data, int protocolVersion, out Exception error)
         {
             error = null;
@@ -49,9 +39,7 @@ namespace CalroVex.InstrumentSupport
             }
         }
 
-        /// <summary>
-        /// The bytes of this item, as FromBinary reads them.
-        /// </summary>
+        /// <summary>The bytes of this item, as FromBinary reads them.</summary>
         public List<byte> ToBinary(int protocolVersion)
         {
             using (var stream = new MemoryStream())
@@ -64,25 +52,19 @@ namespace CalroVex.InstrumentSupport
             }
         }
 
-        /// <summary>
-        /// Writes this item to a stream of other data.
-        /// </summary>
+        /// <summary>Writes this item to a stream of other data.</summary>
         public void WriteToBinary(BinaryWriter writer, int protocolVersion)
         {
             Write(writer, protocolVersion);
         }
 
-        /// <summary>
-        /// Reads this item from a stream of other data.
-        /// </summary>
+        /// <summary>Reads this item from a stream of other data.</summary>
         public void ReadFromBinary(BinaryReader reader, int protocolVersion)
         {
             Read(reader, protocolVersion);
         }
 
-        /// <summary>
-        /// A copy of this item, made through its bytes.
-        /// </summary>
+        /// <summary>A copy of this item, made through its bytes.</summary>
         public virtual object Clone()
         {
             var copy = (InstrumentItemBase)Activator.CreateInstance(GetType());
@@ -97,14 +79,10 @@ namespace CalroVex.InstrumentSupport
             return copy;
         }
 
-        /// <summary>
-        /// Writes the item's fields in order.
-        /// </summary>
+        /// <summary>Writes the item's fields in order.</summary>
         protected abstract void Write(BinaryWriter writer, int protocolVersion);
 
-        /// <summary>
-        /// Reads the item's fields in the order Write wrote them.
-        /// </summary>
+        /// <summary>Reads the item's fields in the order Write wrote them.</summary>
         protected abstract void Read(BinaryReader reader, int protocolVersion);
     }
 }

@@ -7,46 +7,33 @@ using System.IO;
 
 namespace CalroVex.InstrumentSupport
 {
-    /// <summary>
-    /// Field encodings shared by the protocol items' Write and Read methods.
-    /// </summary>
     internal static class ProtocolBinary
     {
-        /// <summary>
-        /// Writes a Guid as its 16 bytes.
-        /// </summary>
+        /// <summary>Writes a Guid as its 16 bytes.</summary>
         public static void WriteGuid(BinaryWriter writer, Guid value)
         {
             writer.Write(value.ToByteArray());
         }
 
-        /// <summary>
-        /// Reads a Guid written by WriteGuid; throws EndOfStreamException when fewer than 16 bytes remain.
-        /// </summary>
+        /// <summary>Reads a Guid written by WriteGuid; throws EndOfStreamException when fewer than 16 bytes remain.</summary>
         public static Guid ReadGuid(BinaryReader reader)
         {
             return new Guid(ReadExactly(reader, 16));
         }
 
-        /// <summary>
-        /// Writes a DateTime as its ticks.
-        /// </summary>
+        /// <summary>Writes a DateTime as its ticks.</summary>
         public static void WriteDateTime(BinaryWriter writer, DateTime value)
         {
             writer.Write(value.Ticks);
         }
 
-        /// <summary>
-        /// Reads a DateTime written by WriteDateTime.
-        /// </summary>
+        /// <summary>Reads a DateTime written by WriteDateTime.</summary>
         public static DateTime ReadDateTime(BinaryReader reader)
         {
             return new DateTime(reader.ReadInt64());
         }
 
-        /// <summary>
-        /// Writes a list as its Int32 count followed by each item, written by writeItem.
-        /// </summary>
+        /// <summary>Writes a list as its Int32 count followed by each item, written by writeItem.</summary>
         public static void WriteList<T>(BinaryWriter writer, List<T> list, Action<BinaryWriter, T> writeItem)
         {
             writer.Write(list.Count);
@@ -56,9 +43,7 @@ namespace CalroVex.InstrumentSupport
             }
         }
 
-        /// <summary>
-        /// Reads a list written by WriteList into a new list; a negative count is invalid data.
-        /// </summary>
+        /// <summary>Reads a list written by WriteList into a new list; a negative count is invalid data.</summary>
         public static List<T> ReadList<T>(BinaryReader reader, Func<BinaryReader, T> readItem)
         {
             int count = ReadCount(reader);
@@ -70,27 +55,21 @@ namespace CalroVex.InstrumentSupport
             return list;
         }
 
-        /// <summary>
-        /// Writes a block of bytes after its Int32 length.
-        /// </summary>
+        /// <summary>Writes a block of bytes after its Int32 length.</summary>
         public static void WriteBytes(BinaryWriter writer, List<byte> bytes)
         {
             writer.Write(bytes.Count);
             writer.Write(bytes.ToArray());
         }
 
-        /// <summary>
-        /// Reads a block of bytes written by WriteBytes.
-        /// </summary>
+        /// <summary>Reads a block of bytes written by WriteBytes.</summary>
         public static List<byte> ReadBytes(BinaryReader reader)
         {
             int count = ReadCount(reader);
             return new List<byte>(ReadExactly(reader, count));
         }
 
-        /// <summary>
-        /// Reads an Int32 count; a negative count is invalid data.
-        /// </summary>
+        /// <summary>Reads an Int32 count; a negative count is invalid data.</summary>
         public static int ReadCount(BinaryReader reader)
         {
             int count = reader.ReadInt32();
@@ -101,9 +80,6 @@ namespace CalroVex.InstrumentSupport
             return count;
         }
 
-        /// <summary>
-        /// Reads exactly count bytes; throws EndOfStreamException when fewer remain.
-        /// </summary>
         private static byte[] ReadExactly(BinaryReader reader, int count)
         {
             byte[] bytes = reader.ReadBytes(count);

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 namespace CalroVex.ThermalResources.Properties
 {
-    /// <summary>
-    /// The suite's resource strings, in plain English.
-    /// </summary>
+    /// <summary>The suite's resource strings, in plain English.</summary>
     public class Resources
     {
         /// <summary>Label of the air-cool end temperature.</summary>

@@ -5,36 +5,25 @@ using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.CommonComponents.Analysis.MercuryDataTransforms
 {
-    /// <summary>
-    /// The suite's analysis that adds a TGA temperature signal. The plug-in only registers it, so
-    /// the stand-in carries only its type; it accepts no files.
-    /// </summary>
+    /// <summary>The suite's analysis that adds a TGA temperature signal. The plug-in only registers it, so the stand-in carries only its type; it accepts no files.</summary>
     public class AddTGATemperatureTransformation : ITransformation
     {
-        /// <summary>
-        /// The type name it is registered under.
-        /// </summary>
+        /// <summary>The type name it is registered under.</summary>
         public const string TypeName = "AddTGATemperature";
 
-        /// <summary>
-        /// The type name it is registered under.
-        /// </summary>
+        /// <summary>The type name it is registered under.</summary>
         public string Type
         {
             get { return TypeName; }
         }
 
-        /// <summary>
-        /// Always false: the stand-in does not carry the analysis.
-        /// </summary>
+        /// <summary>Always false: the stand-in does not carry the analysis.</summary>
         public bool CanTransform(List<ResultsFile> results)
         {
             return false;
         }
 
-        /// <summary>
-        /// Makes no files: the stand-in does not carry the analysis.
-        /// </summary>
+        /// <summary>Makes no files: the stand-in does not carry the analysis.</summary>
         public List<ResultsFile> Transform(List<ResultsFile> results, out int baseFileIndex)
         {
             baseFileIndex = 0;

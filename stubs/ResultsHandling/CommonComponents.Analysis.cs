@@ -5,31 +5,20 @@ using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.CommonComponents.Analysis
 {
-    /// <summary>
-    /// An analysis that turns results files into new (analysis) results files, registered with the
-    /// AnalysisManager under its Type.
-    /// </summary>
+    /// <summary>An analysis that turns results files into new (analysis) results files, registered with the AnalysisManager under its Type.</summary>
     public interface ITransformation
     {
-        /// <summary>
-        /// The name the transformation is registered and asked for under.
-        /// </summary>
+        /// <summary>The name the transformation is registered and asked for under.</summary>
         string Type { get; }
 
-        /// <summary>
-        /// Whether the transformation can run on these files.
-        /// </summary>
+        /// <summary>Whether the transformation can run on these files.</summary>
         bool CanTransform(List<ResultsFile> results);
 
-        /// <summary>
-        /// Runs the transformation and returns the files it makes.
-        /// </summary>
+        /// <summary>Runs the transformation and returns the files it makes.</summary>
         List<ResultsFile> Transform(List<ResultsFile> results, out int baseFileIndex);
     }
 
-    /// <summary>
-    /// The registry of the analyses (transformations), by type name.
-    /// </summary>
+    /// <summary>The registry of the analyses (transformations), by type name.</summary>
     public class AnalysisManager
     {
         private readonly Dictionary<string, ITransformation> _transformations = new Dictionary<string, ITransformation>();
@@ -40,14 +29,10 @@ namespace CalroVex.CommonComponents.Analysis
         {
         }
 
-        /// <summary>
-        /// The one registry.
-        /// </summary>
+        /// <summary>The one registry.</summary>
         public static AnalysisManager Instance { get; } = new AnalysisManager();
 
-        /// <summary>
-        /// The registered type names, in the order they were first registered.
-        /// </summary>
+        /// <summary>The registered type names, in the order they were first registered.</summary>
         public IList<string> TransformationTypes
         {
             get
@@ -59,10 +44,7 @@ namespace CalroVex.CommonComponents.Analysis
             }
         }
 
-        /// <summary>
-        /// Registers a transformation under its Type; a transformation already registered under that
-        /// type is replaced.
-        /// </summary>
+        /// <summary>Registers a transformation under its Type; a transformation already registered under that type is replaced.</summary>
         public void RegisterTransformation(ITransformation transformation)
         {
             if (transformation == null)
@@ -81,9 +63,7 @@ namespace CalroVex.CommonComponents.Analysis
             }
         }
 
-        /// <summary>
-        /// Returns the transformation registered under the type, or null when none is.
-        /// </summary>
+        /// <summary>Returns the transformation registered under the type, or null when none is.</summary>
         public ITransformation GetTransformation(string type)
         {
             lock (_lock)

@@ -5,41 +5,24 @@ using System.IO;
 
 namespace CalroVex.CommonComponents.General.FastSerialization
 {
-    /// <summary>
-    /// Receives the messages of a fast read (for example a header of another object type).
-    /// </summary>
+    /// <summary>Receives the messages of a fast read (for example a header of another object type).</summary>
     public interface IFastSerializationLog
     {
-        /// <summary>
-        /// Records one message.
-        /// </summary>
+        /// <summary>Records one message.</summary>
         void Log(string message);
     }
 
-    /// <summary>
-    /// An object that writes itself to, and reads itself from, a binary stream framed by a
-    /// FastSerializationWriteHelper2 header.
-    /// </summary>
+    /// <summary>An object that writes itself to, and reads itself from, a binary stream framed by a FastSerializationWriteHelper2 header.</summary>
     public interface IVeryFastSerializable
     {
-        /// <summary>
-        /// Writes the object.
-        /// </summary>
+        /// <summary>Writes the object.</summary>
         void FastWrite(BinaryWriter writer, object o);
 
-        /// <summary>
-        /// Reads the object; returns false when the stream holds another object type or a newer
-        /// version.
-        /// </summary>
+        /// <summary>Reads the object; returns false when the stream holds another object type or a newer version.</summary>
         bool FastRead(BinaryReader reader, IFastSerializationLog log = null, object o = null);
     }
 
-    /// <summary>
-    /// Writes the header of a fast-serialized object: its type id (Int16), its version (byte) and
-    /// the length of its content in bytes (Int32), little-endian. PreWrite writes the header with a
-    /// length of 0; PostWrite, after the content, writes the real length into it. The stream must
-    /// be seekable.
-    /// </summary>
+    /// <summary>Writes the header of a fast-serialized object: its type id (Int16), its version (byte) and the length of its content in bytes (Int32), little-endian. PreWrite writes the header with a length of 0; PostWrite, after the content, writes the real length into it. The stream must be seekable.</summary>
     public class FastSerializationWriteHelper2
     {
         private readonly short _objectTypeId;
@@ -47,9 +30,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
         private readonly BinaryWriter _writer;
         private long _lengthPosition = -1;
 
-        /// <summary>
-        /// Creates the helper for one object.
-        /// </summary>
+        /// <summary>Creates the helper for one object.</summary>
         public FastSerializationWriteHelper2(short objectTypeId, byte version, BinaryWriter writer)
         {
             CheckParameter.ForNull(writer, nameof(writer));
@@ -58,9 +39,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
             _writer = writer;
         }
 
-        /// <summary>
-        /// Writes the header with a length placeholder.
-        /// </summary>
+        /// <summary>Writes the header with a length placeholder.</summary>
         public void PreWrite()
         {
             if (!_writer.BaseStream.CanSeek)
@@ -75,10 +54,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
             _writer.Write(0);
         }
 
-        /// <summary>
-        /// Writes the length of the content written since PreWrite into the header, and leaves the
-        /// stream at the end of the content.
-        /// </summary>
+        /// <summary>Writes the length of the content written since PreWrite into the header, and leaves the stream at the end of the content.</summary>
         public void PostWrite()
         {
             if (_lengthPosition < 0)
@@ -97,12 +73,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
         }
     }
 
-    /// <summary>
-    /// Reads and checks the header that FastSerializationWriteHelper2 writes. PreRead reads the
-    /// header and accepts it when it has the expected type id and a version not newer than the
-    /// reader's; PostRead moves the stream to the end of the object's content, past any part the
-    /// reader did not read. The stream must be seekable.
-    /// </summary>
+    /// <summary>Reads and checks the header that FastSerializationWriteHelper2 writes. PreRead reads the header and accepts it when it has the expected type id and a version not newer than the reader's; PostRead moves the stream to the end of the object's content, past any part the reader did not read. The stream must be seekable.</summary>
     public class FastSerializationReadHelper2
     {
         private readonly short _objectTypeId;
@@ -113,9 +84,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
         private long _contentStart = -1;
         private int _length;
 
-        /// <summary>
-        /// Creates the helper for one object.
-        /// </summary>
+        /// <summary>Creates the helper for one object.</summary>
         /// <param name="objectTypeId">The type id the header must hold.</param>
         /// <param name="version">The newest version the reader understands.</param>
         /// <param name="reader">The reader, positioned at the header.</param>
@@ -131,10 +100,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
             _owner = owner;
         }
 
-        /// <summary>
-        /// Reads the header. Returns false, leaving the stream at the end of the header, when the
-        /// type id differs or the version is newer than the reader's.
-        /// </summary>
+        /// <summary>Reads the header. Returns false, leaving the stream at the end of the header, when the type id differs or the version is newer than the reader's.</summary>
         public bool PreRead(out byte version, out int length)
         {
             if (!_reader.BaseStream.CanSeek)
@@ -164,9 +130,7 @@ namespace CalroVex.CommonComponents.General.FastSerialization
             return true;
         }
 
-        /// <summary>
-        /// Moves the stream to the end of the object's content.
-        /// </summary>
+        /// <summary>Moves the stream to the end of the object's content.</summary>
         public void PostRead()
         {
             if (_contentStart < 0)

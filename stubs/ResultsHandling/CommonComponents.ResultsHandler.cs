@@ -11,62 +11,46 @@ using CalroVex.ThermalCommon;
 
 namespace CalroVex.CommonComponents.ResultsHandler
 {
-    /// <summary>
-    /// The default variables of graph axes: for each axis number, the variables to plot on it.
-    /// </summary>
+    /// <summary>The default variables of graph axes: for each axis number, the variables to plot on it.</summary>
     public class GraphAxisDefaultsCollection
     {
         private readonly List<KeyValuePair<int, Guid>> _entries = new List<KeyValuePair<int, Guid>>();
 
-        /// <summary>
-        /// The number of (axis, variable) entries added.
-        /// </summary>
+        /// <summary>The number of (axis, variable) entries added.</summary>
         public int Count
         {
             get { return _entries.Count; }
         }
 
-        /// <summary>
-        /// Adds a variable to an axis (a variable added twice is listed twice).
-        /// </summary>
+        /// <summary>Adds a variable to an axis (a variable added twice is listed twice).</summary>
         public void AddVariable(int axis, Guid variable)
         {
             _entries.Add(new KeyValuePair<int, Guid>(axis, variable));
         }
 
-        /// <summary>
-        /// The variables of an axis, in the order they were added.
-        /// </summary>
+        /// <summary>The variables of an axis, in the order they were added.</summary>
         public List<Guid> GetVariables(int axis)
         {
             return _entries.Where(entry => entry.Key == axis).Select(entry => entry.Value).ToList();
         }
     }
 
-    /// <summary>
-    /// The views a document made by an analysis opens with.
-    /// </summary>
+    /// <summary>The views a document made by an analysis opens with.</summary>
     public class ResultsDocDefaultViews
     {
-        /// <summary>
-        /// Standard views and an embedded graph view.
-        /// </summary>
+        /// <summary>Standard views and an embedded graph view.</summary>
         public ResultsDocDefaultViews()
             : this(true)
         {
         }
 
-        /// <summary>
-        /// An embedded graph view, with or without the standard views.
-        /// </summary>
+        /// <summary>An embedded graph view, with or without the standard views.</summary>
         public ResultsDocDefaultViews(bool includeStandardViews)
             : this(includeStandardViews, ResultsDocDefaultViewType.EmbeddedGraphView)
         {
         }
 
-        /// <summary>
-        /// A view of the given type, with or without the standard views.
-        /// </summary>
+        /// <summary>A view of the given type, with or without the standard views.</summary>
         public ResultsDocDefaultViews(bool includeStandardViews, ResultsDocDefaultViewType viewType)
         {
             IncludeStandardViews = includeStandardViews;
@@ -74,40 +58,26 @@ namespace CalroVex.CommonComponents.ResultsHandler
             AdditionalViews = new List<CalroVex.Utils.AppViewType>();
         }
 
-        /// <summary>
-        /// Whether the document also opens the suite's standard views.
-        /// </summary>
+        /// <summary>Whether the document also opens the suite's standard views.</summary>
         public bool IncludeStandardViews { get; private set; }
 
-        /// <summary>
-        /// The main view of the document.
-        /// </summary>
+        /// <summary>The main view of the document.</summary>
         public ResultsDocDefaultViewType ViewType { get; private set; }
 
-        /// <summary>
-        /// Further views to open.
-        /// </summary>
+        /// <summary>Further views to open.</summary>
         public List<CalroVex.Utils.AppViewType> AdditionalViews { get; private set; }
     }
 
-    /// <summary>
-    /// A results file: metadata, a sample, scalars and zones, each zone holding a matrix of data.
-    /// It saves itself to, and loads from, a plain text format of named sections (see Save).
-    /// </summary>
+    /// <summary>A results file: metadata, a sample, scalars and zones, each zone holding a matrix of data. It saves itself to, and loads from, a plain text format of named sections (see Save).</summary>
     public abstract class ResultsFile : IDisposable
     {
-        /// <summary>
-        /// The first field of the first line of a saved file.
-        /// </summary>
         private const string FileTag = "ResultsFile";
 
         private readonly List<ResultsZone> _zones = new List<ResultsZone>();
         private Dictionary<string, string> _metadata = new Dictionary<string, string>();
         private Dictionary<string, object> _metadataEx = new Dictionary<string, object>();
 
-        /// <summary>
-        /// Creates an empty file: no zones, an empty thermal sample, no scalars or metadata.
-        /// </summary>
+        /// <summary>Creates an empty file: no zones, an empty thermal sample, no scalars or metadata.</summary>
         protected ResultsFile()
         {
             Key = new object();
@@ -116,84 +86,56 @@ namespace CalroVex.CommonComponents.ResultsHandler
             FullFileName = "";
         }
 
-        /// <summary>
-        /// Whether default variables are given to a new zone.
-        /// </summary>
+        /// <summary>Whether default variables are given to a new zone.</summary>
         public enum AddDefaultVariables
         {
-            /// <summary>
-            /// The new zone starts with no variables.
-            /// </summary>
+            /// <summary>The new zone starts with no variables.</summary>
             None = 0,
 
-            /// <summary>
-            /// The new zone starts with the variables of the file's last zone.
-            /// </summary>
+            /// <summary>The new zone starts with the variables of the file's last zone.</summary>
             UseExisting
         }
 
-        /// <summary>
-        /// The lock that guards the file's contents.
-        /// </summary>
+        /// <summary>The lock that guards the file's contents.</summary>
         public object Key { get; private set; }
 
-        /// <summary>
-        /// The number of zones.
-        /// </summary>
+        /// <summary>The number of zones.</summary>
         public int Count
         {
             get { return _zones.Count; }
         }
 
-        /// <summary>
-        /// The zone at an index.
-        /// </summary>
+        /// <summary>The zone at an index.</summary>
         public ResultsZone this[int index]
         {
             get { return _zones[index]; }
         }
 
-        /// <summary>
-        /// The file's scalars.
-        /// </summary>
+        /// <summary>The file's scalars.</summary>
         public ScalarPool ScalarPool { get; private set; }
 
-        /// <summary>
-        /// The sample of the run. The stand-in's results files are all thermal-analysis files, so
-        /// it is a SampleThermal.
-        /// </summary>
+        /// <summary>The sample of the run. The stand-in's results files are all thermal-analysis files, so it is a SampleThermal.</summary>
         public Sample Sample { get; private set; }
 
-        /// <summary>
-        /// The document that shows the file (set by the host), or null.
-        /// </summary>
+        /// <summary>The document that shows the file (set by the host), or null.</summary>
         public CalroVex.Utils.IAppDoc Doc { get; set; }
 
-        /// <summary>
-        /// The file's text metadata. Derived classes may add entries when it is read.
-        /// </summary>
+        /// <summary>The file's text metadata. Derived classes may add entries when it is read.</summary>
         public virtual Dictionary<string, string> Metadata
         {
             get { return _metadata; }
         }
 
-        /// <summary>
-        /// The file's metadata of any type (only string and byte[] values are saved).
-        /// </summary>
+        /// <summary>The file's metadata of any type (only string and byte[] values are saved).</summary>
         public Dictionary<string, object> MetadataEx
         {
             get { return _metadataEx; }
         }
 
-        /// <summary>
-        /// The full file name ("" for a file never saved or loaded; analyses propose a name with an
-        /// "[override]" prefix).
-        /// </summary>
+        /// <summary>The full file name ("" for a file never saved or loaded; analyses propose a name with an "[override]" prefix).</summary>
         public string FullFileName { get; set; }
 
-        /// <summary>
-        /// The file name without folder and extension.
-        /// </summary>
+        /// <summary>The file name without folder and extension.</summary>
         public string Name
         {
             get
@@ -210,30 +152,19 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
         }
 
-        /// <summary>
-        /// The kind of instrument the file comes from.
-        /// </summary>
+        /// <summary>The kind of instrument the file comes from.</summary>
         public InstrumentType InstrumentType { get; protected set; }
 
-        /// <summary>
-        /// Whether Dispose has run.
-        /// </summary>
+        /// <summary>Whether Dispose has run.</summary>
         public bool AlreadyDisposed { get; private set; }
 
-        /// <summary>
-        /// The object type id of the file class (0 unless a derived class gives one).
-        /// </summary>
+        /// <summary>The object type id of the file class (0 unless a derived class gives one).</summary>
         protected virtual short ObjectTypeId
         {
             get { return 0; }
         }
 
-        /// <summary>
-        /// Loads a file that Save wrote: creates an object of the type named on the first line,
-        /// reads the generic sections and then the derived class's sections (ReadSections), makes
-        /// each zone's data consistent (MakeDataConsistent) and completes the reload
-        /// (CompleteReloadData). FullFileName becomes the path.
-        /// </summary>
+        /// <summary>Loads a file that Save wrote: creates an object of the type named on the first line, reads the generic sections and then the derived class's sections (ReadSections), makes each zone's data consistent (MakeDataConsistent) and completes the reload (CompleteReloadData). FullFileName becomes the path.</summary>
         public static ResultsFile Load(string path)
         {
             Dictionary<string, List<string[]>> sections;
@@ -273,14 +204,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return file;
         }
 
-        /// <summary>
-        /// Saves the file as text. The first line is "ResultsFile", a tab and the type's full name
-        /// and assembly name. Sections follow, each a "[name]" line and then rows of tab-separated
-        /// fields (escaped, see WriteSection): "file", "metadata", "metadataex", "sample",
-        /// "sample scalars", "scalars", and for each zone i "zone i", "zone i scalars" and
-        /// "zone i matrix"; then the derived class's sections (WriteSections). Numbers are written
-        /// in the invariant culture, round-trip. FullFileName becomes the path.
-        /// </summary>
+        /// <summary>Saves the file as text. The first line is "ResultsFile", a tab and the type's full name and assembly name. Sections follow, each a "[name]" line and then rows of tab-separated fields (escaped, see WriteSection): "file", "metadata", "metadataex", "sample", "sample scalars", "scalars", and for each zone i "zone i", "zone i scalars" and "zone i matrix"; then the derived class's sections (WriteSections). Numbers are written in the invariant culture, round-trip. FullFileName becomes the path.</summary>
         public void Save(string path)
         {
             lock (Key)
@@ -296,29 +220,19 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
         }
 
-        /// <summary>
-        /// Adds a zone with no variables.
-        /// </summary>
+        /// <summary>Adds a zone with no variables.</summary>
         public ResultsZone AddZone(ProcedureType procedureType)
         {
             return AddZone(procedureType, AddDefaultVariables.None, FromExperiment.Input, false, false);
         }
 
-        /// <summary>
-        /// Adds a zone with no variables. The flags are accepted for the callers' sake: the
-        /// stand-in has no zone events and no current zone.
-        /// </summary>
+        /// <summary>Adds a zone with no variables. The flags are accepted for the callers' sake: the stand-in has no zone events and no current zone.</summary>
         public ResultsZone AddZone(ProcedureType procedureType, bool raiseZoneAdded, bool makeCurrentZone)
         {
             return AddZone(procedureType, AddDefaultVariables.None, FromExperiment.Input, raiseZoneAdded, makeCurrentZone);
         }
 
-        /// <summary>
-        /// Adds a zone of the procedure type at the end. With UseExisting its matrix starts with the
-        /// variables of the file's last zone (none when the file has no zone). The stand-in keeps no
-        /// origin of values, no zone events and no current zone, so fromExperiment and the flags
-        /// change nothing.
-        /// </summary>
+        /// <summary>Adds a zone of the procedure type at the end. With UseExisting its matrix starts with the variables of the file's last zone (none when the file has no zone). The stand-in keeps no origin of values, no zone events and no current zone, so fromExperiment and the flags change nothing.</summary>
         public ResultsZone AddZone(ProcedureType procedureType, AddDefaultVariables defaultVariables, FromExperiment fromExperiment, bool raiseZoneAdded, bool makeCurrentZone)
         {
             lock (Key)
@@ -337,18 +251,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
         }
 
-        /// <summary>
-        /// Returns the first zone with the procedure type and ramp type, or null.
-        /// </summary>
+        /// <summary>Returns the first zone with the procedure type and ramp type, or null.</summary>
         public ResultsZone GetZone(ProcedureType procedureType, int rampType)
         {
             return _zones.FirstOrDefault(zone => zone.ProcedureType == procedureType && zone.RampType == rampType);
         }
 
-        /// <summary>
-        /// Makes this file a copy of the source: metadata (new dictionaries; MetadataEx values are
-        /// shared), sample, scalars, zones with their data, names, instrument type and document.
-        /// </summary>
+        /// <summary>Makes this file a copy of the source: metadata (new dictionaries; MetadataEx values are shared), sample, scalars, zones with their data, names, instrument type and document.</summary>
         public virtual void CopyFrom(ResultsFile source)
         {
             CheckParameter.ForNull(source, nameof(source));
@@ -372,9 +281,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
         }
 
-        /// <summary>
-        /// Returns a deep copy (an object of the same type, filled by CopyFrom).
-        /// </summary>
+        /// <summary>Returns a deep copy (an object of the same type, filled by CopyFrom).</summary>
         public virtual object Clone()
         {
             lock (Key)
@@ -385,26 +292,19 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
         }
 
-        /// <summary>
-        /// Finishes a reload (called by Load after the data is read); the base does nothing.
-        /// </summary>
+        /// <summary>Finishes a reload (called by Load after the data is read); the base does nothing.</summary>
         public virtual void CompleteReloadData()
         {
         }
 
-        /// <summary>
-        /// Creates the calculator of one of the file's matrices.
-        /// </summary>
+        /// <summary>Creates the calculator of one of the file's matrices.</summary>
         public virtual ResultsMatrixCalculator CreateCalculator(ResultsMatrix matrix)
         {
             CheckParameter.ForNull(matrix, nameof(matrix));
             return new ResultsMatrixCalculator(matrix);
         }
 
-        /// <summary>
-        /// Returns the scalar a graph shows for the identity: the sample's when the sample holds
-        /// it, otherwise the file's, otherwise null.
-        /// </summary>
+        /// <summary>Returns the scalar a graph shows for the identity: the sample's when the sample holds it, otherwise the file's, otherwise null.</summary>
         public virtual Scalar GetGraphTextItem(Guid scalarId)
         {
             if (Sample != null && Sample.ScalarPool.ContainsScalar(scalarId))
@@ -415,27 +315,19 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return ScalarPool.ContainsScalar(scalarId) ? ScalarPool[scalarId] : null;
         }
 
-        /// <summary>
-        /// Brings a matrix of the file in line with the file's settings (called by Load for each
-        /// zone); the base does nothing.
-        /// </summary>
+        /// <summary>Brings a matrix of the file in line with the file's settings (called by Load for each zone); the base does nothing.</summary>
         public virtual void MakeDataConsistent(ResultsMatrix matrix)
         {
         }
 
-        /// <summary>
-        /// Disposes the file.
-        /// </summary>
+        /// <summary>Disposes the file.</summary>
         public void Dispose()
         {
             Dispose(true);
             GC.SuppressFinalize(this);
         }
 
-        /// <summary>
-        /// Releases the zones' data (when isDisposing) and marks the file disposed; later calls do
-        /// nothing.
-        /// </summary>
+        /// <summary>Releases the zones' data (when isDisposing) and marks the file disposed; later calls do nothing.</summary>
         protected virtual void Dispose(bool isDisposing)
         {
             if (AlreadyDisposed)
@@ -454,28 +346,17 @@ namespace CalroVex.CommonComponents.ResultsHandler
             AlreadyDisposed = true;
         }
 
-        /// <summary>
-        /// Writes the derived class's own sections (called by Save after the generic ones); the
-        /// base writes none. Section names must differ from the generic ones.
-        /// </summary>
+        /// <summary>Writes the derived class's own sections (called by Save after the generic ones); the base writes none. Section names must differ from the generic ones.</summary>
         protected virtual void WriteSections(TextWriter writer)
         {
         }
 
-        /// <summary>
-        /// Reads the derived class's own sections (called by Load after the generic part is read);
-        /// the dictionary holds every section of the file by name, each as its rows of fields.
-        /// </summary>
+        /// <summary>Reads the derived class's own sections (called by Load after the generic part is read); the dictionary holds every section of the file by name, each as its rows of fields.</summary>
         protected virtual void ReadSections(IDictionary<string, List<string[]>> sections)
         {
         }
 
-        /// <summary>
-        /// Writes a section: a "[name]" line, then one line per row with its fields separated by
-        /// tabs. In each field a backslash, tab, line feed, carriage return and "[" are written as
-        /// "\\", "\t", "\n", "\r" and "\[", so fields round-trip exactly and no row line starts
-        /// with "[". (A row with no fields reads back as one empty field.)
-        /// </summary>
+        /// <summary>Writes a section: a "[name]" line, then one line per row with its fields separated by tabs. In each field a backslash, tab, line feed, carriage return and "[" are written as "\\", "\t", "\n", "\r" and "\[", so fields round-trip exactly and no row line starts with "[". (A row with no fields reads back as one empty field.)</summary>
         protected static void WriteSection(TextWriter writer, string name, IEnumerable<string[]> rows)
         {
             if (string.IsNullOrEmpty(name) || name.IndexOfAny(new[] { '[', ']', '\r', '\n' }) >= 0)
@@ -490,17 +371,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
         }
 
-        /// <summary>
-        /// Formats a number as the file format keeps it (invariant culture, round-trip).
-        /// </summary>
+        /// <summary>Formats a number as the file format keeps it (invariant culture, round-trip).</summary>
         protected static string FormatNumber(double value)
         {
             return value.ToString("R", CultureInfo.InvariantCulture);
         }
 
-        /// <summary>
-        /// Parses a number written by FormatNumber.
-        /// </summary>
+        /// <summary>Parses a number written by FormatNumber.</summary>
         protected static double ParseNumber(string text)
         {
             return double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
@@ -817,45 +694,31 @@ namespace CalroVex.CommonComponents.ResultsHandler
         }
     }
 
-    /// <summary>
-    /// The data of a results zone: one column of doubles per variable (keyed by the variable's
-    /// Guid, in the order added) over a common number of points; NaN where a point has no value.
-    /// The stand-in hides no points.
-    /// </summary>
+    /// <summary>The data of a results zone: one column of doubles per variable (keyed by the variable's Guid, in the order added) over a common number of points; NaN where a point has no value. The stand-in hides no points.</summary>
     public class ResultsMatrix
     {
         private readonly List<Guid> _variables = new List<Guid>();
         private readonly Dictionary<Guid, List<double>> _columns = new Dictionary<Guid, List<double>>();
 
-        /// <summary>
-        /// Creates an empty matrix that belongs to a file (null for none).
-        /// </summary>
+        /// <summary>Creates an empty matrix that belongs to a file (null for none).</summary>
         public ResultsMatrix(ResultsFile file)
         {
             File = file;
         }
 
-        /// <summary>
-        /// The file the matrix belongs to, or null.
-        /// </summary>
+        /// <summary>The file the matrix belongs to, or null.</summary>
         public ResultsFile File { get; private set; }
 
-        /// <summary>
-        /// The number of points.
-        /// </summary>
+        /// <summary>The number of points.</summary>
         public int PointCount { get; private set; }
 
-        /// <summary>
-        /// The variables of the columns, in column order.
-        /// </summary>
+        /// <summary>The variables of the columns, in column order.</summary>
         public IList<Guid> Variables
         {
             get { return _variables.AsReadOnly(); }
         }
 
-        /// <summary>
-        /// Adds a column for the variable (NaN at every existing point); nothing when it has one.
-        /// </summary>
+        /// <summary>Adds a column for the variable (NaN at every existing point); nothing when it has one.</summary>
         public void AddVariable(Guid variable)
         {
             if (_columns.ContainsKey(variable))
@@ -867,33 +730,25 @@ namespace CalroVex.CommonComponents.ResultsHandler
             _columns.Add(variable, Enumerable.Repeat(double.NaN, PointCount).ToList());
         }
 
-        /// <summary>
-        /// Whether the matrix has a column for the variable.
-        /// </summary>
+        /// <summary>Whether the matrix has a column for the variable.</summary>
         public bool ContainsVariable(Guid variable)
         {
             return _columns.ContainsKey(variable);
         }
 
-        /// <summary>
-        /// Whether the matrix has a column for every one of the variables.
-        /// </summary>
+        /// <summary>Whether the matrix has a column for every one of the variables.</summary>
         public bool ContainsVariables(IEnumerable<Guid> variables)
         {
             return variables.All(ContainsVariable);
         }
 
-        /// <summary>
-        /// Adds one point (NaN in every column).
-        /// </summary>
+        /// <summary>Adds one point (NaN in every column).</summary>
         public void AddPoint()
         {
             AddPoint(1);
         }
 
-        /// <summary>
-        /// Adds points (NaN in every column) at the end.
-        /// </summary>
+        /// <summary>Adds points (NaN in every column) at the end.</summary>
         public void AddPoint(int count)
         {
             if (count < 0)
@@ -909,29 +764,20 @@ namespace CalroVex.CommonComponents.ResultsHandler
             PointCount += count;
         }
 
-        /// <summary>
-        /// Sets the variable's value at a point. Throws when the matrix has no column for the
-        /// variable or the point does not exist.
-        /// </summary>
+        /// <summary>Sets the variable's value at a point. Throws when the matrix has no column for the variable or the point does not exist.</summary>
         public void SetValue(Guid variable, int index, double value)
         {
             CheckPoint(index);
             Column(variable)[index] = value;
         }
 
-        /// <summary>
-        /// Sets the variable's value at a point. fromExperiment tells where the value came from;
-        /// the stand-in keeps no origin, so it changes nothing.
-        /// </summary>
+        /// <summary>Sets the variable's value at a point. fromExperiment tells where the value came from; the stand-in keeps no origin, so it changes nothing.</summary>
         public void SetValue(Guid variable, int index, double value, FromExperiment fromExperiment)
         {
             SetValue(variable, index, value);
         }
 
-        /// <summary>
-        /// Sets count values of the column at a column index (the order variables were added),
-        /// from startIndex on, to values[0..count).
-        /// </summary>
+        /// <summary>Sets count values of the column at a column index (the order variables were added), from startIndex on, to values[0..count).</summary>
         public void SetValues(int column, int startIndex, int count, double[] values)
         {
             if (column < 0 || column >= _variables.Count)
@@ -951,10 +797,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
         }
 
-        /// <summary>
-        /// The variable's value at a point: NaN when the matrix has no column for the variable, the
-        /// point does not exist or it has no value.
-        /// </summary>
+        /// <summary>The variable's value at a point: NaN when the matrix has no column for the variable, the point does not exist or it has no value.</summary>
         public double GetDouble(Guid variable, int index)
         {
             List<double> column;
@@ -966,19 +809,13 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return column[index];
         }
 
-        /// <summary>
-        /// The variable's value at a point as a float (NaN as GetDouble gives it).
-        /// </summary>
+        /// <summary>The variable's value at a point as a float (NaN as GetDouble gives it).</summary>
         public float GetFloat(Guid variable, int index)
         {
             return (float)GetDouble(variable, index);
         }
 
-        /// <summary>
-        /// The variable's values at count points from startIndex on. With includeUndefined the array
-        /// is positional: it holds count values, NaN where a point has no value (or does not exist,
-        /// or the column is missing). Without it, points with no value are left out.
-        /// </summary>
+        /// <summary>The variable's values at count points from startIndex on. With includeUndefined the array is positional: it holds count values, NaN where a point has no value (or does not exist, or the column is missing). Without it, points with no value are left out.</summary>
         public double[] GetDoubles(Guid variable, int startIndex, int count, bool includeUndefined)
         {
             if (count < 0)
@@ -990,9 +827,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return includeUndefined ? values.ToArray() : values.Where(value => !double.IsNaN(value)).ToArray();
         }
 
-        /// <summary>
-        /// The index of the first point with a value for the variable, or -1.
-        /// </summary>
+        /// <summary>The index of the first point with a value for the variable, or -1.</summary>
         public int GetFirstValidDefinedAndNotHiddenIndex(Guid variable)
         {
             for (int index = 0; index < PointCount; index++)
@@ -1006,9 +841,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return -1;
         }
 
-        /// <summary>
-        /// The index of the last point with a value for the variable, or -1.
-        /// </summary>
+        /// <summary>The index of the last point with a value for the variable, or -1.</summary>
         public int GetLastValidDefinedAndNotHiddenIndex(Guid variable)
         {
             for (int index = PointCount - 1; index >= 0; index--)
@@ -1022,11 +855,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return -1;
         }
 
-        /// <summary>
-        /// Copies the listed variables' values at sourceIndex of the source into destinationIndex
-        /// of this matrix (NaN where the source lacks a variable). Throws when this matrix lacks one
-        /// of the variables.
-        /// </summary>
+        /// <summary>Copies the listed variables' values at sourceIndex of the source into destinationIndex of this matrix (NaN where the source lacks a variable). Throws when this matrix lacks one of the variables.</summary>
         public void CopyPointFrom(ResultsMatrix source, int sourceIndex, int destinationIndex, List<Guid> variables)
         {
             CheckParameter.ForNull(source, nameof(source));
@@ -1037,9 +866,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
         }
 
-        /// <summary>
-        /// Returns a copy of the matrix that belongs to another file.
-        /// </summary>
         internal ResultsMatrix Copy(ResultsFile file)
         {
             ResultsMatrix copy = new ResultsMatrix(file);
@@ -1073,38 +899,26 @@ namespace CalroVex.CommonComponents.ResultsHandler
         }
     }
 
-    /// <summary>
-    /// Calculations on a results matrix (the base of the instruments' calculators).
-    /// </summary>
+    /// <summary>Calculations on a results matrix (the base of the instruments' calculators).</summary>
     public class ResultsMatrixCalculator
     {
-        /// <summary>
-        /// Creates the calculator of a matrix.
-        /// </summary>
+        /// <summary>Creates the calculator of a matrix.</summary>
         public ResultsMatrixCalculator(ResultsMatrix matrix)
         {
             CheckParameter.ForNull(matrix, nameof(matrix));
             Matrix = matrix;
         }
 
-        /// <summary>
-        /// The matrix calculated on.
-        /// </summary>
+        /// <summary>The matrix calculated on.</summary>
         public ResultsMatrix Matrix { get; private set; }
 
-        /// <summary>
-        /// Returns the scalar a graph shows for the identity: the file's (see
-        /// ResultsFile.GetGraphTextItem), or null when the matrix has no file.
-        /// </summary>
+        /// <summary>Returns the scalar a graph shows for the identity: the file's (see ResultsFile.GetGraphTextItem), or null when the matrix has no file.</summary>
         public virtual Scalar GetGraphTextItem(Guid scalarId)
         {
             return Matrix.File == null ? null : Matrix.File.GetGraphTextItem(scalarId);
         }
 
-        /// <summary>
-        /// Returns the default graph-axis variables for a zone of the ramp type (those that
-        /// GetTemperatureDataDefaults adds).
-        /// </summary>
+        /// <summary>Returns the default graph-axis variables for a zone of the ramp type (those that GetTemperatureDataDefaults adds).</summary>
         public GraphAxisDefaultsCollection GetGraphAxisDefaults(int rampType)
         {
             GraphAxisDefaultsCollection defaults = new GraphAxisDefaultsCollection();
@@ -1112,25 +926,17 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return defaults;
         }
 
-        /// <summary>
-        /// Adds the default graph-axis variables of temperature data for the ramp type; the base
-        /// adds none.
-        /// </summary>
+        /// <summary>Adds the default graph-axis variables of temperature data for the ramp type; the base adds none.</summary>
         protected virtual void GetTemperatureDataDefaults(int rampTypeIn, ref GraphAxisDefaultsCollection defaultsList)
         {
         }
     }
 
-    /// <summary>
-    /// One zone (step) of a results file: its procedure and ramp type, scalars, comments and data.
-    /// </summary>
+    /// <summary>One zone (step) of a results file: its procedure and ramp type, scalars, comments and data.</summary>
     public class ResultsZone
     {
         private readonly List<string> _comments = new List<string>();
 
-        /// <summary>
-        /// Creates an empty zone of a file.
-        /// </summary>
         internal ResultsZone(ResultsFile file, ProcedureType procedureType)
         {
             ProcedureType = procedureType;
@@ -1139,55 +945,36 @@ namespace CalroVex.CommonComponents.ResultsHandler
             Matrix = new ResultsMatrix(file);
         }
 
-        /// <summary>
-        /// The zone's data.
-        /// </summary>
+        /// <summary>The zone's data.</summary>
         public ResultsMatrix Matrix { get; private set; }
 
-        /// <summary>
-        /// The kind of procedure the zone holds.
-        /// </summary>
+        /// <summary>The kind of procedure the zone holds.</summary>
         public ProcedureType ProcedureType { get; set; }
 
-        /// <summary>
-        /// The zone's ramp type (a RampType_Used value or an instrument's own number).
-        /// </summary>
+        /// <summary>The zone's ramp type (a RampType_Used value or an instrument's own number).</summary>
         public int RampType { get; set; }
 
-        /// <summary>
-        /// The zone's name.
-        /// </summary>
+        /// <summary>The zone's name.</summary>
         public string Name { get; set; }
 
-        /// <summary>
-        /// The identity of the procedure step the zone comes from.
-        /// </summary>
+        /// <summary>The identity of the procedure step the zone comes from.</summary>
         public Guid ProcedureStepId { get; set; }
 
-        /// <summary>
-        /// The zone's scalars.
-        /// </summary>
+        /// <summary>The zone's scalars.</summary>
         public ScalarPool ScalarPool { get; private set; }
 
-        /// <summary>
-        /// The zone's comments, in the order added.
-        /// </summary>
+        /// <summary>The zone's comments, in the order added.</summary>
         public IList<string> Comments
         {
             get { return _comments.AsReadOnly(); }
         }
 
-        /// <summary>
-        /// Adds a comment.
-        /// </summary>
+        /// <summary>Adds a comment.</summary>
         public void AddComment(string comment)
         {
             _comments.Add(comment ?? "");
         }
 
-        /// <summary>
-        /// Returns a copy of the zone that belongs to another file.
-        /// </summary>
         internal ResultsZone Copy(ResultsFile file)
         {
             ResultsZone copy = new ResultsZone(file, ProcedureType)
@@ -1203,14 +990,10 @@ namespace CalroVex.CommonComponents.ResultsHandler
         }
     }
 
-    /// <summary>
-    /// The sample of a run: its name, notes, project and operator, and its scalars.
-    /// </summary>
+    /// <summary>The sample of a run: its name, notes, project and operator, and its scalars.</summary>
     public class Sample
     {
-        /// <summary>
-        /// Creates a sample with empty texts and no scalars.
-        /// </summary>
+        /// <summary>Creates a sample with empty texts and no scalars.</summary>
         public Sample()
         {
             Name = "";
@@ -1220,34 +1003,21 @@ namespace CalroVex.CommonComponents.ResultsHandler
             ScalarPool = new ScalarPool();
         }
 
-        /// <summary>
-        /// The sample's name.
-        /// </summary>
+        /// <summary>The sample's name.</summary>
         public string Name { get; set; }
 
-        /// <summary>
-        /// Notes (comments) on the sample.
-        /// </summary>
+        /// <summary>Notes (comments) on the sample.</summary>
         public string Notes { get; set; }
 
-        /// <summary>
-        /// The project the sample belongs to.
-        /// </summary>
+        /// <summary>The project the sample belongs to.</summary>
         public string Project { get; set; }
 
-        /// <summary>
-        /// The operator who ran the sample.
-        /// </summary>
+        /// <summary>The operator who ran the sample.</summary>
         public string Operator { get; set; }
 
-        /// <summary>
-        /// The sample's scalars.
-        /// </summary>
+        /// <summary>The sample's scalars.</summary>
         public ScalarPool ScalarPool { get; private set; }
 
-        /// <summary>
-        /// Puts the sample's fields into named values (for saving).
-        /// </summary>
         internal virtual void WriteFields(IDictionary<string, string> fields)
         {
             fields["Name"] = Name ?? "";
@@ -1256,9 +1026,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
             fields["Operator"] = Operator ?? "";
         }
 
-        /// <summary>
-        /// Reads the sample's fields back from named values (missing ones keep their value).
-        /// </summary>
         internal virtual void ReadFields(IDictionary<string, string> fields)
         {
             string text;
@@ -1283,9 +1050,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
         }
 
-        /// <summary>
-        /// Returns a copy of the sample (same type, fields and scalars).
-        /// </summary>
         internal Sample Copy()
         {
             Sample copy = (Sample)MemberwiseClone();
@@ -1294,118 +1058,75 @@ namespace CalroVex.CommonComponents.ResultsHandler
         }
     }
 
-    /// <summary>
-    /// Where a value written into a matrix came from.
-    /// </summary>
+    /// <summary>Where a value written into a matrix came from.</summary>
     public enum FromExperiment
     {
-        /// <summary>
-        /// Entered or calculated (not measured).
-        /// </summary>
+        /// <summary>Entered or calculated (not measured).</summary>
         Input = 0,
 
-        /// <summary>
-        /// Measured in the experiment.
-        /// </summary>
+        /// <summary>Measured in the experiment.</summary>
         Yes,
 
-        /// <summary>
-        /// As the suite's settings say.
-        /// </summary>
+        /// <summary>As the suite's settings say.</summary>
         UseFromCalroVexSettings
     }
 
-    /// <summary>
-    /// An object that holds a results file.
-    /// </summary>
+    /// <summary>An object that holds a results file.</summary>
     public interface IResults
     {
-        /// <summary>
-        /// The results file.
-        /// </summary>
+        /// <summary>The results file.</summary>
         ResultsFile Results { get; }
     }
 
-    /// <summary>
-    /// A document that shows a results file.
-    /// </summary>
+    /// <summary>A document that shows a results file.</summary>
     public interface IResultsDoc : IResults
     {
     }
 
-    /// <summary>
-    /// Ramp types of results zones (a zone's RampType is an int).
-    /// </summary>
+    /// <summary>Ramp types of results zones (a zone's RampType is an int).</summary>
     public static class RampType_Used
     {
-        /// <summary>
-        /// A temperature ramp.
-        /// </summary>
+        /// <summary>A temperature ramp.</summary>
         public const int Ramp = 1;
 
-        /// <summary>
-        /// An automatic sensitivity (heat-flow) calibration.
-        /// </summary>
+        /// <summary>An automatic sensitivity (heat-flow) calibration.</summary>
         public const int AutoSensitivityCalibration = 20;
 
-        /// <summary>
-        /// A high-temperature temperature calibration.
-        /// </summary>
+        /// <summary>A high-temperature temperature calibration.</summary>
         public const int TempCalHi = 21;
 
-        /// <summary>
-        /// A high-temperature temperature calibration with a Curie standard.
-        /// </summary>
+        /// <summary>A high-temperature temperature calibration with a Curie standard.</summary>
         public const int TempCalHiCurie = 22;
 
-        /// <summary>
-        /// A low-temperature temperature calibration.
-        /// </summary>
+        /// <summary>A low-temperature temperature calibration.</summary>
         public const int TempCalLow = 23;
 
-        /// <summary>
-        /// An automatic low-temperature (T-zero) calibration.
-        /// </summary>
+        /// <summary>An automatic low-temperature (T-zero) calibration.</summary>
         public const int AutoTRcalibration = 24;
 
-        /// <summary>
-        /// A baseline calibration.
-        /// </summary>
+        /// <summary>A baseline calibration.</summary>
         public const int Baseline = 25;
 
-        /// <summary>
-        /// A heat-capacity calibration.
-        /// </summary>
+        /// <summary>A heat-capacity calibration.</summary>
         public const int CpCalibration = 26;
     }
 
-    /// <summary>
-    /// The main view a document made by an analysis opens with.
-    /// </summary>
+    /// <summary>The main view a document made by an analysis opens with.</summary>
     public enum ResultsDocDefaultViewType
     {
-        /// <summary>
-        /// The calibration view.
-        /// </summary>
+        /// <summary>The calibration view.</summary>
         Calibration = 0,
 
-        /// <summary>
-        /// A graph embedded in the document.
-        /// </summary>
+        /// <summary>A graph embedded in the document.</summary>
         EmbeddedGraphView
     }
 
-    /// <summary>
-    /// A results file that imported data goes into, for an instrument range and type, with the
-    /// object type id the instrument gives it.
-    /// </summary>
+    /// <summary>A results file that imported data goes into, for an instrument range and type, with the object type id the instrument gives it.</summary>
     public class ResultsFileDataImport : ResultsFile
     {
         private short _objectTypeId;
 
-        /// <summary>
-        /// Creates an empty import file.
-        /// </summary>
+        /// <summary>Creates an empty import file.</summary>
         public ResultsFileDataImport(InstrumentRange range, InstrumentType instrumentType, short objectTypeId)
         {
             Range = range;
@@ -1413,29 +1134,20 @@ namespace CalroVex.CommonComponents.ResultsHandler
             _objectTypeId = objectTypeId;
         }
 
-        /// <summary>
-        /// For Load and Clone, which fill the file afterwards.
-        /// </summary>
         private ResultsFileDataImport()
         {
         }
 
-        /// <summary>
-        /// The instrument range of the data.
-        /// </summary>
+        /// <summary>The instrument range of the data.</summary>
         public InstrumentRange Range { get; private set; }
 
-        /// <summary>
-        /// The object type id given at creation.
-        /// </summary>
+        /// <summary>The object type id given at creation.</summary>
         protected override short ObjectTypeId
         {
             get { return _objectTypeId; }
         }
 
-        /// <summary>
-        /// Copies the file, with its range and object type id.
-        /// </summary>
+        /// <summary>Copies the file, with its range and object type id.</summary>
         public override void CopyFrom(ResultsFile source)
         {
             base.CopyFrom(source);
@@ -1447,9 +1159,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
         }
 
-        /// <summary>
-        /// Writes the "import" section: the range and the object type id.
-        /// </summary>
+        /// <summary>Writes the "import" section: the range and the object type id.</summary>
         protected override void WriteSections(TextWriter writer)
         {
             WriteSection(writer, "import", new[]
@@ -1459,9 +1169,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             });
         }
 
-        /// <summary>
-        /// Reads the "import" section.
-        /// </summary>
+        /// <summary>Reads the "import" section.</summary>
         protected override void ReadSections(IDictionary<string, List<string[]>> sections)
         {
             List<string[]> rows;

@@ -5,9 +5,7 @@ using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.ThermalCommon.Analysis
 {
-    /// <summary>
-    /// A least-squares straight line through the points added.
-    /// </summary>
+    /// <summary>A least-squares straight line through the points added.</summary>
     public class Statistics
     {
         private int _count;
@@ -16,18 +14,13 @@ namespace CalroVex.ThermalCommon.Analysis
         private double _sumXX;
         private double _sumXY;
 
-        /// <summary>
-        /// The number of points added.
-        /// </summary>
+        /// <summary>The number of points added.</summary>
         public int Count
         {
             get { return _count; }
         }
 
-        /// <summary>
-        /// The slope of the least-squares line: NaN with fewer than two points or when all x values
-        /// are equal.
-        /// </summary>
+        /// <summary>The slope of the least-squares line: NaN with fewer than two points or when all x values are equal.</summary>
         public double Slope
         {
             get
@@ -42,9 +35,7 @@ namespace CalroVex.ThermalCommon.Analysis
             }
         }
 
-        /// <summary>
-        /// The value of the least-squares line at x = 0 (NaN when Slope is).
-        /// </summary>
+        /// <summary>The value of the least-squares line at x = 0 (NaN when Slope is).</summary>
         public double Intercept
         {
             get
@@ -54,9 +45,7 @@ namespace CalroVex.ThermalCommon.Analysis
             }
         }
 
-        /// <summary>
-        /// Adds a point.
-        /// </summary>
+        /// <summary>Adds a point.</summary>
         public void AddPoint(double x, double y)
         {
             _count++;
@@ -67,35 +56,25 @@ namespace CalroVex.ThermalCommon.Analysis
         }
     }
 
-    /// <summary>
-    /// A copy of selected columns of a results matrix, in the order given, for analysis: column i
-    /// holds the i-th variable asked for (NaN throughout when the matrix lacks it).
-    /// </summary>
+    /// <summary>A copy of selected columns of a results matrix, in the order given, for analysis: column i holds the i-th variable asked for (NaN throughout when the matrix lacks it).</summary>
     public class TAMatrix
     {
         private readonly List<double[]> _rows = new List<double[]>();
         private readonly int _columnCount;
 
-        /// <summary>
-        /// Copies two columns: column 0 is xVariable, column 1 is yVariable.
-        /// </summary>
+        /// <summary>Copies two columns: column 0 is xVariable, column 1 is yVariable.</summary>
         public TAMatrix(ResultsMatrix matrix, Guid xVariable, Guid yVariable)
             : this(matrix, new List<Guid> { xVariable, yVariable })
         {
         }
 
-        /// <summary>
-        /// Copies the variables' columns over all the matrix's points.
-        /// </summary>
+        /// <summary>Copies the variables' columns over all the matrix's points.</summary>
         public TAMatrix(ResultsMatrix matrix, List<Guid> variables)
             : this(matrix, variables, false)
         {
         }
 
-        /// <summary>
-        /// Copies the variables' columns over all the matrix's points; with removeNaN, rows holding
-        /// a NaN are left out (as RemoveNaN does).
-        /// </summary>
+        /// <summary>Copies the variables' columns over all the matrix's points; with removeNaN, rows holding a NaN are left out (as RemoveNaN does).</summary>
         public TAMatrix(ResultsMatrix matrix, List<Guid> variables, bool removeNaN)
             : this(matrix, variables, matrix == null ? 0 : matrix.PointCount)
         {
@@ -105,10 +84,7 @@ namespace CalroVex.ThermalCommon.Analysis
             }
         }
 
-        /// <summary>
-        /// Copies the variables' columns over the first pointCount points; points the matrix does
-        /// not have are NaN.
-        /// </summary>
+        /// <summary>Copies the variables' columns over the first pointCount points; points the matrix does not have are NaN.</summary>
         public TAMatrix(ResultsMatrix matrix, List<Guid> variables, int pointCount)
         {
             if (matrix == null)
@@ -140,54 +116,37 @@ namespace CalroVex.ThermalCommon.Analysis
             }
         }
 
-        /// <summary>
-        /// The number of columns.
-        /// </summary>
+        /// <summary>The number of columns.</summary>
         public int ColumnCount
         {
             get { return _columnCount; }
         }
 
-        /// <summary>
-        /// The number of rows (points).
-        /// </summary>
+        /// <summary>The number of rows (points).</summary>
         public int RowCount
         {
             get { return _rows.Count; }
         }
 
-        /// <summary>
-        /// The value in a column at a row.
-        /// </summary>
+        /// <summary>The value in a column at a row.</summary>
         public double this[int column, int row]
         {
             get { return _rows[row][column]; }
         }
 
-        /// <summary>
-        /// Removes every row that holds a NaN in any column.
-        /// </summary>
+        /// <summary>Removes every row that holds a NaN in any column.</summary>
         public void RemoveNaN()
         {
             _rows.RemoveAll(row => Array.Exists(row, double.IsNaN));
         }
 
-        /// <summary>
-        /// The value of yColumn at x in xColumn, interpolated linearly between the neighbouring
-        /// points; NaN outside the x range of the data.
-        /// </summary>
+        /// <summary>The value of yColumn at x in xColumn, interpolated linearly between the neighbouring points; NaN outside the x range of the data.</summary>
         public double LinearInterpolate(int xColumn, int yColumn, double x)
         {
             return LinearInterpolate(xColumn, yColumn, x, false);
         }
 
-        /// <summary>
-        /// The value of yColumn at x in xColumn. Rows with NaN in either column are skipped. The
-        /// first pair of consecutive rows whose x values enclose x is interpolated linearly (the
-        /// x values need not be sorted). When no pair encloses x, extrapolate continues the line
-        /// of the two end rows nearer x; otherwise the result is NaN. With fewer than two usable
-        /// rows (and no exact match) the result is NaN.
-        /// </summary>
+        /// <summary>The value of yColumn at x in xColumn. Rows with NaN in either column are skipped. The first pair of consecutive rows whose x values enclose x is interpolated linearly (the x values need not be sorted). When no pair encloses x, extrapolate continues the line of the two end rows nearer x; otherwise the result is NaN. With fewer than two usable rows (and no exact match) the result is NaN.</summary>
         public double LinearInterpolate(int xColumn, int yColumn, double x, bool extrapolate)
         {
             if (xColumn < 0 || xColumn >= _columnCount)

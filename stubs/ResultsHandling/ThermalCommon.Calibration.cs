@@ -6,10 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace CalroVex.ThermalCommon.Calibration
 {
-    /// <summary>
-    /// The outcome of a calibration analysis check or transform. The success names (Ok,
-    /// TRAN_SUCCESS, None, SUCCESS) share the default value 0.
-    /// </summary>
+    /// <summary>The outcome of a calibration analysis check or transform. The success names (Ok, TRAN_SUCCESS, None, SUCCESS) share the default value 0.</summary>
     public enum AutoCalResult
     {
         Ok = 0,
@@ -42,15 +39,10 @@ namespace CalroVex.ThermalCommon.Calibration
         SUCCESS = Ok
     }
 
-    /// <summary>
-    /// Texts for the results of automatic calibrations.
-    /// </summary>
+    /// <summary>Texts for the results of automatic calibrations.</summary>
     public static class AutoCalStates
     {
-        /// <summary>
-        /// Returns a readable text for the result: the enum name split into words ("Missing
-        /// channels", "Tran exception is not SDT file"); the success value gives "Success".
-        /// </summary>
+        /// <summary>Returns a readable text for the result: the enum name split into words ("Missing channels", "Tran exception is not SDT file"); the success value gives "Success".</summary>
         public static string GetLocalizedAutoCalResult(AutoCalResult result)
         {
             if (result == AutoCalResult.SUCCESS)
@@ -90,9 +82,7 @@ namespace CalroVex.ThermalCommon.Calibration
         }
     }
 
-    /// <summary>
-    /// Sub-method of an automatic calibration zone; the value is the zone's ramp type.
-    /// </summary>
+    /// <summary>Sub-method of an automatic calibration zone; the value is the zone's ramp type.</summary>
     public enum AutoCalSubMethod
     {
         Isothermal = 1,
@@ -102,9 +92,7 @@ namespace CalroVex.ThermalCommon.Calibration
         Baseline = 13
     }
 
-    /// <summary>
-    /// Ramp types of analysis zones.
-    /// </summary>
+    /// <summary>Ramp types of analysis zones.</summary>
     public enum RampType
     {
         StepIsothermal = 8

@@ -5,9 +5,7 @@ using System.IO;
 
 namespace CalroVex.InstrumentSupport
 {
-    /// <summary>
-    /// Calibration kinds. One kind goes by several names in the plug-in (the name a transform asks for, the response's own type, the log's name): those names share one value. The SDT-only kinds lie between SdtTransitionEnergy and SdtCpCalibrationParallel.
-    /// </summary>
+    /// <summary>Calibration kinds. One kind goes by several names in the plug-in (the name a transform asks for, the response's own type, the log's name): those names share one value. The SDT-only kinds lie between SdtTransitionEnergy and SdtCpCalibrationParallel.</summary>
     public enum CalibrationTypes
     {
         HeatFlow = 0,
@@ -43,9 +41,7 @@ namespace CalroVex.InstrumentSupport
         Voltage = 14
     }
 
-    /// <summary>
-    /// Kinds of calibration standard (IndiumStandard is another name of Indium).
-    /// </summary>
+    /// <summary>Kinds of calibration standard (IndiumStandard is another name of Indium).</summary>
     public enum DefaultStandardsEnum
     {
         Indium = 0,
@@ -69,45 +65,33 @@ namespace CalroVex.InstrumentSupport
         IndiumStandard = Indium
     }
 
-    /// <summary>
-    /// A calibration summary of the SDT.
-    /// </summary>
+    /// <summary>A calibration summary of the SDT.</summary>
     public interface ISdtCalData : CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase
     {
     }
 
-    /// <summary>
-    /// A heat-capacity calibration summary of the SDT.
-    /// </summary>
+    /// <summary>A heat-capacity calibration summary of the SDT.</summary>
     public interface ISdtCpCalData : CalroVex.InstrumentSupport.ISdtCalData
     {
     }
 
-    /// <summary>
-    /// A cell-constant calibration summary of the SDT.
-    /// </summary>
+    /// <summary>A cell-constant calibration summary of the SDT.</summary>
     public interface ISdtKcellCalData : CalroVex.InstrumentSupport.ISdtCalData
     {
     }
 
-    /// <summary>
-    /// A temperature calibration summary of the SDT.
-    /// </summary>
+    /// <summary>A temperature calibration summary of the SDT.</summary>
     public interface ISdtTempCalData : CalroVex.InstrumentSupport.ISdtCalData
     {
     }
 
-    /// <summary>
-    /// Connection state of the instrument.
-    /// </summary>
+    /// <summary>Connection state of the instrument.</summary>
     public enum InstrumentConnectionState
     {
         OnLine = 0
     }
 
-    /// <summary>
-    /// Direction in which an exotherm is plotted.
-    /// </summary>
+    /// <summary>Direction in which an exotherm is plotted.</summary>
     public enum MercuryExothermDirectionEnum
     {
         Down = 0,
@@ -115,15 +99,10 @@ namespace CalroVex.InstrumentSupport
         Unknown
     }
 
-    /// <summary>
-    /// A standard that a calibration is run on: its kind and its name. The default values are
-    /// the ones it was made with; the user values start equal to them and can be changed.
-    /// </summary>
+    /// <summary>A standard that a calibration is run on: its kind and its name. The default values are the ones it was made with; the user values start equal to them and can be changed.</summary>
     public abstract class MercuryStandardBase : CalroVex.InstrumentSupport.InstrumentItemBase
     {
-        /// <summary>
-        /// Creates an empty standard (Unknown, no name), to be filled by reading it.
-        /// </summary>
+        /// <summary>Creates an empty standard (Unknown, no name), to be filled by reading it.</summary>
         protected MercuryStandardBase()
         {
             Standard = CalroVex.InstrumentSupport.DefaultStandardsEnum.Unknown;
@@ -131,9 +110,7 @@ namespace CalroVex.InstrumentSupport
             UserName = "";
         }
 
-        /// <summary>
-        /// Creates a standard of the kind with the name.
-        /// </summary>
+        /// <summary>Creates a standard of the kind with the name.</summary>
         protected MercuryStandardBase(CalroVex.InstrumentSupport.DefaultStandardsEnum standard, string name)
         {
             Standard = standard;
@@ -141,24 +118,16 @@ namespace CalroVex.InstrumentSupport
             UserName = DefaultName;
         }
 
-        /// <summary>
-        /// The kind of standard.
-        /// </summary>
+        /// <summary>The kind of standard.</summary>
         public CalroVex.InstrumentSupport.DefaultStandardsEnum Standard { get; set; }
 
-        /// <summary>
-        /// The name the standard was made with.
-        /// </summary>
+        /// <summary>The name the standard was made with.</summary>
         public string DefaultName { get; set; }
 
-        /// <summary>
-        /// The name shown to the user (at first the default name).
-        /// </summary>
+        /// <summary>The name shown to the user (at first the default name).</summary>
         public string UserName { get; set; }
 
-        /// <summary>
-        /// Writes the kind and the two names.
-        /// </summary>
+        /// <summary>Writes the kind and the two names.</summary>
         protected void WriteStandard(BinaryWriter writer)
         {
             writer.Write((int)Standard);
@@ -166,9 +135,7 @@ namespace CalroVex.InstrumentSupport
             writer.Write(UserName ?? "");
         }
 
-        /// <summary>
-        /// Reads the kind and the two names in the order WriteStandard wrote them.
-        /// </summary>
+        /// <summary>Reads the kind and the two names in the order WriteStandard wrote them.</summary>
         protected void ReadStandard(BinaryReader reader)
         {
             Standard = (CalroVex.InstrumentSupport.DefaultStandardsEnum)reader.ReadInt32();
@@ -177,24 +144,17 @@ namespace CalroVex.InstrumentSupport
         }
     }
 
-    /// <summary>
-    /// A heat-capacity standard: a table of specific heat capacity by temperature, and the two
-    /// temperatures it was made with.
-    /// </summary>
+    /// <summary>A heat-capacity standard: a table of specific heat capacity by temperature, and the two temperatures it was made with.</summary>
     public class MercuryHeatCpStandard : CalroVex.InstrumentSupport.MercuryStandardBase
     {
-        /// <summary>
-        /// Creates an empty standard (Unknown, no name, empty tables), to be filled by reading it.
-        /// </summary>
+        /// <summary>Creates an empty standard (Unknown, no name, empty tables), to be filled by reading it.</summary>
         public MercuryHeatCpStandard()
         {
             DefaultCpValues = new Dictionary<float, float>();
             UserCpValues = new Dictionary<float, float>();
         }
 
-        /// <summary>
-        /// Creates a standard; the user values start as copies of the given ones.
-        /// </summary>
+        /// <summary>Creates a standard; the user values start as copies of the given ones.</summary>
         /// <param name="standard">the kind of standard</param>
         /// <param name="name">its name</param>
         /// <param name="maximumTemperature">the upper temperature of the standard's range</param>
@@ -211,55 +171,37 @@ namespace CalroVex.InstrumentSupport
             UserCpValues = new Dictionary<float, float>(DefaultCpValues);
         }
 
-        /// <summary>
-        /// The upper temperature the standard was made with.
-        /// </summary>
+        /// <summary>The upper temperature the standard was made with.</summary>
         public float DefaultMaximumTemperature { get; set; }
 
-        /// <summary>
-        /// The upper temperature as the user set it.
-        /// </summary>
+        /// <summary>The upper temperature as the user set it.</summary>
         public float UserMaximumTemperature { get; set; }
 
-        /// <summary>
-        /// The lower temperature the standard was made with.
-        /// </summary>
+        /// <summary>The lower temperature the standard was made with.</summary>
         public float DefaultMinimumTemperature { get; set; }
 
-        /// <summary>
-        /// The lower temperature as the user set it.
-        /// </summary>
+        /// <summary>The lower temperature as the user set it.</summary>
         public float UserMinimumTemperature { get; set; }
 
-        /// <summary>
-        /// Specific heat capacity by temperature, as the standard was made.
-        /// </summary>
+        /// <summary>Specific heat capacity by temperature, as the standard was made.</summary>
         public Dictionary<float, float> DefaultCpValues { get; set; }
 
-        /// <summary>
-        /// Specific heat capacity by temperature, as the user set it.
-        /// </summary>
+        /// <summary>Specific heat capacity by temperature, as the user set it.</summary>
         public Dictionary<float, float> UserCpValues { get; set; }
 
-        /// <summary>
-        /// Writes the standard to a stream of other data (protocol version 0).
-        /// </summary>
+        /// <summary>Writes the standard to a stream of other data (protocol version 0).</summary>
         public void WriteToBinary(BinaryWriter writer)
         {
             WriteToBinary(writer, 0);
         }
 
-        /// <summary>
-        /// Reads the standard from a stream of other data (protocol version 0).
-        /// </summary>
+        /// <summary>Reads the standard from a stream of other data (protocol version 0).</summary>
         public void ReadFromBinary(BinaryReader reader)
         {
             ReadFromBinary(reader, 0);
         }
 
-        /// <summary>
-        /// Writes kind, names, the four temperatures, then each table as its count and its pairs.
-        /// </summary>
+        /// <summary>Writes kind, names, the four temperatures, then each table as its count and its pairs.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             WriteStandard(writer);
@@ -271,9 +213,7 @@ namespace CalroVex.InstrumentSupport
             WriteTable(writer, UserCpValues);
         }
 
-        /// <summary>
-        /// Reads the fields in the order Write wrote them.
-        /// </summary>
+        /// <summary>Reads the fields in the order Write wrote them.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             ReadStandard(reader);
@@ -309,9 +249,7 @@ namespace CalroVex.InstrumentSupport
         }
     }
 
-    /// <summary>
-    /// Heat-flow model of a measurement. The SDT has one model, written as Default and read back as NotSet or AxialDsc.
-    /// </summary>
+    /// <summary>Heat-flow model of a measurement. The SDT has one model, written as Default and read back as NotSet or AxialDsc.</summary>
     public enum MercuryHeatFlowType
     {
         Default = 0,
@@ -322,18 +260,14 @@ namespace CalroVex.InstrumentSupport
         T4P = 3
     }
 
-    /// <summary>
-    /// Direction in which the furnace is moving.
-    /// </summary>
+    /// <summary>Direction in which the furnace is moving.</summary>
     public enum MercuryMotionState
     {
         MovingOpen = 0,
         MovingClosed
     }
 
-    /// <summary>
-    /// Kind of test (the procedure's template).
-    /// </summary>
+    /// <summary>Kind of test (the procedure's template).</summary>
     public enum MercuryProcedureType
     {
         TempCalibration = 0,
@@ -368,22 +302,15 @@ namespace CalroVex.InstrumentSupport
         SpecificHeatCapacityStepMethod_Calibration
     }
 
-    /// <summary>
-    /// A temperature and cell-constant standard: a melting point with its enthalpy, or a Curie
-    /// point (no enthalpy).
-    /// </summary>
+    /// <summary>A temperature and cell-constant standard: a melting point with its enthalpy, or a Curie point (no enthalpy).</summary>
     public class MercuryTemperatureKCellStandard : CalroVex.InstrumentSupport.MercuryStandardBase
     {
-        /// <summary>
-        /// Creates an empty standard (Unknown, no name, zero values), to be filled by reading it.
-        /// </summary>
+        /// <summary>Creates an empty standard (Unknown, no name, zero values), to be filled by reading it.</summary>
         public MercuryTemperatureKCellStandard()
         {
         }
 
-        /// <summary>
-        /// Creates a melting-point standard; the user values start equal to the given ones.
-        /// </summary>
+        /// <summary>Creates a melting-point standard; the user values start equal to the given ones.</summary>
         /// <param name="standard">the kind of standard</param>
         /// <param name="name">its name</param>
         /// <param name="temperature">the transition temperature, in °C</param>
@@ -397,9 +324,7 @@ namespace CalroVex.InstrumentSupport
             UserEnthalpy = enthalpy;
         }
 
-        /// <summary>
-        /// Creates a Curie-point standard (the flag says whether it is one); its enthalpy is zero.
-        /// </summary>
+        /// <summary>Creates a Curie-point standard (the flag says whether it is one); its enthalpy is zero.</summary>
         /// <param name="standard">the kind of standard</param>
         /// <param name="name">its name</param>
         /// <param name="temperature">the transition temperature, in °C</param>
@@ -410,34 +335,22 @@ namespace CalroVex.InstrumentSupport
             IsCurie = isCurie;
         }
 
-        /// <summary>
-        /// The transition temperature the standard was made with, in °C.
-        /// </summary>
+        /// <summary>The transition temperature the standard was made with, in °C.</summary>
         public float DefaultTemperature { get; set; }
 
-        /// <summary>
-        /// The transition temperature as the user set it, in °C.
-        /// </summary>
+        /// <summary>The transition temperature as the user set it, in °C.</summary>
         public float UserTemperature { get; set; }
 
-        /// <summary>
-        /// The enthalpy the standard was made with, in J/g.
-        /// </summary>
+        /// <summary>The enthalpy the standard was made with, in J/g.</summary>
         public float DefaultEnthalpy { get; set; }
 
-        /// <summary>
-        /// The enthalpy as the user set it, in J/g.
-        /// </summary>
+        /// <summary>The enthalpy as the user set it, in J/g.</summary>
         public float UserEnthalpy { get; set; }
 
-        /// <summary>
-        /// True for a Curie-point standard.
-        /// </summary>
+        /// <summary>True for a Curie-point standard.</summary>
         public bool IsCurie { get; set; }
 
-        /// <summary>
-        /// Writes kind, names, the four values and the Curie flag.
-        /// </summary>
+        /// <summary>Writes kind, names, the four values and the Curie flag.</summary>
         protected override void Write(BinaryWriter writer, int protocolVersion)
         {
             WriteStandard(writer);
@@ -448,9 +361,7 @@ namespace CalroVex.InstrumentSupport
             writer.Write(IsCurie);
         }
 
-        /// <summary>
-        /// Reads the fields in the order Write wrote them.
-        /// </summary>
+        /// <summary>Reads the fields in the order Write wrote them.</summary>
         protected override void Read(BinaryReader reader, int protocolVersion)
         {
             ReadStandard(reader);
@@ -462,24 +373,17 @@ namespace CalroVex.InstrumentSupport
         }
     }
 
-    /// <summary>
-    /// Sampling mode a test list is filtered by.
-    /// </summary>
+    /// <summary>Sampling mode a test list is filtered by.</summary>
     public enum MercuryTestMode
     {
         None = 0,
         SimulReg
     }
 
-    /// <summary>
-    /// One row of a heat-capacity calibration table: a temperature and its value. Rows with equal
-    /// values are equal.
-    /// </summary>
+    /// <summary>One row of a heat-capacity calibration table: a temperature and its value. Rows with equal values are equal.</summary>
     public struct HeatCapacityValues
     {
-        /// <summary>
-        /// Creates a row.
-        /// </summary>
+        /// <summary>Creates a row.</summary>
         /// <param name="temp">the temperature, in °C</param>
         /// <param name="cp">the value at that temperature</param>
         public HeatCapacityValues(float temp, float cp)
@@ -488,79 +392,57 @@ namespace CalroVex.InstrumentSupport
             Cp = cp;
         }
 
-        /// <summary>
-        /// The temperature, in °C.
-        /// </summary>
+        /// <summary>The temperature, in °C.</summary>
         public float Temp { get; }
 
-        /// <summary>
-        /// The value at that temperature.
-        /// </summary>
+        /// <summary>The value at that temperature.</summary>
         public float Cp { get; }
     }
 
-    /// <summary>
-    /// Kinds of Mercury instrument (the SDT's two names share one value).
-    /// </summary>
+    /// <summary>Kinds of Mercury instrument (the SDT's two names share one value).</summary>
     public enum MercuryInstrumentTypes
     {
         Sdt = 0,
         SDT = Sdt
     }
 
-    /// <summary>
-    /// Names of the pan types.
-    /// </summary>
+    /// <summary>Names of the pan types.</summary>
     public static class MercuryPanTypes
     {
-        /// <summary>
-        /// The name of a pan type as shown to the user.
-        /// </summary>
+        /// <summary>The name of a pan type as shown to the user.</summary>
         public static string GetName(CalroVex.InstrumentSupport.MercuryPanTypesEnum panType)
         {
             return panType.ToString();
         }
     }
 
-    /// <summary>
-    /// A pan type with the description shown for it.
-    /// </summary>
+    /// <summary>A pan type with the description shown for it.</summary>
     public class MercuryPanTypeInfo
     {
-        /// <summary>
-        /// Describes the pan type.
-        /// </summary>
+        /// <summary>Describes the pan type.</summary>
         public MercuryPanTypeInfo(CalroVex.InstrumentSupport.MercuryPanTypesEnum panType)
         {
             PanType = panType;
         }
 
-        /// <summary>
-        /// The pan type.
-        /// </summary>
+        /// <summary>The pan type.</summary>
         public CalroVex.InstrumentSupport.MercuryPanTypesEnum PanType { get; }
 
-        /// <summary>
-        /// The pan type's name as shown to the user.
-        /// </summary>
+        /// <summary>The pan type's name as shown to the user.</summary>
         public string UserDescription
         {
             get { return CalroVex.InstrumentSupport.MercuryPanTypes.GetName(PanType); }
         }
     }
 
-    /// <summary>
-    /// Pan types.
-    /// </summary>
+    /// <summary>Pan types.</summary>
     public enum MercuryPanTypesEnum
     {
         None = 0,
         Hermetic
     }
 
-    /// <summary>
-    /// Which gas input feeds the sample.
-    /// </summary>
+    /// <summary>Which gas input feeds the sample.</summary>
     public enum MercurySampleGasInputState
     {
         Unknown = 0,
@@ -568,39 +450,29 @@ namespace CalroVex.InstrumentSupport
         Input1
     }
 
-    /// <summary>
-    /// Gas type of a gas source.
-    /// </summary>
+    /// <summary>Gas type of a gas source.</summary>
     public enum MercurySourceTwoGasType
     {
         Unknown = 0
     }
 
-    /// <summary>
-    /// Side of the balance a pan sits on.
-    /// </summary>
+    /// <summary>Side of the balance a pan sits on.</summary>
     public enum MercurySensorLocation
     {
         Reference = 0,
         Sample
     }
 
-    /// <summary>
-    /// Tare state of a pan.
-    /// </summary>
+    /// <summary>Tare state of a pan.</summary>
     public enum MercuryTareState
     {
         NeverTared = 0
     }
 
-    /// <summary>
-    /// Keys of the results files' metadata.
-    /// </summary>
+    /// <summary>Keys of the results files' metadata.</summary>
     public static class TAMetadataKeys
     {
-        /// <summary>
-        /// Keys of the metadata; their names are the keys' text.
-        /// </summary>
+        /// <summary>Keys of the metadata; their names are the keys' text.</summary>
         public enum MetadataEx
         {
             TempCalRows = 0,

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 namespace CalroVex.MercuryCommonHistoryService
 {
-    /// <summary>
-    /// What the user asked the history view to do with the chosen records.
-    /// </summary>
+    /// <summary>What the user asked the history view to do with the chosen records.</summary>
     public enum Actions
     {
         InsertToRunTest = 0,
@@ -15,22 +13,16 @@ namespace CalroVex.MercuryCommonHistoryService
         SendToDesignView
     }
 
-    /// <summary>
-    /// One entry of the run history: a results file.
-    /// </summary>
+    /// <summary>One entry of the run history: a results file.</summary>
     public class Record
     {
-        /// <summary>
-        /// Creates the entry of a results file.
-        /// </summary>
+        /// <summary>Creates the entry of a results file.</summary>
         public Record(string itemPath)
         {
             ItemPath = itemPath;
         }
 
-        /// <summary>
-        /// The path of the results file.
-        /// </summary>
+        /// <summary>The path of the results file.</summary>
         public string ItemPath { get; }
     }
 }

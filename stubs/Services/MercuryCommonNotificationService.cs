@@ -4,39 +4,29 @@ using System.Collections.Generic;
 
 namespace CalroVex.MercuryCommonNotificationService
 {
-    /// <summary>
-    /// Writes the instrument's debug log.
-    /// </summary>
+    /// <summary>Writes the instrument's debug log.</summary>
     public interface INotificationService
     {
-        /// <summary>
-        /// Logs a debug message.
-        /// </summary>
+        /// <summary>Logs a debug message.</summary>
         /// <param name="message">the message</param>
         /// <param name="showUser">true when the message is also meant for the user</param>
         /// <param name="exception">the exception the message is about, or null</param>
         void LogDebugMessage(string message, bool showUser, Exception exception);
 
-        /// <summary>
-        /// Logs that the user pressed a button.
-        /// </summary>
+        /// <summary>Logs that the user pressed a button.</summary>
         /// <param name="message">the message</param>
         /// <param name="showUser">true when the message is also meant for the user</param>
         /// <param name="exception">the exception the message is about, or null</param>
         void LogDebugButtonPressMessage(string message, bool showUser, Exception exception);
     }
 
-    /// <summary>
-    /// The notification service: keeps every logged line and writes it to the console.
-    /// </summary>
+    /// <summary>The notification service: keeps every logged line and writes it to the console.</summary>
     public class NotificationService : CalroVex.MercuryCommonNotificationService.INotificationService
     {
         private readonly object _lock = new object();
         private readonly List<string> _log = new List<string>();
 
-        /// <summary>
-        /// A copy of the logged lines, oldest first.
-        /// </summary>
+        /// <summary>A copy of the logged lines, oldest first.</summary>
         public List<string> Log
         {
             get
@@ -48,17 +38,13 @@ namespace CalroVex.MercuryCommonNotificationService
             }
         }
 
-        /// <summary>
-        /// Logs a debug message as "DEBUG: message" (with ": exception message" when there is one).
-        /// </summary>
+        /// <summary>Logs a debug message as "DEBUG: message" (with ": exception message" when there is one).</summary>
         public void LogDebugMessage(string message, bool showUser, Exception exception)
         {
             Add("DEBUG", message, exception);
         }
 
-        /// <summary>
-        /// Logs a button press as "BUTTON: message" (with ": exception message" when there is one).
-        /// </summary>
+        /// <summary>Logs a button press as "BUTTON: message" (with ": exception message" when there is one).</summary>
         public void LogDebugButtonPressMessage(string message, bool showUser, Exception exception)
         {
             Add("BUTTON", message, exception);

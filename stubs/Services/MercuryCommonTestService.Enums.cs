@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 namespace CalroVex.MercuryCommonTestService.Enums
 {
-    /// <summary>
-    /// Kinds of procedure segment.
-    /// </summary>
+    /// <summary>Kinds of procedure segment.</summary>
     public enum SegmentType
     {
         Script = 0,

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 namespace CalroVex.MercuryInstrumentService
 {
-    /// <summary>
-    /// Type of the instrument's thermocouples.
-    /// </summary>
+    /// <summary>Type of the instrument's thermocouples.</summary>
     public enum MercuryThermocoupleTypeEnum
     {
         mtcNone = 0,

@@ -11,65 +11,42 @@ using System.Windows.Threading;
 
 namespace CalroVex.MercurySDTTestService
 {
-    /// <summary>
-    /// The SDT's test service: the current test, the two queues, the tray and the standards.
-    /// </summary>
+    /// <summary>The SDT's test service: the current test, the two queues, the tray and the standards.</summary>
     public class SdtTestService : CalroVex.MercuryCommonTestService.ISdtTestService
     {
         private CalroVex.MercuryCommonTestService.IMercuryFunctions _triosPluginDelegate;
 
-        /// <summary>
-        /// Creates the service with an empty tray, empty queues, no standards and a new current test.
-        /// </summary>
+        /// <summary>Creates the service with an empty tray, empty queues, no standards and a new current test.</summary>
         public SdtTestService(CalroVex.MercuryCommonApplicationService.IUnitsService unitsService, CalroVex.InstrumentSupport.IMercuryInstrument instrument, CalroVex.MercuryCommonApplicationService.IApplicationService applicationService, CalroVex.MercuryCommonNotificationService.INotificationService notificationService, CalroVex.MercuryCommonSignalsService.ISignalsService signalsService)
         {
             Current = new CalroVex.MercurySDTTestService.SdtTest(this, Dispatcher.CurrentDispatcher, unitsService, instrument, applicationService, CalroVex.MercuryCommonTestService.MercuryTestStatus.NotStarted);
         }
 
-        /// <summary>
-        /// Raised when the current test changed.
-        /// </summary>
+        /// <summary>Raised when the current test changed.</summary>
         public event PropertyChangedEventHandler PropertyChanged;
 
-        /// <summary>
-        /// The test being edited.
-        /// </summary>
+        /// <summary>The test being edited.</summary>
         public CalroVex.MercuryCommonTestService.ITest Current { get; set; }
 
-        /// <summary>
-        /// The pans of the tray.
-        /// </summary>
+        /// <summary>The pans of the tray.</summary>
         public List<CalroVex.InstrumentSupport.TrayAndPans.IThermalPan> Tray { get; private set; } = new List<CalroVex.InstrumentSupport.TrayAndPans.IThermalPan>();
 
-        /// <summary>
-        /// The tests waiting to run, in order.
-        /// </summary>
+        /// <summary>The tests waiting to run, in order.</summary>
         public List<CalroVex.MercuryCommonTestService.ITest> Scheduled { get; } = new List<CalroVex.MercuryCommonTestService.ITest>();
 
-        /// <summary>
-        /// The tests that have run, in order.
-        /// </summary>
+        /// <summary>The tests that have run, in order.</summary>
         public List<CalroVex.MercuryCommonTestService.ITest> Completed { get; } = new List<CalroVex.MercuryCommonTestService.ITest>();
 
-        /// <summary>
-        /// The temperature and cell-constant standards.
-        /// </summary>
+        /// <summary>The temperature and cell-constant standards.</summary>
         public List<CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard> TemperatureStandardList { get; set; } = new List<CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard>();
 
-        /// <summary>
-        /// The heat-capacity standards.
-        /// </summary>
+        /// <summary>The heat-capacity standards.</summary>
         public List<CalroVex.InstrumentSupport.MercuryHeatCpStandard> HeatCpStandardsList { get; set; } = new List<CalroVex.InstrumentSupport.MercuryHeatCpStandard>();
 
-        /// <summary>
-        /// True while the tray's pans are being brought in line with the instrument.
-        /// </summary>
+        /// <summary>True while the tray's pans are being brought in line with the instrument.</summary>
         public bool IgnorePanChanges { get; set; }
 
-        /// <summary>
-        /// The instrument plug-in the service works for. Setting one fills the tray with the
-        /// plug-in's default tray.
-        /// </summary>
+        /// <summary>The instrument plug-in the service works for. Setting one fills the tray with the plug-in's default tray.</summary>
         public CalroVex.MercuryCommonTestService.IMercuryFunctions TriosPluginDelegate
         {
             get
@@ -86,10 +63,7 @@ namespace CalroVex.MercurySDTTestService
             }
         }
 
-        /// <summary>
-        /// Puts the test at the end of the queue (Scheduled or Completed), marks it with that status
-        /// and selects it.
-        /// </summary>
+        /// <summary>Puts the test at the end of the queue (Scheduled or Completed), marks it with that status and selects it.</summary>
         /// <exception cref="ArgumentException">the queue is neither Scheduled nor Completed</exception>
         public void AddToQueue(CalroVex.MercuryCommonTestService.MercuryTestStatus queue, CalroVex.MercuryCommonTestService.ITest test)
         {
@@ -114,9 +88,7 @@ namespace CalroVex.MercurySDTTestService
             test.IsSelected = true;
         }
 
-        /// <summary>
-        /// Unselects every test of the queues.
-        /// </summary>
+        /// <summary>Unselects every test of the queues.</summary>
         public void UnselectAll()
         {
             foreach (var test in Scheduled.Concat(Completed))
@@ -125,10 +97,7 @@ namespace CalroVex.MercurySDTTestService
             }
         }
 
-        /// <summary>
-        /// Makes the last selected test of the queues (Scheduled, then Completed) the current one,
-        /// if any is selected, and raises PropertyChanged for "Current".
-        /// </summary>
+        /// <summary>Makes the last selected test of the queues (Scheduled, then Completed) the current one, if any is selected, and raises PropertyChanged for "Current".</summary>
         public void NotifyCurrent()
         {
             var selected = Scheduled.Concat(Completed).LastOrDefault(x => x.IsSelected);
@@ -140,9 +109,7 @@ namespace CalroVex.MercurySDTTestService
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Current"));
         }
 
-        /// <summary>
-        /// Empties the queues and the tray and lets go of the plug-in.
-        /// </summary>
+        /// <summary>Empties the queues and the tray and lets go of the plug-in.</summary>
         public void Dispose()
         {
             Scheduled.Clear();
@@ -152,49 +119,32 @@ namespace CalroVex.MercurySDTTestService
         }
     }
 
-    /// <summary>
-    /// The SDT's procedure: segments, air cooling and the end-of-test delay.
-    /// </summary>
+    /// <summary>The SDT's procedure: segments, air cooling and the end-of-test delay.</summary>
     public class SdtProcedure : CalroVex.MercuryCommonTestService.ISdtProcedure
     {
-        /// <summary>
-        /// Creates a procedure with no segments, no air cooling and no delay, in °C.
-        /// </summary>
+        /// <summary>Creates a procedure with no segments, no air cooling and no delay, in °C.</summary>
         public SdtProcedure()
         {
             TemperatureUnits = "°C";
         }
 
-        /// <summary>
-        /// The segments, in the order they run.
-        /// </summary>
+        /// <summary>The segments, in the order they run.</summary>
         public ObservableCollection<CalroVex.MercuryCommonTestService.ISegment> Segments { get; } = new ObservableCollection<CalroVex.MercuryCommonTestService.ISegment>();
 
-        /// <summary>
-        /// True when the furnace is cooled with air at the end of the test.
-        /// </summary>
+        /// <summary>True when the furnace is cooled with air at the end of the test.</summary>
         public bool AirCoolEnable { get; set; }
 
-        /// <summary>
-        /// Air cooling goes on until the temperature is below this.
-        /// </summary>
+        /// <summary>Air cooling goes on until the temperature is below this.</summary>
         public CalroVex.MercuryCommonTestService.Model.ValidatableDouble CoolUntilTemperature { get; } = new CalroVex.MercuryCommonTestService.Model.ValidatableDouble();
 
-        /// <summary>
-        /// The units of the procedure's temperatures.
-        /// </summary>
+        /// <summary>The units of the procedure's temperatures.</summary>
         public string TemperatureUnits { get; set; }
 
-        /// <summary>
-        /// The wait at the end of the test, in minutes.
-        /// </summary>
+        /// <summary>The wait at the end of the test, in minutes.</summary>
         public CalroVex.MercuryCommonTestService.Model.ValidatableDouble EndOfTestDelay { get; } = new CalroVex.MercuryCommonTestService.Model.ValidatableDouble();
     }
 
-    /// <summary>
-    /// A test of the SDT, holding its values. It is written as key=value lines, one line for each
-    /// segment, and read back from them.
-    /// </summary>
+    /// <summary>A test of the SDT, holding its values. It is written as key=value lines, one line for each segment, and read back from them.</summary>
     public class SdtTest : CalroVex.MercuryCommonTestService.ISdtTest
     {
         private const string TemperatureKCellStandardKind = "TemperatureKCell";
@@ -202,10 +152,7 @@ namespace CalroVex.MercurySDTTestService
 
         private readonly CalroVex.MercurySDTTestService.SdtProcedure _procedure = new CalroVex.MercurySDTTestService.SdtProcedure();
 
-        /// <summary>
-        /// Creates an empty test with the status. The services are the ones the test works with;
-        /// the stand-in holds its values itself and needs none of them.
-        /// </summary>
+        /// <summary>Creates an empty test with the status. The services are the ones the test works with; the stand-in holds its values itself and needs none of them.</summary>
         public SdtTest(CalroVex.MercuryCommonTestService.ITestService testService, Dispatcher dispatcher, CalroVex.MercuryCommonApplicationService.IUnitsService unitsService, CalroVex.InstrumentSupport.IMercuryInstrument instrument, CalroVex.MercuryCommonApplicationService.IApplicationService applicationService, CalroVex.MercuryCommonTestService.MercuryTestStatus status)
         {
             Status = status;
@@ -216,133 +163,82 @@ namespace CalroVex.MercurySDTTestService
             SampleBName = "";
         }
 
-        /// <summary>
-        /// The queue the test is in.
-        /// </summary>
+        /// <summary>The queue the test is in.</summary>
         public CalroVex.MercuryCommonTestService.MercuryTestStatus Status { get; set; }
 
-        /// <summary>
-        /// True when the test is selected in its queue.
-        /// </summary>
+        /// <summary>True when the test is selected in its queue.</summary>
         public bool IsSelected { get; set; }
 
-        /// <summary>
-        /// The kind of test.
-        /// </summary>
+        /// <summary>The kind of test.</summary>
         public CalroVex.InstrumentSupport.MercuryProcedureType TestType { get; set; }
 
-        /// <summary>
-        /// The test's procedure (an SdtProcedure).
-        /// </summary>
+        /// <summary>The test's procedure (an SdtProcedure).</summary>
         public CalroVex.MercuryCommonTestService.IProcedure Procedure
         {
             get { return _procedure; }
         }
 
-        /// <summary>
-        /// The tray position of the sample pan.
-        /// </summary>
+        /// <summary>The tray position of the sample pan.</summary>
         public int SamplePanNumber { get; set; }
 
-        /// <summary>
-        /// The sample pan.
-        /// </summary>
+        /// <summary>The sample pan.</summary>
         public CalroVex.MercuryCommonTestService.Model.TestPan SamplePan { get; } = new CalroVex.MercuryCommonTestService.Model.TestPan();
 
-        /// <summary>
-        /// The type of the sample pan, with its description.
-        /// </summary>
+        /// <summary>The type of the sample pan, with its description.</summary>
         public CalroVex.InstrumentSupport.MercuryPanTypeInfo SelectedPanType
         {
             get { return new CalroVex.InstrumentSupport.MercuryPanTypeInfo(SamplePan.PanType); }
         }
 
-        /// <summary>
-        /// The calibration standard the test runs on (null when it runs on none).
-        /// </summary>
+        /// <summary>The calibration standard the test runs on (null when it runs on none).</summary>
         public CalroVex.InstrumentSupport.MercuryStandardBase Standard { get; set; }
 
-        /// <summary>
-        /// The identity of the automatic calibration the test belongs to (Guid.Empty when none).
-        /// </summary>
+        /// <summary>The identity of the automatic calibration the test belongs to (Guid.Empty when none).</summary>
         public Guid AutoCalibrationGuid { get; set; }
 
-        /// <summary>
-        /// The calibrations applied when the test ran.
-        /// </summary>
+        /// <summary>The calibrations applied when the test ran.</summary>
         public List<CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase> AppliedCalibrations { get; } = new List<CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase>();
 
-        /// <summary>
-        /// The temperature tolerance a verification run must meet, in °C.
-        /// </summary>
+        /// <summary>The temperature tolerance a verification run must meet, in °C.</summary>
         public double VerificationCriteriaTemperature { get; set; }
 
-        /// <summary>
-        /// The enthalpy tolerance a verification run must meet, in percent.
-        /// </summary>
+        /// <summary>The enthalpy tolerance a verification run must meet, in percent.</summary>
         public double VerificationCriteriaEnthalpy { get; set; }
 
-        /// <summary>
-        /// The operator's name.
-        /// </summary>
+        /// <summary>The operator's name.</summary>
         public string Operator { get; set; }
 
-        /// <summary>
-        /// The project's name.
-        /// </summary>
+        /// <summary>The project's name.</summary>
         public string Project { get; set; }
 
-        /// <summary>
-        /// The user's comments.
-        /// </summary>
+        /// <summary>The user's comments.</summary>
         public string Comments { get; set; }
 
-        /// <summary>
-        /// The full path of the test's results file.
-        /// </summary>
+        /// <summary>The full path of the test's results file.</summary>
         public string AbsoluteFilePath { get; set; }
 
-        /// <summary>
-        /// The tray position of the reference pan.
-        /// </summary>
+        /// <summary>The tray position of the reference pan.</summary>
         public int ReferencePanNumber { get; set; }
 
-        /// <summary>
-        /// The reference pan (the second sample's pan in dual-sample mode).
-        /// </summary>
+        /// <summary>The reference pan (the second sample's pan in dual-sample mode).</summary>
         public CalroVex.MercuryCommonTestService.Model.TestPan ReferencePan { get; } = new CalroVex.MercuryCommonTestService.Model.TestPan();
 
-        /// <summary>
-        /// The sample mass a calibration uses, in mg.
-        /// </summary>
+        /// <summary>The sample mass a calibration uses, in mg.</summary>
         public CalroVex.MercuryCommonTestService.Model.ValidatableDouble SampleMassCal { get; } = new CalroVex.MercuryCommonTestService.Model.ValidatableDouble();
 
-        /// <summary>
-        /// The reference mass a calibration uses, in mg.
-        /// </summary>
+        /// <summary>The reference mass a calibration uses, in mg.</summary>
         public CalroVex.MercuryCommonTestService.Model.ValidatableDouble ReferenceMassCal { get; } = new CalroVex.MercuryCommonTestService.Model.ValidatableDouble();
 
-        /// <summary>
-        /// The second sample's name in dual-sample mode.
-        /// </summary>
+        /// <summary>The second sample's name in dual-sample mode.</summary>
         public string SampleBName { get; set; }
 
-        /// <summary>
-        /// True when the test starts without waiting for the weight to settle.
-        /// </summary>
+        /// <summary>True when the test starts without waiting for the weight to settle.</summary>
         public bool SkipWeightStabilization { get; set; }
 
-        /// <summary>
-        /// True when the test uses calibrations made from runs rather than the default ones.
-        /// </summary>
+        /// <summary>True when the test uses calibrations made from runs rather than the default ones.</summary>
         public bool UseRunBasedCalibrations { get; set; }
 
-        /// <summary>
-        /// Writes the test as key=value lines (numbers in the invariant culture, line breaks and
-        /// backslashes in texts escaped), then one "Segment=type;value" line for each segment. The
-        /// standard is written as its kind and its bytes in hexadecimal. The applied calibrations,
-        /// the selection and a ramp's instrument form are not written.
-        /// </summary>
+        /// <summary>Writes the test as key=value lines (numbers in the invariant culture, line breaks and backslashes in texts escaped), then one "Segment=type;value" line for each segment. The standard is written as its kind and its bytes in hexadecimal. The applied calibrations, the selection and a ramp's instrument form are not written.</summary>
         public void WriteTo(TextWriter writer)
         {
             WriteValue(writer, "Status", Status.ToString());
@@ -384,10 +280,7 @@ namespace CalroVex.MercurySDTTestService
             }
         }
 
-        /// <summary>
-        /// Fills the test from the lines WriteTo wrote, reading to the end of the reader. The
-        /// segments are replaced by the ones read; keys it does not know are skipped.
-        /// </summary>
+        /// <summary>Fills the test from the lines WriteTo wrote, reading to the end of the reader. The segments are replaced by the ones read; keys it does not know are skipped.</summary>
         /// <exception cref="FormatException">a value cannot be read</exception>
         public void ReadFrom(TextReader reader)
         {
