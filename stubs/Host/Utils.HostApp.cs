@@ -11,8 +11,8 @@ using CalroVex.Utils.Interfaces;
 
 namespace CalroVex.Utils
 {
-    /// <summary>The host application: shows documents, keeps the variables handler and the tool windows. It has no window; the user interface's calls run inline on the caller's thread.</summary>
-    public class HostApp : MainApp, IDocViewApp, IVariablesApp, IToolWindowHost
+    /// <summary>The host application (also the plug-in's UI handler): shows documents, keeps the variables handler and the tool windows. It has no window; the user interface's calls run inline on the caller's thread.</summary>
+    public class HostApp : MainApp, IDocViewApp, IVariablesApp, IToolWindowHost, CalroVex.Sys.IUIHandler
     {
         /// <summary>Notification id of a file that could not be loaded.</summary>
         public const ushort FileNotLoadedMessageId = 10001;
