@@ -1371,16 +1371,14 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                         }
                                     }
                                     break;
-                                // The Closed state issues CloseFurnace and NotClosed issues
-                                // OpenFurnace. The opposite mapping may look expected, but this is
-                                // how the code works.
+                                // At rest, a press opens a closed furnace and closes an open one.
                                 case MercuryFurnacePositionState.Closed:
-                                    furnaceButtonState = "Close";
-                                    TheMercuryInstrument.PCU.CloseFurnace(b => { });
-                                    break;
-                                case MercuryFurnacePositionState.NotClosed:
                                     furnaceButtonState = "Open";
                                     TheMercuryInstrument.PCU.OpenFurnace(b => { });
+                                    break;
+                                case MercuryFurnacePositionState.NotClosed:
+                                    furnaceButtonState = "Close";
+                                    TheMercuryInstrument.PCU.CloseFurnace(b => { });
                                     break;
                             }
                         }

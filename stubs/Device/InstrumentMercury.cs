@@ -17,7 +17,7 @@ namespace CalroVex.InstrumentMercury
     {
     }
 
-    /// <summary>Creates the segments of a procedure from their ids. The stand-in has no base Mercury segments of its own: the base list is empty and every id is unknown to the base (CreateSegmentForId gives null); instrument factories derive from this one and add their segments.</summary>
+    /// <summary>Creates the segments of a procedure from their ids. The stand-in has no base Mercury segments of its own (the protocol stand-in declares only the three SDT segments, which the SDT factory adds itself): the base list is empty and every id is unknown to the base (CreateSegmentForId gives null); instrument factories derive from this one and add their segments.</summary>
     public class MercuryInstrumentItemSegmentFactory
     {
         /// <summary>A new list, on every call, of one instance of each segment this factory supports (none in the base).</summary>

@@ -74,7 +74,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes.Transducer
             RaiseTareItemsChanged();
         }
 
-        /// <summary>Tares each selected pan: its Tare becomes the reading of its beam and it is deselected; raises "TareItems". TareState is left as it is (the stand-in's MercuryTareState has no tared value yet).</summary>
+        /// <summary>Tares each selected pan: its Tare becomes the reading of its beam, it is Tared and deselected; raises "TareItems".</summary>
         public void StartTareCalibration()
         {
             foreach (SDTTareItem item in TareItems)
@@ -84,8 +84,16 @@ namespace CalroVex.InstrumentMercurySdt.Nodes.Transducer
                     continue;
                 }
                 item.Tare = item.SensorLocation == MercurySensorLocation.Sample ? SampleWeight : ReferenceWeight;
+                item.TareState = MercuryTareState.Tared;
                 item.SelectForTare = false;
             }
+            RaiseTareItemsChanged();
+        }
+
+        /// <summary>Takes the tare items the instrument reports; raises "TareItems".</summary>
+        public void SetTareItems(List<SDTTareItem> items)
+        {
+            TareItems = items;
             RaiseTareItemsChanged();
         }
 

@@ -91,7 +91,7 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
         List<int> GetExtendedSignals();
     }
 
-    /// <summary>The SDT power control unit. Open and close start a motion (InMotion); FinishMotion ends it at NotClosed (opening) or Closed (closing); StopMotion stops it part way, which leaves the furnace NotClosed.</summary>
+    /// <summary>The SDT power control unit. Open and close start a motion (InMotion); FinishMotion ends it at NotClosed (opening) or Closed (closing); StopMotion stops it part way (InMotion, Stopped).</summary>
     public class SDTPCUNode : CalroVex.InstrumentMercurySdt.Nodes.ISDTPCU
     {
         private Action<bool> _done;
@@ -113,6 +113,11 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
         /// <summary>The direction of the current (or last) motion.</summary>
         public MercuryMotionState FurnaceMotionState { get; private set; }
 
+        private bool Moving
+        {
+            get { return FurnacePositionState == MercuryFurnacePositionState.InMotion && FurnaceMotionState != MercuryMotionState.Stopped; }
+        }
+
         /// <summary>Starts opening; a motion under way is stopped first (its callback gets false).</summary>
         public void OpenFurnace(Action<bool> done)
         {
@@ -125,21 +130,21 @@ namespace CalroVex.InstrumentMercurySdt.Nodes
             StartMotion(MercuryMotionState.MovingClosed, done);
         }
 
-        /// <summary>Stops the motion under way, if any: the furnace is left NotClosed and the callback gets false.</summary>
+        /// <summary>Stops the motion under way, if any: the furnace is left part way (Stopped) and the callback gets false.</summary>
         public void StopMotion()
         {
-            if (FurnacePositionState != MercuryFurnacePositionState.InMotion)
+            if (!Moving)
             {
                 return;
             }
-            FurnacePositionState = MercuryFurnacePositionState.NotClosed;
+            FurnaceMotionState = MercuryMotionState.Stopped;
             EndMotion(false);
         }
 
         /// <summary>Ends the motion under way, if any, at its end position: NotClosed when opening, Closed when closing; the callback gets true.</summary>
         public void FinishMotion()
         {
-            if (FurnacePositionState != MercuryFurnacePositionState.InMotion)
+            if (!Moving)
             {
                 return;
             }

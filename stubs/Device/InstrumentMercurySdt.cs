@@ -91,7 +91,7 @@ namespace CalroVex.InstrumentMercurySdt
     }
 
     /// <summary>The SDT instrument stand-in: its nodes hold the state in memory and commands change it. It starts connected, with the furnace closed, no autosampler and no calibration held.</summary>
-    public class SDTInstrument : CalroVex.InstrumentSupport.ISDTInstrument
+    public partial class SDTInstrument : CalroVex.InstrumentSupport.ISDTInstrument
     {
         private const MercuryPanTypesEnum DefaultPanType = MercuryPanTypesEnum.Hermetic;
 
@@ -194,7 +194,7 @@ namespace CalroVex.InstrumentMercurySdt
         }
     }
 
-    /// <summary>The SDT test modes and who may choose them. Mode None stands for every test type (no mode filter).</summary>
+    /// <summary>The SDT test modes and who may choose them: Simultaneous every user level, All Tests (mode None: no mode filter) Sales and above.</summary>
     public static class SdtTestModes
     {
         private static readonly List<KeyValuePair<MercuryTestMode, string>> Modes = new List<KeyValuePair<MercuryTestMode, string>>
@@ -203,10 +203,10 @@ namespace CalroVex.InstrumentMercurySdt
             new KeyValuePair<MercuryTestMode, string>(MercuryTestMode.SimulReg, "Simultaneous")
         };
 
-        /// <summary>The modes open to the user level (every user level may choose each mode), in a new list.</summary>
+        /// <summary>The modes open to the user level, in a new list.</summary>
         public static List<KeyValuePair<MercuryTestMode, string>> GetModeList(ApplicationUserLevel userLevel)
         {
-            return new List<KeyValuePair<MercuryTestMode, string>>(Modes);
+            return Modes.Where(mode => mode.Key == MercuryTestMode.SimulReg || userLevel >= ApplicationUserLevel.Sales).ToList();
         }
     }
 

@@ -37,6 +37,9 @@ namespace CalroVex.InstrumentSupport
 
         /// <summary>A pan of the instrument's default pan type.</summary>
         CalroVex.InstrumentSupport.TrayAndPans.IThermalPan GetDefaultPanType();
+
+        /// <summary>Loads the test's procedure (returned) and gives the records of its run: the GET answers, then one data record a point of the data file.</summary>
+        IMercuryProcedure Run(CalroVex.MercuryCommonTestService.ITest test, string dataFile, out List<IMercuryRecord> records);
     }
 
     /// <summary>The SDT instrument.</summary>

@@ -67,7 +67,7 @@ namespace CalroVex.Utils
         /// <summary>Loads a results file (written by ResultsFile.Save) and opens it as a document of the application's instrument. Throws when the file cannot be loaded.</summary>
         public IAppDoc LoadFileSynchronous(DocumentType type, string fileName)
         {
-            return DocumentManager.Open(ResultsFile.Load(fileName));
+            return DocumentManager.Open(fileName);
         }
 
         /// <summary>Loads results files as documents, in the order of the names. A file that cannot be loaded is reported as an error notification and left out.</summary>
@@ -86,6 +86,47 @@ namespace CalroVex.Utils
                 }
             }
             return docs;
+        }
+
+        /// <summary>Imports tab-separated columns (first line: VariableLabel of each, then a line a point) into one zone of the instrument's import file, and opens it. InvalidDataException for a variable the instrument does not allow.</summary>
+        public ResultsFile ImportDataFile(string fileName)
+        {
+            var importer = (CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IInstrumentDataImportSupport)Instrument;
+            var lines = System.IO.File.ReadAllLines(fileName);
+            var variables = new List<Guid>();
+            foreach (var header in lines[0].Split('\t'))
+            {
+                var id = importer.AllowedVariablesForImport.Find(v => VariableLabel(v) == header);
+                if (id == Guid.Empty)
+                {
+                    throw new System.IO.InvalidDataException("Column '" + header + "' is not a variable the instrument imports");
+                }
+                variables.Add(id);
+            }
+
+            var file = importer.CreateResultsFileForImport();
+            var zone = file.AddZone(CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.ProcedureType.Custom);
+            variables.ForEach(zone.Matrix.AddVariable);
+            for (int line = 1; line < lines.Length; line++)
+            {
+                zone.Matrix.AddPoint();
+                var values = lines[line].Split('\t');
+                for (int column = 0; column < variables.Count; column++)
+                {
+                    zone.Matrix.SetValue(variables[column], line - 1, double.Parse(values[column], System.Globalization.CultureInfo.InvariantCulture));
+                }
+            }
+
+            importer.SetProcedureAndRampTypeForImport(zone, variables);
+            DocumentManager.Open(file);
+            return file;
+        }
+
+        /// <summary>A variable's import header: "Name (units)", or the name when it has none.</summary>
+        public static string VariableLabel(Guid id)
+        {
+            var variable = VariablesManager.Instance.FindVariable(id);
+            return variable.Units.Length == 0 ? variable.Name : variable.Name + " (" + variable.Units + ")";
         }
 
         /// <summary>The documents selected.</summary>
@@ -125,6 +166,26 @@ namespace CalroVex.Utils
             var doc = new ResultsDoc(results, _app.Instrument);
             Documents.Add(doc);
             return doc;
+        }
+
+        /// <summary>Loads a results file as a document of the application's instrument: the document is made before the file's sections are read, as the suite opens files.</summary>
+        public ResultsDoc Open(string path)
+        {
+            ResultsDoc doc = null;
+            ResultsFile.Load(path, results => doc = new ResultsDoc(results, _app.Instrument));
+            Documents.Add(doc);
+            SelectedDocuments.Add(doc);
+            return doc;
+        }
+
+        /// <summary>Saves a results file, first opening it as a document when it is none.</summary>
+        public void Save(ResultsFile results, string path)
+        {
+            if (results.Doc == null)
+            {
+                Open(results);
+            }
+            results.Save(path);
         }
 
         /// <summary>A copy of the selected documents.</summary>

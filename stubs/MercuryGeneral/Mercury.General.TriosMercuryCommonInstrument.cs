@@ -186,6 +186,18 @@ namespace CalroVex.Mercury.General
             return list;
         }
 
+        /// <summary>Clears a test's sample information (the suite's test reset).</summary>
+        public void ResetTestSampleInfo(CalroVex.MercuryCommonTestService.ITest test)
+        {
+            ClearTestsSampleInfo(test);
+        }
+
+        /// <summary>A new pan of the instrument's kind (the suite's tray editor's new pan).</summary>
+        public CalroVex.InstrumentSupport.TrayAndPans.IThermalPan CreatePan()
+        {
+            return CreateThermalPan();
+        }
+
         /// <summary>Puts a copy of a results file's test at the end of a queue. The sample information is kept only when populateSample is true. A file without a test sends nothing.</summary>
         /// <param name="queue">Scheduled (to run) or Completed (to design)</param>
         /// <param name="results">the results file whose test is sent</param>
@@ -225,16 +237,78 @@ namespace CalroVex.Mercury.General
             return new CalroVex.MercurySDTTestService.SdtTest(TheTestService, Dispatcher.CurrentDispatcher, TheUnitsService, TheMercuryInstrument, TheApplicationService, status);
         }
 
-        /// <summary>Handles a record the instrument sent during a run.</summary>
-        protected virtual void ProcessRecord(CalroVex.InstrumentSupport.IMercuryRecord r, CalroVex.CommonComponents.ResultsHandler.ResultsFile resultsFile = null, bool backupPoint = true)
+        /// <summary>Runs a test as the execution service does: the instrument loads it, a new results file gets header and zone, each record goes through ProcessRecord, the host saves the file (the test's AbsoluteFilePath).</summary>
+        public CalroVex.Mercury.General.ResultsFileMercury RunTest(CalroVex.MercuryCommonTestService.ITest test, string dataFile, string resultsPath)
         {
-            throw new NotImplementedException("STUBTODO");
+            List<CalroVex.InstrumentSupport.IMercuryRecord> records;
+            var procedure = TheMercuryInstrument.Run(test, dataFile, out records);
+            test.AbsoluteFilePath = Path.GetFullPath(resultsPath);
+            TheExecutionService.CurrentTest = test;
+            TheExecutionService.IsRunning = true;
+            try
+            {
+                _procedurePreamble = new CalroVex.InstrumentMercury.MercuryProcedurePreamble { Test_TestType = test.TestType, Test_ProcedureName = GetTestTypeName(test.TestType) };
+                _resultsFile = CreateNewResultsFile();
+                PopulateResultsHeader(_resultsFile, (CalroVex.InstrumentSupport.IInstrumentItem)procedure);
+                InitializeZone(procedure, _resultsFile);
+                records.ForEach(record => ProcessRecord(record, _resultsFile));
+                ((CalroVex.Utils.HostApp)CalroVex.Utils.MainApp.App).DocumentManager.Save(_resultsFile, test.AbsoluteFilePath);
+                return _resultsFile;
+            }
+            finally
+            {
+                TheExecutionService.IsRunning = false;
+            }
         }
 
-        /// <summary>Fills the header (the sample) of a run's results file.</summary>
+        /// <summary>Handles a record of a run: a GET record is added to the results file (the run's when none is given); a data record's values go into the last zone under the variables the signals service maps their ids to.</summary>
+        protected virtual void ProcessRecord(CalroVex.InstrumentSupport.IMercuryRecord r, CalroVex.CommonComponents.ResultsHandler.ResultsFile resultsFile = null, bool backupPoint = true)
+        {
+            var results = (CalroVex.Mercury.General.ResultsFileMercury)(resultsFile ?? _resultsFile);
+            var data = r as CalroVex.InstrumentSupport.MercuryDataRecord;
+            if (r is CalroVex.InstrumentSupport.MercuryGetRecord)
+            {
+                results.AddRecord(r);
+            }
+            else if (data != null)
+            {
+                var matrix = results[results.Count - 1].Matrix;
+                matrix.AddPoint();
+                for (int i = 0; i < data.SignalIds.Count; i++)
+                {
+                    var variable = TheSignalsService.GetVariableId(TheMercuryInstrument.GetInstrumentType, data.SignalIds[i]);
+                    if (variable != Guid.Empty)
+                    {
+                        matrix.AddVariable(variable);
+                        matrix.SetValue(variable, matrix.PointCount - 1, data.Values[i]);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Fills a run's results file from the current test: test, preamble, procedure, the sample (texts, pans; masses in mg times 1e-6) and the TestType scalar (the type's name).</summary>
         protected virtual void PopulateResultsHeader(CalroVex.CommonComponents.ResultsHandler.ResultsFile resultsFile, CalroVex.InstrumentSupport.IInstrumentItem procedure)
         {
-            throw new NotImplementedException("STUBTODO");
+            var results = (CalroVex.Mercury.General.ResultsFileMercury)resultsFile;
+            var test = TheExecutionService.CurrentTest;
+            var sdtTest = test as CalroVex.MercuryCommonTestService.ISdtTest;
+            results.TestObject = test;
+            results.ProcedurePreamble = _procedurePreamble;
+            results.InstrumentLayerProcedure = procedure as CalroVex.InstrumentSupport.IMercuryProcedure;
+            var sample = (CalroVex.ThermalCommon.SampleThermal)results.Sample;
+            sample.Name = test.SampleName;
+            sample.Notes = test.Comments;
+            sample.Project = test.Project;
+            sample.Operator = test.Operator;
+            sample.SamplePanNumber = test.SamplePanNumber;
+            sample.SamplePanMass = test.SamplePan.PanMass.DoubleValue * 1e-6;
+            sample.PanType = test.SelectedPanType.UserDescription;
+            if (sdtTest != null)
+            {
+                sample.ReferencePanNumber = sdtTest.ReferencePanNumber;
+                sample.ReferencePanMass = sdtTest.ReferencePan.PanMass.DoubleValue * 1e-6;
+            }
+            results.ScalarPool.MainBucket[CalroVex.ThermalCommon.ThermalScalarIds.TestType].SetValue(test.TestType.ToString());
         }
 
         /// <summary>Whether the test sequence goes on after a test: always in general.</summary>
@@ -243,15 +317,24 @@ namespace CalroVex.Mercury.General
             return true;
         }
 
-        /// <summary>Remembers the instrument's connection state.</summary>
+        /// <summary>Remembers the instrument's connection state; on line, loads the instrument's own views.</summary>
         public virtual void Connected(CalroVex.InstrumentSupport.InstrumentConnectionState state)
         {
             ConnectionState = state;
+            if (state == CalroVex.InstrumentSupport.InstrumentConnectionState.OnLine)
+            {
+                LoadInInstrumentSpecificUserViews();
+            }
         }
 
-        /// <summary>Handles an action of the history view; in general none is handled.</summary>
+        /// <summary>Handles an action of the history view: Open opens the records' results files as documents; the others are not handled in general.</summary>
         public virtual void TheHistoryService_HistoryEvent(CalroVex.MercuryCommonHistoryService.Actions action, List<CalroVex.MercuryCommonHistoryService.Record> records)
         {
+            var app = CalroVex.Utils.MainApp.App as CalroVex.Utils.IDocViewApp;
+            if (action == CalroVex.MercuryCommonHistoryService.Actions.Open && app != null)
+            {
+                app.LoadFilesSynchronous(CalroVex.Utils.DocumentType.RESULTS, records.ConvertAll(r => r.ItemPath).ToArray());
+            }
         }
 
         /// <summary>Whether the instrument provides the tool window: none in general.</summary>

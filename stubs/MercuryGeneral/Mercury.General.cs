@@ -400,10 +400,28 @@ namespace CalroVex.Mercury.General
             }
         }
 
-        /// <summary>Stores a record the instrument sent.</summary>
+        /// <summary>Stores a record the instrument sent; the GetProcedure answer (0x03000000) becomes InstrumentLayerProcedure.</summary>
         public virtual void AddRecord(CalroVex.InstrumentSupport.IMercuryRecord record)
         {
             Records.Add(record);
+            var get = record as CalroVex.InstrumentSupport.MercuryGetRecord;
+            if (get != null && get.Substatus == 0x03000000)
+            {
+                InstrumentLayerProcedure = ReadProcedure(get.Data.GetRange(4, get.Data.Count - 4));
+            }
+        }
+
+        /// <summary>Reads a procedure into the instrument's set-procedure command with the instrument's segment factory (else the base ones); InvalidDataException when it cannot, e.g. for an unknown segment id.</summary>
+        public CalroVex.InstrumentMercury.MercuryProcedure ReadProcedure(List<byte> bytes)
+        {
+            var procedure = GetDerivedSetProcedureCommand() ?? new CalroVex.InstrumentMercury.MercuryProcedure();
+            procedure.SegmentFactory = GetDerivedSegmentFactory() ?? procedure.SegmentFactory;
+            Exception error;
+            if (!procedure.FromBinary(bytes, InstrumentProtocolVersion, out error))
+            {
+                throw new System.IO.InvalidDataException(error.Message, error);
+            }
+            return procedure;
         }
 
         /// <summary>Creates the empty test that a stored test is read into (none in general).</summary>
@@ -416,6 +434,78 @@ namespace CalroVex.Mercury.General
         protected virtual CalroVex.Mercury.General.MercuryPrintHelper GetPrintHelper()
         {
             return new CalroVex.Mercury.General.MercuryPrintHelper(Doc);
+        }
+
+        /// <summary>The summary scalars: a new bucket that SetUniqueSummaryScalars fills.</summary>
+        public CalroVex.CommonComponents.General.ScalarBucket GetSummaryScalars()
+        {
+            var summary = new CalroVex.CommonComponents.General.ScalarBucket();
+            SetUniqueSummaryScalars(summary);
+            return summary;
+        }
+
+        /// <summary>Writes the "mercury" section (rows ProtocolVersion, CommonIDDVersion, Preamble and Procedure as Base64 bytes, then Record, substatus, Base64 data for each GET record) and the "test" section (the test's lines).</summary>
+        protected override void WriteSections(System.IO.TextWriter writer)
+        {
+            var rows = new List<string[]>
+            {
+                new[] { "ProtocolVersion", InstrumentProtocolVersion.ToString(CultureInfo.InvariantCulture) },
+                new[] { "CommonIDDVersion", InstrumentCommonIDDVersion.ToString(CultureInfo.InvariantCulture) }
+            };
+            if (ProcedurePreamble != null)
+            {
+                rows.Add(new[] { "Preamble", Convert.ToBase64String(ProcedurePreamble.ToBinary(InstrumentProtocolVersion).ToArray()) });
+            }
+            var procedure = InstrumentLayerProcedure as CalroVex.InstrumentSupport.IInstrumentItem;
+            if (procedure != null)
+            {
+                rows.Add(new[] { "Procedure", Convert.ToBase64String(procedure.ToBinary(InstrumentProtocolVersion).ToArray()) });
+            }
+            rows.AddRange(Records.OfType<CalroVex.InstrumentSupport.MercuryGetRecord>().Select(record => new[] { "Record", record.Substatus.ToString(CultureInfo.InvariantCulture), Convert.ToBase64String(record.Data.ToArray()) }));
+            WriteSection(writer, "mercury", rows);
+            if (TestObject != null)
+            {
+                var test = new System.IO.StringWriter();
+                TestObject.WriteTo(test);
+                WriteSection(writer, "test", test.ToString().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(line => new[] { line }));
+            }
+        }
+
+        /// <summary>Reads what WriteSections wrote: the records as they are (not through AddRecord), the test into CreateEmptyTestForDeserializing's test. InvalidDataException for a preamble or procedure that cannot be read.</summary>
+        protected override void ReadSections(IDictionary<string, List<string[]>> sections)
+        {
+            List<string[]> rows;
+            foreach (var row in sections.TryGetValue("mercury", out rows) ? rows : new List<string[]>())
+            {
+                switch (row[0])
+                {
+                    case "ProtocolVersion":
+                        InstrumentProtocolVersion = int.Parse(row[1], CultureInfo.InvariantCulture);
+                        break;
+                    case "CommonIDDVersion":
+                        InstrumentCommonIDDVersion = int.Parse(row[1], CultureInfo.InvariantCulture);
+                        break;
+                    case "Preamble":
+                        Exception error;
+                        ProcedurePreamble = new CalroVex.InstrumentMercury.MercuryProcedurePreamble();
+                        if (!ProcedurePreamble.FromBinary(new List<byte>(Convert.FromBase64String(row[1])), InstrumentProtocolVersion, out error))
+                        {
+                            throw new System.IO.InvalidDataException(error.Message, error);
+                        }
+                        break;
+                    case "Procedure":
+                        InstrumentLayerProcedure = ReadProcedure(new List<byte>(Convert.FromBase64String(row[1])));
+                        break;
+                    case "Record":
+                        Records.Add(new CalroVex.InstrumentSupport.MercuryGetRecord { Substatus = uint.Parse(row[1], CultureInfo.InvariantCulture), Data = new List<byte>(Convert.FromBase64String(row[2])) });
+                        break;
+                }
+            }
+            if (sections.TryGetValue("test", out rows))
+            {
+                TestObject = CreateEmptyTestForDeserializing();
+                TestObject?.ReadFrom(new System.IO.StringReader(string.Join("\n", rows.Select(row => row[0]))));
+            }
         }
     }
 

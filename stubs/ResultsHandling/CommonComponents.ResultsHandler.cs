@@ -164,8 +164,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
             get { return 0; }
         }
 
-        /// <summary>Loads a file that Save wrote: creates an object of the type named on the first line, reads the generic sections and then the derived class's sections (ReadSections), makes each zone's data consistent (MakeDataConsistent) and completes the reload (CompleteReloadData). FullFileName becomes the path.</summary>
-        public static ResultsFile Load(string path)
+        /// <summary>Loads a file that Save wrote: creates an object of the type named on the first line, gives it to attach (the host makes its document there), reads the generic sections and then the derived class's sections (ReadSections), makes each zone's data consistent (MakeDataConsistent) and completes the reload (CompleteReloadData). FullFileName becomes the path.</summary>
+        public static ResultsFile Load(string path, Action<ResultsFile> attach = null)
         {
             Dictionary<string, List<string[]>> sections;
             string typeName;
@@ -188,6 +188,7 @@ namespace CalroVex.CommonComponents.ResultsHandler
             }
 
             ResultsFile file = (ResultsFile)Activator.CreateInstance(type, true);
+            attach?.Invoke(file);
             lock (file.Key)
             {
                 file.ReadGenericSections(sections);

@@ -260,11 +260,12 @@ namespace CalroVex.InstrumentSupport
         T4P = 3
     }
 
-    /// <summary>Direction in which the furnace is moving.</summary>
+    /// <summary>Direction in which the furnace is moving, or Stopped part way.</summary>
     public enum MercuryMotionState
     {
         MovingOpen = 0,
-        MovingClosed
+        MovingClosed,
+        Stopped
     }
 
     /// <summary>Kind of test (the procedure's template).</summary>
@@ -453,7 +454,9 @@ namespace CalroVex.InstrumentSupport
     /// <summary>Gas type of a gas source.</summary>
     public enum MercurySourceTwoGasType
     {
-        Unknown = 0
+        Unknown = 0,
+        Nitrogen,
+        Air
     }
 
     /// <summary>Side of the balance a pan sits on.</summary>
@@ -466,7 +469,8 @@ namespace CalroVex.InstrumentSupport
     /// <summary>Tare state of a pan.</summary>
     public enum MercuryTareState
     {
-        NeverTared = 0
+        NeverTared = 0,
+        Tared
     }
 
     /// <summary>Keys of the results files' metadata.</summary>

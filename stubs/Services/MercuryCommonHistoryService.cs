@@ -10,7 +10,8 @@ namespace CalroVex.MercuryCommonHistoryService
         InsertToRunTest = 0,
         SendToRunTest,
         InsertToDesignView,
-        SendToDesignView
+        SendToDesignView,
+        Open
     }
 
     /// <summary>One entry of the run history: a results file.</summary>

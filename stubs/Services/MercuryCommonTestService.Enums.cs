@@ -10,6 +10,8 @@ namespace CalroVex.MercuryCommonTestService.Enums
         Script = 0,
         Ramp,
         Type1,
-        TGAGeneric
+        TGAGeneric,
+        Isothermal,
+        Equilibrate
     }
 }

@@ -15,6 +15,9 @@ namespace CalroVex.MercuryCommonTestService.Model
 
         /// <summary>The kind of segment.</summary>
         public CalroVex.MercuryCommonTestService.Enums.SegmentType Type { get; }
+
+        /// <summary>The segment as the instrument runs it (null when not set).</summary>
+        public CalroVex.InstrumentMercuryTypes.Segments.InstrumentItemSegment InstrumentItemSegment { get; set; }
     }
 
     /// <summary>A ramp segment, with the instrument's form of it.</summary>
@@ -25,9 +28,6 @@ namespace CalroVex.MercuryCommonTestService.Model
             : base(CalroVex.MercuryCommonTestService.Enums.SegmentType.Ramp)
         {
         }
-
-        /// <summary>The segment as the instrument runs it (null when not set).</summary>
-        public CalroVex.InstrumentMercuryTypes.Segments.InstrumentItemSegment InstrumentItemSegment { get; set; }
     }
 
     /// <summary>A dynamic ramped isothermal segment: its value is its start temperature as text.</summary>

@@ -46,6 +46,9 @@ namespace CalroVex.MercuryCommonTestService
         /// <summary>The enthalpy tolerance a verification run must meet, in percent.</summary>
         double VerificationCriteriaEnthalpy { get; set; }
 
+        /// <summary>The sample's name.</summary>
+        string SampleName { get; set; }
+
         /// <summary>The operator's name.</summary>
         string Operator { get; set; }
 

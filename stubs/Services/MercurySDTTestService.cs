@@ -156,6 +156,7 @@ namespace CalroVex.MercurySDTTestService
         public SdtTest(CalroVex.MercuryCommonTestService.ITestService testService, Dispatcher dispatcher, CalroVex.MercuryCommonApplicationService.IUnitsService unitsService, CalroVex.InstrumentSupport.IMercuryInstrument instrument, CalroVex.MercuryCommonApplicationService.IApplicationService applicationService, CalroVex.MercuryCommonTestService.MercuryTestStatus status)
         {
             Status = status;
+            SampleName = "";
             Operator = "";
             Project = "";
             Comments = "";
@@ -205,6 +206,9 @@ namespace CalroVex.MercurySDTTestService
         /// <summary>The enthalpy tolerance a verification run must meet, in percent.</summary>
         public double VerificationCriteriaEnthalpy { get; set; }
 
+        /// <summary>The sample's name.</summary>
+        public string SampleName { get; set; }
+
         /// <summary>The operator's name.</summary>
         public string Operator { get; set; }
 
@@ -238,7 +242,7 @@ namespace CalroVex.MercurySDTTestService
         /// <summary>True when the test uses calibrations made from runs rather than the default ones.</summary>
         public bool UseRunBasedCalibrations { get; set; }
 
-        /// <summary>Writes the test as key=value lines (numbers in the invariant culture, line breaks and backslashes in texts escaped), then one "Segment=type;value" line for each segment. The standard is written as its kind and its bytes in hexadecimal. The applied calibrations, the selection and a ramp's instrument form are not written.</summary>
+        /// <summary>Writes the test as key=value lines (numbers in the invariant culture, line breaks and backslashes in texts escaped), then one "Segment=type;values" line for each segment: a Type1's text, or its instrument form's numbers (Ramp: rate °C/min;final °C, Isothermal: minutes, Equilibrate: °C). The standard is written as its kind and its bytes in hexadecimal. The applied calibrations and the selection are not written.</summary>
         public void WriteTo(TextWriter writer)
         {
             WriteValue(writer, "Status", Status.ToString());
@@ -252,6 +256,7 @@ namespace CalroVex.MercurySDTTestService
             WriteValue(writer, "AutoCalibrationGuid", AutoCalibrationGuid.ToString());
             WriteValue(writer, "VerificationCriteriaTemperature", FormatNumber(VerificationCriteriaTemperature));
             WriteValue(writer, "VerificationCriteriaEnthalpy", FormatNumber(VerificationCriteriaEnthalpy));
+            WriteValue(writer, "SampleName", SampleName);
             WriteValue(writer, "Operator", Operator);
             WriteValue(writer, "Project", Project);
             WriteValue(writer, "Comments", Comments);
@@ -276,7 +281,10 @@ namespace CalroVex.MercurySDTTestService
             foreach (var segment in _procedure.Segments)
             {
                 var type1 = segment as CalroVex.MercuryCommonTestService.Model.SegmentType1;
-                WriteValue(writer, "Segment", segment.Type + ";" + (type1 == null ? "" : type1.Value));
+                var form = (segment as CalroVex.MercuryCommonTestService.Model.Segment)?.InstrumentItemSegment;
+                var bytes = form == null ? new byte[0] : form.ToBinary(0).ToArray();
+                var values = type1 != null ? type1.Value : string.Join(";", Enumerable.Range(0, bytes.Length / 4).Select(i => FormatNumber(BitConverter.ToSingle(bytes, 4 * i))));
+                WriteValue(writer, "Segment", segment.Type + ";" + values);
             }
         }
 
@@ -336,6 +344,9 @@ namespace CalroVex.MercurySDTTestService
                     break;
                 case "VerificationCriteriaEnthalpy":
                     VerificationCriteriaEnthalpy = ParseNumber(value);
+                    break;
+                case "SampleName":
+                    SampleName = value;
                     break;
                 case "Operator":
                     Operator = value;
@@ -416,16 +427,23 @@ namespace CalroVex.MercurySDTTestService
             var typeText = separator < 0 ? value : value.Substring(0, separator);
             var segmentValue = separator < 0 ? "" : value.Substring(separator + 1);
             var type = (CalroVex.MercuryCommonTestService.Enums.SegmentType)Enum.Parse(typeof(CalroVex.MercuryCommonTestService.Enums.SegmentType), typeText);
-
-            switch (type)
+            if (type == CalroVex.MercuryCommonTestService.Enums.SegmentType.Type1)
             {
-                case CalroVex.MercuryCommonTestService.Enums.SegmentType.Ramp:
-                    return new CalroVex.MercuryCommonTestService.Model.RampSegment();
-                case CalroVex.MercuryCommonTestService.Enums.SegmentType.Type1:
-                    return new CalroVex.MercuryCommonTestService.Model.SegmentType1 { Value = segmentValue };
-                default:
-                    return new CalroVex.MercuryCommonTestService.Model.Segment(type);
+                return new CalroVex.MercuryCommonTestService.Model.SegmentType1 { Value = segmentValue };
             }
+
+            var segment = type == CalroVex.MercuryCommonTestService.Enums.SegmentType.Ramp ? new CalroVex.MercuryCommonTestService.Model.RampSegment() : new CalroVex.MercuryCommonTestService.Model.Segment(type);
+            segment.InstrumentItemSegment = segmentValue.Length == 0 ? null
+                : type == CalroVex.MercuryCommonTestService.Enums.SegmentType.Ramp ? new CalroVex.InstrumentMercuryTypes.Segments.MercuryRampSegment()
+                : type == CalroVex.MercuryCommonTestService.Enums.SegmentType.Isothermal ? new CalroVex.InstrumentMercuryTypes.Segments.MercuryIsothermalSegment()
+                : type == CalroVex.MercuryCommonTestService.Enums.SegmentType.Equilibrate ? (CalroVex.InstrumentMercuryTypes.Segments.InstrumentItemSegment)new CalroVex.InstrumentMercuryTypes.Segments.MercuryEquilibrateSegment()
+                : null;
+            Exception error;
+            if (segment.InstrumentItemSegment != null && !segment.InstrumentItemSegment.FromBinary(segmentValue.Split(';').SelectMany(number => BitConverter.GetBytes((float)ParseNumber(number))).ToList(), 0, out error))
+            {
+                throw new FormatException("A segment's values cannot be read: " + value, error);
+            }
+            return segment;
         }
 
         private static void WritePan(TextWriter writer, string key, CalroVex.MercuryCommonTestService.Model.TestPan pan)
