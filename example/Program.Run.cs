@@ -37,9 +37,14 @@ namespace SdtHost
             }
             foreach (var scalar in results.ScalarPool.MainBucket.Scalars.Concat(results.GetSummaryScalars().Scalars))
             {
-                var field = typeof(ThermalScalarIds).GetFields().Concat(typeof(ScalarIds).GetFields()).FirstOrDefault(f => scalar.Id.Equals(f.GetValue(null)));
-                output.WriteLine("  {0} = {1}", field == null ? scalar.Id.ToString() : field.Name, scalar.GetString());
+                output.WriteLine("  {0} = {1}", ScalarName(scalar.Id), scalar.GetString());
             }
+        }
+
+        private static string ScalarName(Guid id)
+        {
+            var field = typeof(ThermalScalarIds).GetFields().Concat(typeof(ScalarIds).GetFields()).FirstOrDefault(f => id.Equals(f.GetValue(null)));
+            return field == null ? id.ToString() : field.Name;
         }
 
         /// <summary>Reads an SDT test from a test file (SdtTest.WriteTo's lines) and runs it through the instrument's RunTest.</summary>

@@ -79,8 +79,8 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
                 AppendParameter(parameters, CalroVex.ThermalResources.Properties.Resources.SamplePanType, sdtTest.SamplePan.UserStringPanType);
 
-                // The reference pan type row is filled from the sample pan's type string.
-                AppendParameter(parameters, CalroVex.ThermalResources.Properties.Resources.ReferencePanType, sdtTest.SamplePan.UserStringPanType);
+                // The reference pan type row is filled from the reference pan's type string.
+                AppendParameter(parameters, CalroVex.ThermalResources.Properties.Resources.ReferencePanType, sdtTest.ReferencePan.UserStringPanType);
 
                 string sampleMass = GetSampleWeight();
 

@@ -997,7 +997,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                         {
                             foreach (SDTDualDeltaTPoints point in dualDeltaTCommand.DualDeltaTList)
                             {
-                                items.Add(new[] { string.Format("{0} {1}", point.Temperature, Resources.DegreesC), string.Format("{0}, {1}", string.Format("{0} {1} {2}", "Delta T A", point.SampleDeltaT, Resources.uV), string.Format("{0} {1} {2}", "Delta T A", point.ReferenceDeltaT, Resources.uV)), "DegreesC" });
+                                items.Add(new[] { string.Format("{0} {1}", point.Temperature, Resources.DegreesC), string.Format("{0}, {1}", string.Format("{0} {1} {2}", "Delta T A", point.SampleDeltaT, Resources.uV), string.Format("{0} {1} {2}", "Delta T B", point.ReferenceDeltaT, Resources.uV)), "DegreesC" });
                             }
                             items.Add(new[] { Resources.GUID, dualDeltaTCommand.GUID.ToString(), "GUID" });
                         }
@@ -1486,9 +1486,8 @@ namespace CalroVex.InstrumentTriosMercurySDT
             if (record != null)
             {
                 Exception error;
-                // This parse hands FromBinary the whole record from index 0, header bytes
-                // included.
-                kCellResponse.FromBinary(record.Data.GetRange(0, record.Data.Count()), InstrumentProtocolVersion, out error);
+                // Like every other parse, this one skips the record's header.
+                kCellResponse.FromBinary(record.Data.GetRange(HeaderSizeWithoutComplement, record.Data.Count() - HeaderSizeWithoutComplement), InstrumentProtocolVersion, out error);
                 if (error == null)
                 {
                     if (kCellResponse.TemperatureTableList != null && kCellResponse.TemperatureTableList.Count > 0)

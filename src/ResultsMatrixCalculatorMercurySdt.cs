@@ -24,14 +24,6 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 defaultsList.AddVariable(0, ThermalVariableConstants.SampleTempRawC);
                 defaultsList.AddVariable(2, ThermalVariableConstants.HeatFlowDeltaTUV);
             }
-
-            // This block repeats the one above, so ramp type 4 adds the same two variables a
-            // second time.
-            if (rampTypeIn == 4)
-            {
-                defaultsList.AddVariable(0, ThermalVariableConstants.SampleTempRawC);
-                defaultsList.AddVariable(2, ThermalVariableConstants.HeatFlowDeltaTUV);
-            }
         }
 
         public override Scalar GetGraphTextItem(Guid scalarId)

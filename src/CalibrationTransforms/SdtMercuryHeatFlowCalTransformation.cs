@@ -505,9 +505,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                         double newTemp = _startTemperature + (50 * pointIndex);
                         uncalibratedResults.SetValue(ThermalVariableConstants.RefTempRawC, pointIndex, newTemp);
 
-                        // The uncalibrated baseline reuses the same interpolation as the scale at
-                        // the start of the window, sampled on the 50-degree grid.
-                        double deltaT = emptyMatrix.LinearInterpolate(0, 1, newTemp);
+                        // The uncalibrated baseline is the empty run's delta T (DeltaTColumn, not
+                        // column 1, experiment time), sampled on the 50-degree grid.
+                        double deltaT = emptyMatrix.LinearInterpolate(0, DeltaTColumn, newTemp);
                         uncalibratedResults.SetValue(SDTBaselineAnalysisVariables.UncalibratedTemperatureDifference, pointIndex, deltaT);
                     }
 

@@ -106,6 +106,9 @@ namespace CalroVex.InstrumentMercurySdt
             InstrumentProtocolVersion = 3;
         }
 
+        /// <summary>The serial number.</summary>
+        public string SerialNumber { get; set; } = "SDT0650-1234";
+
         /// <summary>The controller.</summary>
         public SDTCortexNode Cortex { get; private set; }
 

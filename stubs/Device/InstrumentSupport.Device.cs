@@ -32,6 +32,9 @@ namespace CalroVex.InstrumentSupport
         /// <summary>The kind of Mercury instrument.</summary>
         MercuryInstrumentTypes GetInstrumentType { get; }
 
+        /// <summary>The instrument's serial number (a run's results file carries it as "serialNumber" metadata).</summary>
+        string SerialNumber { get; }
+
         /// <summary>The instrument's log.</summary>
         CalroVex.InstrumentMercury.MercuryLogger Log { get; set; }
 

@@ -2,6 +2,7 @@
 // the application object, its document manager and its results documents.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
@@ -194,10 +195,32 @@ namespace CalroVex.Utils
             return new List<IAppDoc>(SelectedDocuments);
         }
 
-        /// <summary>Runs the analysis registered for the type on the documents.</summary>
+        /// <summary>Runs the analysis registered for the type ("Type" or "Type#CommitApply") on the documents: CanTransform, Transform, then each analysis file is saved beside the base file under the name it proposes and opened; with CommitApply its summaries' calibrations go to the instrument's controller. No document when refused.</summary>
         public IList<IAppDoc> Transform(IList<IAppDoc> docs, string type)
         {
-            throw new NotImplementedException("STUBTODO");
+            var parts = type.Split('#');
+            var transformation = CalroVex.CommonComponents.Analysis.AnalysisManager.Instance.GetTransformation(parts[0]);
+            var files = docs.Select(doc => ((IResultsDoc)doc).Results).ToList();
+            var opened = new List<IAppDoc>();
+            int baseFileIndex;
+            if (transformation == null || !transformation.CanTransform(files))
+            {
+                return opened;
+            }
+
+            foreach (var file in transformation.Transform(files, out baseFileIndex) ?? new List<ResultsFile>())
+            {
+                var basePath = files[baseFileIndex].FullFileName;
+                Save(file, System.IO.Path.Combine(System.IO.Path.GetDirectoryName(basePath), file.FullFileName.Replace("[override]", "") + System.IO.Path.GetExtension(basePath)));
+                opened.Add(file.Doc);
+                var summaries = (file as CalroVex.Mercury.General.ResultsFileMercuryCalAnalysis)?.AnalysisSummaries;
+                if (parts.Length > 1 && parts[1] == "CommitApply" && summaries != null)
+                {
+                    var cortex = (CalroVex.InstrumentMercurySdt.Nodes.SDTCortexNode)((CalroVex.Mercury.General.TriosMercuryCommonInstrument)_app.Instrument).TheMercuryInstrument.Cortex;
+                    summaries.Where(summary => summary.InstrumentResponse != null).ToList().ForEach(summary => cortex.ApplyCalibration(summary.InstrumentResponse));
+                }
+            }
+            return opened;
         }
     }
 

@@ -237,7 +237,7 @@ namespace CalroVex.Mercury.General
             return new CalroVex.MercurySDTTestService.SdtTest(TheTestService, Dispatcher.CurrentDispatcher, TheUnitsService, TheMercuryInstrument, TheApplicationService, status);
         }
 
-        /// <summary>Runs a test as the execution service does: the instrument loads it, a new results file gets header and zone, each record goes through ProcessRecord, the host saves the file (the test's AbsoluteFilePath).</summary>
+        /// <summary>Runs a test as the execution service does: the instrument loads it, a new results file gets header (the preamble carries the test's lines as its bytes) and zone, each record goes through ProcessRecord, the host saves the file (the test's AbsoluteFilePath).</summary>
         public CalroVex.Mercury.General.ResultsFileMercury RunTest(CalroVex.MercuryCommonTestService.ITest test, string dataFile, string resultsPath)
         {
             List<CalroVex.InstrumentSupport.IMercuryRecord> records;
@@ -247,7 +247,9 @@ namespace CalroVex.Mercury.General
             TheExecutionService.IsRunning = true;
             try
             {
-                _procedurePreamble = new CalroVex.InstrumentMercury.MercuryProcedurePreamble { Test_TestType = test.TestType, Test_ProcedureName = GetTestTypeName(test.TestType) };
+                var testText = new StringWriter();
+                test.WriteTo(testText);
+                _procedurePreamble = new CalroVex.InstrumentMercury.MercuryProcedurePreamble { Test_TestType = test.TestType, Test_ProcedureName = GetTestTypeName(test.TestType), Test_TestBytes = new List<byte>(System.Text.Encoding.UTF8.GetBytes(testText.ToString())) };
                 _resultsFile = CreateNewResultsFile();
                 PopulateResultsHeader(_resultsFile, (CalroVex.InstrumentSupport.IInstrumentItem)procedure);
                 InitializeZone(procedure, _resultsFile);
@@ -286,7 +288,7 @@ namespace CalroVex.Mercury.General
             }
         }
 
-        /// <summary>Fills a run's results file from the current test: test, preamble, procedure, the sample (texts, pans; masses in mg times 1e-6) and the TestType scalar (the type's name).</summary>
+        /// <summary>Fills a run's results file from the current test: test, preamble, procedure, the sample (texts, pans; masses in mg times 1e-6), the TestType scalar (the type's name) and the instrument's "serialNumber" metadata.</summary>
         protected virtual void PopulateResultsHeader(CalroVex.CommonComponents.ResultsHandler.ResultsFile resultsFile, CalroVex.InstrumentSupport.IInstrumentItem procedure)
         {
             var results = (CalroVex.Mercury.General.ResultsFileMercury)resultsFile;
@@ -309,6 +311,7 @@ namespace CalroVex.Mercury.General
                 sample.ReferencePanMass = sdtTest.ReferencePan.PanMass.DoubleValue * 1e-6;
             }
             results.ScalarPool.MainBucket[CalroVex.ThermalCommon.ThermalScalarIds.TestType].SetValue(test.TestType.ToString());
+            results.Metadata["serialNumber"] = TheMercuryInstrument.SerialNumber;
         }
 
         /// <summary>Whether the test sequence goes on after a test: always in general.</summary>

@@ -229,22 +229,69 @@ namespace CalroVex.Mercury.General
             };
         }
 
-        /// <summary>The endset temperature of the transition near the expected temperature (Curie standards), on the y variable against the x variable.</summary>
+        /// <summary>The endset of the step (falling, rising when isExothermDown) within 50 °C of the expected temperature (Curie standards), y against x: where the tangent at its steepest point crosses the line fitted to the window's last fifth. Window: LeftTemp, RightTemp (the expected temperature), RightTemp2.</summary>
         public double GetEndsetTemp(CalroVex.Mercury.General.ResultsFileMercury file, Guid yVariable, Guid xVariable, double expectedTemperature, bool isExothermDown)
         {
-            throw new NotImplementedException("STUBTODO");
+            var points = GetPoints(file, xVariable, yVariable).Where(p => Math.Abs(p[0] - expectedTemperature) <= 50).ToList();
+            LeftTemp = expectedTemperature - 50;
+            RightTemp = expectedTemperature;
+            RightTemp2 = expectedTemperature + 50;
+            double slope;
+            return TangentCrossing(points, isExothermDown ? 1 : -1, points.Count * 4 / 5, points.Count, out slope);
         }
 
-        /// <summary>The onset temperature of the melt, on the y variable against the x variable.</summary>
+        /// <summary>The onset of the melt (a dip, a peak when isExothermDown), y against x over the last zone: where the tangent at the steepest point of its leading edge crosses the line fitted to the first fifth. Window: LeftTemp to RightTemp.</summary>
         public double GetTempOnset(CalroVex.Mercury.General.ResultsFileMercury file, Guid yVariable, Guid xVariable, bool isExothermDown)
         {
-            throw new NotImplementedException("STUBTODO");
+            var points = GetPoints(file, xVariable, yVariable);
+            double slope;
+            return TangentCrossing(points, isExothermDown ? 1 : -1, 0, points.Count / 5, out slope);
         }
 
-        /// <summary>The enthalpy, onset temperature and onset slope of the melt, on the heat flow against the temperature.</summary>
+        /// <summary>The melt on the heat flow (mW) against the temperature: the enthalpy (J/g) is the peak's area over experiment time above the straight line from the first to the last point, per mg of sample; onset and its tangent's slope as GetTempOnset, in the peak's direction.</summary>
         public CalroVex.Mercury.General.TempCalKCellAnalysisResult GetEnthalpyAndTempOnset(CalroVex.Mercury.General.ResultsFileMercury file, Guid heatFlowVariable, Guid temperatureVariable)
         {
-            throw new NotImplementedException("STUBTODO");
+            var points = GetPoints(file, temperatureVariable, heatFlowVariable);
+            double[] first = points[0], last = points[points.Count - 1];
+            Func<double[], double> above = p => p[1] - first[1] - (last[1] - first[1]) * (p[2] - first[2]) / (last[2] - first[2]);
+            double area = 0, slope;
+            for (int i = 1; i < points.Count; i++)
+            {
+                area += (above(points[i]) + above(points[i - 1])) / 2 * (points[i][2] - points[i - 1][2]);
+            }
+            double onset = TangentCrossing(points, Math.Sign(area), 0, points.Count / 5, out slope);
+            return new CalroVex.Mercury.General.TempCalKCellAnalysisResult { Enthalpy = Math.Abs(area) / (((CalroVex.ThermalCommon.SampleThermal)file.Sample).SampleSize * 1e6), TemperatureOnset = onset, OnsetSlope = slope };
+        }
+
+        // The last zone's (x, y, experiment time) rows where x and y have values; the window is their x range.
+        private List<double[]> GetPoints(CalroVex.Mercury.General.ResultsFileMercury file, Guid xVariable, Guid yVariable)
+        {
+            var matrix = file[file.Count - 1].Matrix;
+            var points = Enumerable.Range(0, matrix.PointCount)
+                .Select(i => new[] { matrix.GetDouble(xVariable, i), matrix.GetDouble(yVariable, i), matrix.GetDouble(CalroVex.CommonComponents.Variables.VariableConstants.ExperimentTimeSeconds, i) })
+                .Where(p => !double.IsNaN(p[0]) && !double.IsNaN(p[1])).ToList();
+            LeftTemp = points[0][0];
+            RightTemp = RightTemp2 = points[points.Count - 1][0];
+            return points;
+        }
+
+        // Where the tangent at the steepest segment in the sign's direction (its slope given out) crosses the least-squares line of the points from..to-1.
+        private static double TangentCrossing(List<double[]> points, int sign, int from, int to, out double slope)
+        {
+            var line = new CalroVex.ThermalCommon.Analysis.Statistics();
+            points.Skip(from).Take(to - from).ToList().ForEach(p => line.AddPoint(p[0], p[1]));
+            int steepest = 0;
+            slope = 0;
+            for (int i = 1; i < points.Count; i++)
+            {
+                double segment = (points[i][1] - points[i - 1][1]) / (points[i][0] - points[i - 1][0]);
+                if (sign * segment > sign * slope)
+                {
+                    slope = segment;
+                    steepest = i;
+                }
+            }
+            return (line.Intercept - points[steepest][1] + slope * points[steepest][0]) / (slope - line.Slope);
         }
 
         private static List<double> GetLastZoneTemperatures(CalroVex.Mercury.General.ResultsFileMercury file)
@@ -434,6 +481,12 @@ namespace CalroVex.Mercury.General
         protected virtual CalroVex.Mercury.General.MercuryPrintHelper GetPrintHelper()
         {
             return new CalroVex.Mercury.General.MercuryPrintHelper(Doc);
+        }
+
+        /// <summary>Prints the file's report as the suite does: GetPrintHelper's BuildReport.</summary>
+        public string Print()
+        {
+            return GetPrintHelper().BuildReport();
         }
 
         /// <summary>The summary scalars: a new bucket that SetUniqueSummaryScalars fills.</summary>

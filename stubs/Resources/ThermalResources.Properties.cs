@@ -166,6 +166,9 @@ namespace CalroVex.ThermalResources.Properties
         /// <summary>Label of a calibration GUID.</summary>
         public static string GUID { get { return "GUID"; } }
 
+        /// <summary>File name of a heat capacity calibration; {0} is the serial number, {1} the time stamp.</summary>
+        public static string HeatCapacityCalFileNameTemplate { get { return "HeatCapacityCalibration_{0}_{1}"; } }
+
         /// <summary>File name of a heat flow calibration; {0} is the serial number, {1} the time stamp.</summary>
         public static string HeatFlowCalFileNameTemplate { get { return "HeatFlowCalibration_{0}_{1}"; } }
 

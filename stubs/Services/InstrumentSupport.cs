@@ -273,8 +273,7 @@ namespace CalroVex.InstrumentSupport
     {
         TempCalibration = 0,
         KCellCalibration,
-        MercuryProcedureTypePrecision,
-        MercuryProcedureTypeTGA,
+        MercuryProcedureTypeTGA = 3,
         HeatFlow,
         WeightCalibration,
         CpMDSC,
@@ -300,7 +299,11 @@ namespace CalroVex.InstrumentSupport
         Custom,
         Purge,
         Equilibrate,
-        SpecificHeatCapacityStepMethod_Calibration
+        SpecificHeatCapacityStepMethod_Calibration,
+
+        // Same value as HeatFlow: the heat-flow transform builds its baseline from the empty run (test type
+        // HeatFlow) through the baseline transform, which takes only Precision or TGA runs.
+        MercuryProcedureTypePrecision = HeatFlow
     }
 
     /// <summary>A temperature and cell-constant standard: a melting point with its enthalpy, or a Curie point (no enthalpy).</summary>

@@ -40,8 +40,12 @@ namespace CalroVex.MercuryCommonApplicationService
                 : fromEnvironment;
         }
 
-        /// <summary>The current user's level.</summary>
-        public CalroVex.PublicInterfaces.Utils.Enums.ApplicationUserLevel UserLevel { get; set; }
+        /// <summary>The current user's level: the host application's (MainApp.App.UserLevel; User while there is none).</summary>
+        public CalroVex.PublicInterfaces.Utils.Enums.ApplicationUserLevel UserLevel
+        {
+            get { return CalroVex.Utils.MainApp.App?.UserLevel ?? CalroVex.PublicInterfaces.Utils.Enums.ApplicationUserLevel.User; }
+            set { if (CalroVex.Utils.MainApp.App != null) CalroVex.Utils.MainApp.App.UserLevel = value; }
+        }
 
         /// <summary>The folder holding the instrument's files for all users.</summary>
         public string AllUsersInstrumentPath { get; set; }
