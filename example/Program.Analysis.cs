@@ -22,7 +22,7 @@ namespace SdtHost
             var analysis = Analyze(args[0], args.Skip(1).ToArray());
             if (analysis == null)
             {
-                output.WriteLine("Refused: {0}", ((IMercuryAutoCalSupportedTransformation)AnalysisManager.Instance.GetTransformation(TransformationType(args[0]))).LastResult);
+                output.WriteLine("Refused: {0}", ((IMercuryAutoCalSupportedTransformation)AnalysisManager.Instance.GetTransformation(TransformationType(args[0].Split('#')[0]))).LastResult);
                 return;
             }
             output.WriteLine("Saved {0}", analysis.FullFileName);
@@ -50,7 +50,8 @@ namespace SdtHost
 
         private static string TransformationType(string name)
         {
-            return typeof(MercurySdtTransformationTypes).GetField(name)?.GetValue(null) as string ?? name;
+            var type = name.Split('#')[0];
+            return (typeof(MercurySdtTransformationTypes).GetField(type)?.GetValue(null) as string ?? type) + name.Substring(type.Length);
         }
     }
 }

@@ -50,12 +50,18 @@ namespace SdtHost
         /// <summary>Reads an SDT test from a test file (SdtTest.WriteTo's lines) and runs it through the instrument's RunTest.</summary>
         public static ResultsFileMercury RunTest(string testFile, string dataFile, string resultsFile)
         {
+            return Instrument.RunTest(ReadTest(testFile), dataFile, resultsFile);
+        }
+
+        /// <summary>Reads an SDT test from a test file (SdtTest.WriteTo's lines).</summary>
+        public static SdtTest ReadTest(string testFile)
+        {
             var test = new SdtTest(Instrument.TheTestService, Dispatcher.CurrentDispatcher, Instrument.TheUnitsService, Instrument.TheMercuryInstrument, Instrument.TheApplicationService, MercuryTestStatus.Scheduled);
             using (var reader = new StreamReader(testFile))
             {
                 test.ReadFrom(reader);
             }
-            return Instrument.RunTest(test, dataFile, resultsFile);
+            return test;
         }
 
         /// <summary>Opens a results file as the suite does, through the host's document manager.</summary>

@@ -56,7 +56,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
         [InlineData(MercuryProcedureType.AutoSDTTemperatureControlParallel, false, ProcedureType.TemperatureRampIsothermHold, 103)]
         [InlineData(MercuryProcedureType.StdOpt_StdOptHighRes, false, ProcedureType.Custom, 4)]
         [InlineData(MercuryProcedureType.Purge, false, ProcedureType.Environment, RampType_Used.Ramp)]
-        [InlineData(MercuryProcedureType.HeatFlow, false, ProcedureType.TemperatureRampIsothermHold, RampType_Used.Ramp)]
+        [InlineData(MercuryProcedureType.Cp, false, ProcedureType.TemperatureRampIsothermHold, RampType_Used.Ramp)]
         public void EachTestTypeGetsItsZone(MercuryProcedureType type, bool curie, ProcedureType zoneType, int rampType)
         {
             var test = NewTest(type);

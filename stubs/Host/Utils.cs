@@ -139,6 +139,15 @@ namespace CalroVex.Utils
             }
         }
 
+        /// <summary>Forgets the kept notifications (the host's notification list cleared).</summary>
+        public static void Clear()
+        {
+            lock (_lock)
+            {
+                _notifications.Clear();
+            }
+        }
+
         /// <summary>Notifies without a dialog.</summary>
         /// <param name="level">level of the notification</param>
         /// <param name="id">notification id</param>

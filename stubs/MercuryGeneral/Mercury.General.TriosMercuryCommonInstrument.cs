@@ -263,6 +263,20 @@ namespace CalroVex.Mercury.General
             }
         }
 
+        /// <summary>Runs tests one after another as the execution service does: after each run, CurrentTest is the next test (null after the last) and ContinueSequence takes the finished test; false stops the queue.</summary>
+        public void RunSequence(IList<CalroVex.MercuryCommonTestService.ITest> tests, IList<string> dataFiles, IList<string> resultsPaths)
+        {
+            for (int i = 0; i < tests.Count; i++)
+            {
+                RunTest(tests[i], dataFiles[i], resultsPaths[i]);
+                TheExecutionService.CurrentTest = i + 1 < tests.Count ? tests[i + 1] : null;
+                if (!ContinueSequence(tests[i]))
+                {
+                    return;
+                }
+            }
+        }
+
         /// <summary>Handles a record of a run: a GET record is added to the results file (the run's when none is given); a data record's values go into the last zone under the variables the signals service maps their ids to.</summary>
         protected virtual void ProcessRecord(CalroVex.InstrumentSupport.IMercuryRecord r, CalroVex.CommonComponents.ResultsHandler.ResultsFile resultsFile = null, bool backupPoint = true)
         {

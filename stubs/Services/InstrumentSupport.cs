@@ -288,14 +288,9 @@ namespace CalroVex.InstrumentSupport
         StepAhead_StepAheadHighResModulated,
         Ramp_RampHighResModulated,
         StdOpt_StdOptHighResModulated,
-        AutoCalHighTempHeatFlow,
         AutoSDTTemperatureControlHigh,
         AutoSDTTemperatureControlLow,
-        AutoCalLowTempHeatFlow,
-        AutoBaseline,
         AutoHeatCap,
-        AutoSDTTemperatureControl,
-        AutoSDTTemperatureControlParallel,
         Custom,
         Purge,
         Equilibrate,
@@ -303,7 +298,20 @@ namespace CalroVex.InstrumentSupport
 
         // Same value as HeatFlow: the heat-flow transform builds its baseline from the empty run (test type
         // HeatFlow) through the baseline transform, which takes only Precision or TGA runs.
-        MercuryProcedureTypePrecision = HeatFlow
+        MercuryProcedureTypePrecision = HeatFlow,
+
+        // An auto-calibration runs its tests under its own type, which its transform must take: weight takes
+        // WeightCalibration, heat flow HeatFlow, baseline Precision or TGA (HeatFlow is taken: the zone and auto-cal
+        // switches need distinct labels).
+        AutoCalHighTempHeatFlow = WeightCalibration,
+        AutoCalLowTempHeatFlow = HeatFlow,
+        AutoBaseline = MercuryProcedureTypeTGA,
+
+        // The temperature transform takes TempCalibration or KCellCalibration: two of the four types, those not given
+        // an automated-calibration zone (nor are manual runs); the one with a Curie case (a Curie point has no
+        // enthalpy) is the temperature calibration. High and Low keep their own values and are refused.
+        AutoSDTTemperatureControl = TempCalibration,
+        AutoSDTTemperatureControlParallel = KCellCalibration
     }
 
     /// <summary>A temperature and cell-constant standard: a melting point with its enthalpy, or a Curie point (no enthalpy).</summary>
