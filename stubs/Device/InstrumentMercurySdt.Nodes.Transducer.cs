@@ -1,4 +1,4 @@
-// Stand-in for the suite's CalroVex.InstrumentMercurySdt.Nodes.Transducer library (not in this repository): only the members the plug-in uses.
+// Stand-in for the SDT instrument (a device; not in this repository), part of the suite's CalroVex.InstrumentMercurySdt.Nodes.Transducer library: the transducer node.
 // The transducer holds its tare items and its two beam readings in plain fields that commands change.
 using System;
 using System.Collections.Generic;

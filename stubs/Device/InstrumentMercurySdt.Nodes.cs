@@ -1,4 +1,4 @@
-// Stand-in for the suite's CalroVex.InstrumentMercurySdt.Nodes library (not in this repository): only the members the plug-in uses.
+// Stand-in for the SDT instrument (a device; not in this repository), part of the suite's CalroVex.InstrumentMercurySdt.Nodes library: the cortex, PCU and autosampler nodes.
 // The nodes hold their state in plain fields that commands change; no threads, no timers.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
-// Stand-in for the suite's CalroVex.InstrumentMercurySdt library (not in this repository): only the members the plug-in uses.
+// Stand-in for the suite's CalroVex.InstrumentMercurySdt library (not in this repository), with SDTInstrument, the stand-in
+// for the SDT instrument itself (a device): only the members the plug-in uses.
 // Layout of SDTSetupSectionData (this stand-in's own, little-endian): ProcedureID (16 bytes), SamplePanNumberToLoad
 // (Int32), ReferencePanNumberToLoad (Int32), MercuryPanType (Int32), SkipWeightStabilization (bool), AirCoolEnable
 // (bool), CoolUntilTemperature (Single), EndOfRunDelay (Single).
