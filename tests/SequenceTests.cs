@@ -65,7 +65,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
         // A finished test the host gives no results file for: without a document-view application the calibration
         // stops after its first status; with one, it reports that there are no results.
         [Theory]
-        [InlineData(true, "[Status] 10834: Auto Cal:Weight calibration \"No results found!\"")]
+        [InlineData(true, "[Status] 10834: Auto Cal:Weight Calibration \"No results found!\"")]
         [InlineData(false, "[Debug] 0: MainApp as IDocViewApp is null! Not completing AutoCalibration")]
         public void WithoutResultsTheCalibrationStops(bool host, string last)
         {

@@ -1,37 +1,16 @@
-using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
-using CalroVex.CommonComponents.Analysis;
 using CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms;
 using CalroVex.InstrumentSupport;
-using CalroVex.Mercury.General.AutoCalClasses;
-using CalroVex.Mercury.General.Transformations;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.MercuryCommonNotificationService;
-using CalroVex.ThermalCommon.Calibration;
 using CalroVex.ThermalResources.Properties;
-using CalroVex.Utils;
-using CalroVex.Utils.Interfaces;
-using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.ThermalCommon;
 
 namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
 {
     /// <summary>
     /// Autocal class for Heat Flow calibration
     /// </summary>
-    [ExcludeFromCodeCoverage]
-    public class HeatFlowAutoCal : AutoCal
+    public class HeatFlowAutoCal : SdtTransformAutoCal
     {
-        /// <summary>
-        /// Notification id for application status messages
-        /// </summary>
-        private const ushort AppStatusMessageId = 10834;
-
-        /// <summary>
-        /// Notification id for a failed transformation
-        /// </summary>
-        private const ushort TransformFailedMessageId = 10830;
-
         /// <summary>
         /// Default Constructor
         /// </summary>
@@ -39,109 +18,10 @@ namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
         /// <param name="executionService">ExecutionService</param>
         /// <param name="guid">the Guid of the calibration procedure, to be used to limit num of runs to 1 per day per procedure</param>
         /// <param name="logger">Logger for debug purposes</param>
-        public HeatFlowAutoCal(IMercuryInstrument instrument, IExecutionService executionService, System.Guid guid, 
-                                INotificationService logger = null) : 
-            base(instrument, executionService, guid, logger)
+        public HeatFlowAutoCal(IMercuryInstrument instrument, IExecutionService executionService, System.Guid guid,
+                                INotificationService logger = null) :
+            base(instrument, executionService, guid, logger, MercurySdtTransformationTypes.HeatFlow, Resources.TransformationNameHeatFlowCalibration)
         {
-        }
-
-        /// <summary>
-        /// Does the heat flow calibration
-        /// </summary>
-        public override void DoCalibration()
-        {
-            // The status shows before any check, so it appears even when the calibration later
-            // stops.
-            MainAppNotify.NotifyNoDialog(CalroVex.PublicInterfaces.Utils.Enums.NotificationLevel.Status, 
-                                        AppStatusMessageId,
-                                        string.Format(CalroVex.ThermalResources.Properties.Resources.AutoCalibration, 
-                                        string.Format(CalroVex.ThermalResources.Properties.Resources.Analyzing, 
-                                        Resources.TransformationNameHeatFlowCalibration)));
-
-            // Without a document view application there is no document manager, so the run ends
-            // with only a debug message.
-            IDocViewApp docViewApp = MainApp.App as IDocViewApp;
-            if (docViewApp == null)
-            {
-                MainAppNotify.NotifyNoDialogDebug("MainApp as IDocViewApp is null! Not completing AutoCalibration");
-                return;
-            }
-
-            IDocumentManager docManager = docViewApp.DocumentManager;
-            List<IAppDoc> resultsDocsList = new List<IAppDoc>();
-            foreach (ResultsFile resultsFile in ResultsFiles)
-            {
-                resultsDocsList.Add(resultsFile.Doc);
-            }
-
-            AutoCalResult autoCalResult;
-
-            if (resultsDocsList.Count > 0)
-            {
-                // A missing Heat Flow transformation throws instead of notifying the user.
-                IMercuryTransformationBase transformation
-                    = (IMercuryTransformationBase)AnalysisManager.Instance.GetTransformation(MercurySdtTransformationTypes.HeatFlow);
-
-                if (transformation == null)
-                {
-                    throw new System.Exception("No Heat Flow Transformation registered with plugin instrument");
-                }
-
-                // CanTransform checks the results first; when it refuses, its LastResult is shown
-                // as the reason.
-                if (transformation.CanTransform(ResultsFiles, out autoCalResult))
-                {
-                    // The "#CommitApply" suffix asks the document manager to commit and apply the
-                    // heat flow result.
-                    IList<IAppDoc> transformResults = docManager.Transform(resultsDocsList, MercurySdtTransformationTypes.HeatFlow + "#CommitApply");
-                    // An empty result list counts as a failed transformation.
-                    if (transformResults.Count > 0)
-                    {
-                        MainAppNotify.NotifyNoDialog(
-                            CalroVex.PublicInterfaces.Utils.Enums.NotificationLevel.Status, 
-                            AppStatusMessageId,
-                            string.Format(CalroVex.ThermalResources.Properties.Resources.AutoCalibration, 
-                            string.Format(CalroVex.ThermalResources.Properties.Resources.Successfull, 
-                            Resources.TransformationNameHeatFlowCalibration)));
-                    }
-                    else
-                    {
-                        MainAppNotify.NotifyDialog(CalroVex.PublicInterfaces.Utils.Enums.NotificationLevel.Warning, 
-                                                    TransformFailedMessageId, 
-                                                    string.Format(CalroVex.ThermalResources.Properties.Resources.AutoCalFailed, 
-                                                    AutoCalStates.GetLocalizedAutoCalResult(
-                                                        ((IMercuryAutoCalSupportedTransformation)transformation).LastResult)));
-                    }
-                }
-                else
-                {
-                    // A rejected dataset is reported under the status id, not the
-                    // failed-transformation id.
-                    MainAppNotify.NotifyDialog(
-                        CalroVex.PublicInterfaces.Utils.Enums.NotificationLevel.Warning, 
-                        AppStatusMessageId,
-                        string.Format(CalroVex.ThermalResources.Properties.Resources.AutoCalFailed, 
-                        AutoCalStates.GetLocalizedAutoCalResult(((IMercuryAutoCalSupportedTransformation)transformation).LastResult)));
-                }
-            }
-            else
-            {
-                // No collected results is reported only as a status message.
-                MainAppNotify.NotifyNoDialog(CalroVex.PublicInterfaces.Utils.Enums.NotificationLevel.Status, 
-                AppStatusMessageId,
-                "Auto Cal:Heat Flow calibration \"No results found!\"");
-            }
-        }
-
-        /// <summary>
-        /// Does Heat Flow validation.
-        /// Not implemented - we assume besides the date constraint, validation always returns true.
-        /// </summary>
-        /// <returns>Validation always returns true</returns>
-        public override bool DoValidation()
-        {
-            // Always accepts, so only CanTransform in DoCalibration can reject the data.
-            return true;
         }
     }
 }
