@@ -199,7 +199,7 @@ namespace CalroVex.Utils
         public IList<IAppDoc> Transform(IList<IAppDoc> docs, string type)
         {
             var parts = type.Split('#');
-            var transformation = CalroVex.CommonComponents.Analysis.AnalysisManager.Instance.GetTransformation(parts[0]);
+            var transformation = CalroVex.CommonComponents.Analysis.AnalysisManager.Instance.GetTransformation(parts[0]) as CalroVex.Mercury.General.Transformations.MercuryTransformationBase;
             var files = docs.Select(doc => ((IResultsDoc)doc).Results).ToList();
             var opened = new List<IAppDoc>();
             int baseFileIndex;

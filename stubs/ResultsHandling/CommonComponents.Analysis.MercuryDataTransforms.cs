@@ -1,11 +1,9 @@
 // Stand-in for the suite's CalroVex.CommonComponents.Analysis.MercuryDataTransforms library (not in this repository): only the members the plug-in uses.
 using System;
-using System.Collections.Generic;
-using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.CommonComponents.Analysis.MercuryDataTransforms
 {
-    /// <summary>The suite's analysis that adds a TGA temperature signal. The plug-in only registers it, so the stand-in carries only its type; it accepts no files.</summary>
+    /// <summary>The suite's analysis that adds a TGA temperature signal. The plug-in only registers it, so the stand-in carries only its type.</summary>
     public class AddTGATemperatureTransformation : ITransformation
     {
         /// <summary>The type name it is registered under.</summary>
@@ -15,19 +13,6 @@ namespace CalroVex.CommonComponents.Analysis.MercuryDataTransforms
         public string Type
         {
             get { return TypeName; }
-        }
-
-        /// <summary>Always false: the stand-in does not carry the analysis.</summary>
-        public bool CanTransform(List<ResultsFile> results)
-        {
-            return false;
-        }
-
-        /// <summary>Makes no files: the stand-in does not carry the analysis.</summary>
-        public List<ResultsFile> Transform(List<ResultsFile> results, out int baseFileIndex)
-        {
-            baseFileIndex = 0;
-            return new List<ResultsFile>();
         }
     }
 }

@@ -10,12 +10,6 @@ namespace CalroVex.CommonComponents.Analysis
     {
         /// <summary>The name the transformation is registered and asked for under.</summary>
         string Type { get; }
-
-        /// <summary>Whether the transformation can run on these files.</summary>
-        bool CanTransform(List<ResultsFile> results);
-
-        /// <summary>Runs the transformation and returns the files it makes.</summary>
-        List<ResultsFile> Transform(List<ResultsFile> results, out int baseFileIndex);
     }
 
     /// <summary>The registry of the analyses (transformations), by type name.</summary>
