@@ -66,9 +66,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
         {
             var simultaneous = Program.TestTypes("SimulReg", "User");
             Assert.Equal(6, simultaneous.Count);
-            Assert.Equal(25, Program.TestTypes("None", "Service").Count);
+            Assert.Equal(21, Program.TestTypes("None", "Service").Count);
             Assert.Equal(Program.TestTypes("None", "Service").Where(t => t.Key != MercuryProcedureType.InitializeTransducer), Program.TestTypes("None", "Sales"));
-            Assert.Equal(25, Program.TestTypes().Count);
+            Assert.Equal(21, Program.TestTypes().Count);
 
             Program.Sampling(new[] { "Dual" }, null);
 

@@ -235,13 +235,9 @@ namespace CalroVex.InstrumentMercurySdt
             new TestTypeEntry(MercuryProcedureType.HeatFlow, "Heat Flow Calibration", MercuryTestMode.None, ApplicationUserLevel.User),
             new TestTypeEntry(MercuryProcedureType.WeightCalibration, "Weight Calibration", MercuryTestMode.None, ApplicationUserLevel.User),
             new TestTypeEntry(MercuryProcedureType.AutoBaseline, "Baseline Calibration", MercuryTestMode.None, ApplicationUserLevel.User),
-            new TestTypeEntry(MercuryProcedureType.AutoCalHighTempHeatFlow, "High Temperature Heat Flow Calibration", MercuryTestMode.None, ApplicationUserLevel.User),
-            new TestTypeEntry(MercuryProcedureType.AutoCalLowTempHeatFlow, "Low Temperature Heat Flow Calibration", MercuryTestMode.None, ApplicationUserLevel.User),
             new TestTypeEntry(MercuryProcedureType.AutoHeatCap, "Heat Capacity Calibration", MercuryTestMode.None, ApplicationUserLevel.User),
-            new TestTypeEntry(MercuryProcedureType.AutoSDTTemperatureControl, "Temperature Control Calibration", MercuryTestMode.None, ApplicationUserLevel.User),
             new TestTypeEntry(MercuryProcedureType.AutoSDTTemperatureControlHigh, "High Temperature Control Calibration", MercuryTestMode.None, ApplicationUserLevel.User),
             new TestTypeEntry(MercuryProcedureType.AutoSDTTemperatureControlLow, "Low Temperature Control Calibration", MercuryTestMode.None, ApplicationUserLevel.User),
-            new TestTypeEntry(MercuryProcedureType.AutoSDTTemperatureControlParallel, "Parallel Temperature Control Calibration", MercuryTestMode.None, ApplicationUserLevel.User),
             new TestTypeEntry(MercuryProcedureType.SpecificHeatCapacityStepMethod_Calibration, "Specific Heat Capacity Step Calibration", MercuryTestMode.None, ApplicationUserLevel.User),
             new TestTypeEntry(MercuryProcedureType.InitializeTransducer, "Initialize Transducer", MercuryTestMode.None, ApplicationUserLevel.Service)
         };

@@ -116,12 +116,6 @@ namespace CalroVex.ThermalCommon.Analysis
             }
         }
 
-        /// <summary>The number of columns.</summary>
-        public int ColumnCount
-        {
-            get { return _columnCount; }
-        }
-
         /// <summary>The number of rows (points).</summary>
         public int RowCount
         {
