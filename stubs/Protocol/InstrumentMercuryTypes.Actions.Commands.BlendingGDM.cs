@@ -44,23 +44,9 @@ namespace CalroVex.InstrumentMercuryTypes.Actions.Commands.BlendingGDM
         }
     }
 
-    /// <summary>Answer to GetGas04Type: the gas on input 4.</summary>
-    public class MercuryBlendingGDMGetGas4TypeResponse : InstrumentItemBase
+    /// <summary>Answer to GetGas04Type: the type of gas 4, with the fields of the gas 3 answer.</summary>
+    public class MercuryBlendingGDMGetGas4TypeResponse : MercuryBlendingGDMGetGas3TypeResponse
     {
-        /// <summary>The gas type on input 4.</summary>
-        public MercurySourceTwoGasType GasType { get; set; }
-
-        /// <summary>Writes GasType.</summary>
-        protected override void Write(BinaryWriter writer, int protocolVersion)
-        {
-            writer.Write((int)GasType);
-        }
-
-        /// <summary>Reads GasType.</summary>
-        protected override void Read(BinaryReader reader, int protocolVersion)
-        {
-            GasType = (MercurySourceTwoGasType)reader.ReadInt32();
-        }
     }
 
     /// <summary>Answer to GetSampleFlowRate: the total sample flow and how it is blended from two channels.</summary>

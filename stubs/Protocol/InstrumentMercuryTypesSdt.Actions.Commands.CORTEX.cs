@@ -284,38 +284,9 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         }
     }
 
-    /// <summary>Answer to GetFurnaceRoomTempCalibration: the furnace room temperature calibration.</summary>
-    public class SDTCmdGetFurnaceRoomTempResponse : InstrumentItemBase
+    /// <summary>Answer to GetFurnaceRoomTempCalibration: the furnace room temperature calibration, with the fields of the room temperature one.</summary>
+    public class SDTCmdGetFurnaceRoomTempResponse : SDTCmdGetRoomTempResponse
     {
-        /// <summary>The identifier of the calibration; Guid.Empty when none was applied.</summary>
-        public Guid GUID { get; set; }
-
-        /// <summary>When the calibration was applied; DateTime.MinValue when the instrument gave no time.</summary>
-        public DateTime TimeApplied { get; set; } = DateTime.MinValue;
-
-        /// <summary>The temperature measured, in °C.</summary>
-        public float MeasuredTemperature { get; set; }
-
-        /// <summary>The correct temperature, in °C.</summary>
-        public float CorrectTemperature { get; set; }
-
-        /// <summary>Writes GUID, TimeApplied, MeasuredTemperature, CorrectTemperature.</summary>
-        protected override void Write(BinaryWriter writer, int protocolVersion)
-        {
-            ProtocolBinary.WriteGuid(writer, GUID);
-            ProtocolBinary.WriteDateTime(writer, TimeApplied);
-            writer.Write(MeasuredTemperature);
-            writer.Write(CorrectTemperature);
-        }
-
-        /// <summary>Reads GUID, TimeApplied, MeasuredTemperature, CorrectTemperature.</summary>
-        protected override void Read(BinaryReader reader, int protocolVersion)
-        {
-            GUID = ProtocolBinary.ReadGuid(reader);
-            TimeApplied = ProtocolBinary.ReadDateTime(reader);
-            MeasuredTemperature = reader.ReadSingle();
-            CorrectTemperature = reader.ReadSingle();
-        }
     }
 
     /// <summary>Answer to GetHeatFlowCalibration: the heat flow calibration.</summary>
@@ -345,23 +316,9 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX
         }
     }
 
-    /// <summary>Answer to GetInitialReferenceWeight: the reference (sample B) weight at the start.</summary>
-    public class SDTCmdGetInitialRefWeightResponse : InstrumentItemBase
+    /// <summary>Answer to GetInitialReferenceWeight: the initial reference weight, with the fields of the initial sample weight.</summary>
+    public class SDTCmdGetInitialRefWeightResponse : SDTCmdGetInitialWeightResponse
     {
-        /// <summary>The weight, in mg.</summary>
-        public float Weight_mg { get; set; }
-
-        /// <summary>Writes Weight_mg.</summary>
-        protected override void Write(BinaryWriter writer, int protocolVersion)
-        {
-            writer.Write(Weight_mg);
-        }
-
-        /// <summary>Reads Weight_mg.</summary>
-        protected override void Read(BinaryReader reader, int protocolVersion)
-        {
-            Weight_mg = reader.ReadSingle();
-        }
     }
 
     /// <summary>Answer to GetInitialWeight: the sample weight at the start.</summary>

@@ -14,23 +14,9 @@ namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer
         GetRefPreWeighData = 0x04000001
     }
 
-    /// <summary>Answer to GetRefPreWeighData: the reference (sample B) pre-weigh reading.</summary>
-    public class SDTTransducerGetRefPreWeighDataResponse : InstrumentItemBase
+    /// <summary>Answer to GetRefPreWeighData: the reference pre-weigh reading, with the fields of the sample one.</summary>
+    public class SDTTransducerGetRefPreWeighDataResponse : SDTTransducerGetSamplePreWeighDataResponse
     {
-        /// <summary>The weight read, in mg.</summary>
-        public float WeightReading { get; set; }
-
-        /// <summary>Writes WeightReading.</summary>
-        protected override void Write(BinaryWriter writer, int protocolVersion)
-        {
-            writer.Write(WeightReading);
-        }
-
-        /// <summary>Reads WeightReading.</summary>
-        protected override void Read(BinaryReader reader, int protocolVersion)
-        {
-            WeightReading = reader.ReadSingle();
-        }
     }
 
     /// <summary>Answer to GetSamplePreWeighData: the sample pre-weigh reading.</summary>

@@ -616,7 +616,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return line.Split('\t').Select(UnescapeField).ToArray();
         }
 
-        private static string EscapeField(string field)
+        /// <summary>The field with backslash, tab, line breaks and '[' escaped by a backslash, so it stays one field of one row.</summary>
+        public static string EscapeField(string field)
         {
             StringBuilder builder = new StringBuilder();
             foreach (char c in field ?? "")
@@ -647,7 +648,8 @@ namespace CalroVex.CommonComponents.ResultsHandler
             return builder.ToString();
         }
 
-        private static string UnescapeField(string field)
+        /// <summary>The field EscapeField escaped, restored.</summary>
+        public static string UnescapeField(string field)
         {
             StringBuilder builder = new StringBuilder();
             for (int index = 0; index < field.Length; index++)

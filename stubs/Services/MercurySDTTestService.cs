@@ -303,7 +303,7 @@ namespace CalroVex.MercurySDTTestService
                 }
 
                 var key = line.Substring(0, separator);
-                var value = Unescape(line.Substring(separator + 1));
+                var value = CalroVex.CommonComponents.ResultsHandler.ResultsFile.UnescapeField(line.Substring(separator + 1));
                 ReadValue(key, value);
             }
         }
@@ -471,7 +471,7 @@ namespace CalroVex.MercurySDTTestService
 
         private static void WriteValue(TextWriter writer, string key, string value)
         {
-            writer.WriteLine(key + "=" + Escape(value ?? ""));
+            writer.WriteLine(key + "=" + CalroVex.CommonComponents.ResultsHandler.ResultsFile.EscapeField(value));
         }
 
         private static string FormatNumber(double value)
@@ -482,41 +482,6 @@ namespace CalroVex.MercurySDTTestService
         private static double ParseNumber(string value)
         {
             return double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
-        }
-
-        private static string Escape(string value)
-        {
-            return value.Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n");
-        }
-
-        private static string Unescape(string value)
-        {
-            var builder = new StringBuilder(value.Length);
-            for (var i = 0; i < value.Length; i++)
-            {
-                var c = value[i];
-                if (c == '\\' && i + 1 < value.Length)
-                {
-                    i++;
-                    switch (value[i])
-                    {
-                        case 'n':
-                            builder.Append('\n');
-                            break;
-                        case 'r':
-                            builder.Append('\r');
-                            break;
-                        default:
-                            builder.Append(value[i]);
-                            break;
-                    }
-                }
-                else
-                {
-                    builder.Append(c);
-                }
-            }
-            return builder.ToString();
         }
 
         private static string ToHex(List<byte> bytes)
