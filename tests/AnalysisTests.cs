@@ -65,7 +65,10 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             Assert.Equal(11, ecurve.PointCount);
             Assert.Equal(25 * ThermalUtils.CalculateSdtHeatCapacity(300) / 6 / ((multiple - 1) * 0.4), ecurve.GetDouble(ThermalVariableConstants.MercurySDT_HeatFlowCalibration_ECurve, 4), 9);
             Assert.Equal(invalid, ((ResultsFileMercurySdtCalAnalysis)analysis).InvalidDeltaTSignal);
-            Assert.Equal(new[] { "SdtCalData", "SdtCalData", "SdtCpCalData" }, analysis.AnalysisSummaries.Select(s => s.GetType().Name));
+            // The baseline and heat-flow summaries only: the E-curve zone is no Cp table, so the instrument holds none.
+            Assert.Equal(new[] { "SdtCalData", "SdtCalData" }, analysis.AnalysisSummaries.Select(s => s.GetType().Name));
+            Assert.NotNull(_instrument.CreateCalSummaryFromInstrument(CalibrationTypes.HeatFlow));
+            Assert.Null(_instrument.CreateCalSummaryFromInstrument(CalibrationTypes.SpecificHeatCapacity));
         }
 
         [Fact]
@@ -167,7 +170,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
 
         private ResultsFileMercuryCalAnalysis HeatFlow(double multiple)
         {
-            return SdtHost.Program.Analyze("HeatFlow", Run(HeatFlowRun), Run("TestType=HeatFlow\nSamplePan=1;Hermetic;50;25\nSegment=Ramp;10;600", column: (id, t) => id == 91 ? multiple * Column(id, t) : Column(id, t)));
+            return SdtHost.Program.Analyze("HeatFlow#CommitApply", Run(HeatFlowRun), Run("TestType=HeatFlow\nSamplePan=1;Hermetic;50;25\nSegment=Ramp;10;600", column: (id, t) => id == 91 ? multiple * Column(id, t) : Column(id, t)));
         }
 
         // Signal values at temperature t (10 °C/min from 50 °C): time, temperatures, delta Ts, heat flows, weight, raw and dual beams.

@@ -65,7 +65,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
 
         [Theory]
         [InlineData(HeatFlow, "HeatFlow", "empty-pan sapphire")]
-        [InlineData(SpecificHeatCapacity, "HeatFlow", "empty-pan sapphire")]
+        [InlineData(SpecificHeatCapacity, "HeatCap", "sapphire")]
         [InlineData(TemperatureControl, "TempCal", "indium-kcell")]
         [InlineData(Temperature, "TempCal", "indium-temp")]
         public void SummariesReadBackAndCloneEqual(CalibrationTypes type, string analysis, string runs)

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace CalroVex.InstrumentSupport
 {
-    /// <summary>Calibration kinds. One kind goes by several names in the plug-in (the name a transform asks for, the response's own type, the log's name): those names share one value. The SDT-only kinds lie between SdtTransitionEnergy and SdtCpCalibrationParallel.</summary>
+    /// <summary>Calibration kinds. One kind goes by several names in the plug-in (the name a transform asks for, the response's own type, the log's name): those names share one value. The SDT-only kinds lie between SdtTransitionEnergy and SdtCpCalibrationParallel. HeatCapacitySapphire, which the heat-flow analysis asks for, has a value of its own that no summary is built for: that analysis's zone 0 is no Cp table.</summary>
     public enum CalibrationTypes
     {
         HeatFlow = 0,
@@ -29,7 +29,6 @@ namespace CalroVex.InstrumentSupport
         SDTTemperatureCalibration = Temperature,
         SpecificHeatCapacity = 5,
         RevCp = SpecificHeatCapacity,
-        HeatCapacitySapphire = SpecificHeatCapacity,
         Pressure = 6,
         ControlAtmosphere = 7,
         SdtTransitionEnergy = 8,
@@ -38,7 +37,8 @@ namespace CalroVex.InstrumentSupport
         SdtCpCalibrationParallel = 11,
         CryoCp = 12,
         TemperatureKcell = 13,
-        Voltage = 14
+        Voltage = 14,
+        HeatCapacitySapphire = 15
     }
 
     /// <summary>Kinds of calibration standard (IndiumStandard is another name of Indium).</summary>
