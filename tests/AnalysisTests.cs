@@ -31,6 +31,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
         private static readonly Dictionary<string, MercuryStandardBase> Standards = new Dictionary<string, MercuryStandardBase>
         {
             { "Cp", new MercuryHeatCpStandard(DefaultStandardsEnum.Sapphire, "Sapphire", 1000f, 0f, new Dictionary<float, float> { { 0f, 1f }, { 1000f, 2f } }) },
+            { "Cp to 500", new MercuryHeatCpStandard(DefaultStandardsEnum.Sapphire, "Sapphire", 500f, 0f, new Dictionary<float, float> { { 0f, 1f }, { 500f, 1.5f } }) },
+            { "Cp from 700", new MercuryHeatCpStandard(DefaultStandardsEnum.Sapphire, "Sapphire", 1000f, 700f, new Dictionary<float, float> { { 700f, 1.7f }, { 1000f, 2f } }) },
             { "Indium", new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Indium, "Indium", 156.6f, 28.71f) },
             { "Nickel", new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Nickel, "Nickel", 358f, true) }
         };
@@ -110,16 +112,21 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             Assert.Single(analysis.AnalysisSummaries);
         }
 
-        // Heat flow = 0.8 x 20 mg x 1/6 °C/s x the standard's Cp (1 + T/1000 J/g/°C).
-        [Fact]
-        public void HeatCapacityFactorIsTheStandardsCpOverTheMeasuredCp()
+        // Heat flow = 0.8 x 20 mg x 1/6 °C/s x the standard's Cp (1 + T/1000 J/g/°C), after a hold of 0 or 600 s at 50 °C; the grid ends with the run or the standard's table.
+        [Theory]
+        [InlineData("Cp", 0, 600f)]
+        [InlineData("Cp", 100, 600f)]
+        [InlineData("Cp to 500", 0, 500f)]
+        public void HeatCapacityFactorIsTheStandardsCpOverTheMeasuredCp(string standard, int hold, float last)
         {
-            var analysis = SdtHost.Program.Analyze("HeatCap", Run("TestType=AutoHeatCap\nSamplePan=1;Hermetic;50;20\nStd=Cp", column: (id, t) => id == 141 ? 0.8 * 20 / 6 * (1 + t / 1000) : Column(id, t)));
+            var analysis = SdtHost.Program.Analyze("HeatCap", Run("TestType=AutoHeatCap\nSamplePan=1;Hermetic;50;20\nStd=" + standard, points: 551 + hold,
+                column: (id, t) => id == 141 ? 0.8 * 20 / 6 * (1 + Math.Max(50, t - hold) / 1000) : id == 103 ? Math.Max(50, t - hold) : Column(id, t)));
 
-            Assert.Equal(Enumerable.Repeat(1.25, 12), analysis[0].Matrix.GetDoubles(ThermalVariableConstants.HeatCapacityCalFactor, 0, 12, true).Select(v => Math.Round(v, 9)));
+            int rows = (int)(last - 50) / 50 + 1;
+            Assert.Equal(Enumerable.Repeat(1.25, rows), analysis[0].Matrix.GetDoubles(ThermalVariableConstants.HeatCapacityCalFactor, 0, analysis[0].Matrix.PointCount, true).Select(v => Math.Round(v, 9)));
             var table = ((SDTCmdGetRevHeatCapacityCalibrationResponse)analysis.AnalysisSummaries.Single().InstrumentResponse).RevHeatCapacityTable;
-            Assert.Equal(1.25f, table[11].Cp, 5);
-            Assert.Equal(600f, table[11].Temp);
+            Assert.Equal(1.25f, table[rows - 1].Cp, 5);
+            Assert.Equal(last, table[rows - 1].Temp);
         }
 
         [Theory]
@@ -141,6 +148,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
         [InlineData("HeatCap", "TestType=AutoHeatCap\nSamplePan=1;Hermetic;50;20", All, AutoCalResult.NotValidAnalysisType)]
         [InlineData("HeatCap", "TestType=AutoHeatCap\nStd=Cp", All, AutoCalResult.MissingSampleInformation)]
         [InlineData("HeatCap", "TestType=AutoHeatCap\nSamplePan=1;Hermetic;50;20\nStd=Cp", "54 103", AutoCalResult.MissingChannels)]
+        [InlineData("HeatCap", "TestType=AutoHeatCap\nSamplePan=1;Hermetic;50;20\nStd=Cp from 700", All, AutoCalResult.InsufficientData)]
         public void RefusalsTellTheirResult(string type, string tests, string signals, AutoCalResult expected)
         {
             // A signal list ending in "x" records 150 points (to 199 °C).

@@ -69,16 +69,22 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
         /// <summary>
         /// Every run is of a Cp standard, has a sample size and one zone holding temperature, heat
-        /// flow and time.
+        /// flow and time, and the 50 degree grid has a range: from the latest first temperature of
+        /// the runs and of their standards' tables up to the earliest last one, which is higher.
         /// </summary>
         public override bool CanTransform(List<ResultsFile> results)
         {
             if (!base.CanTransform(results))
+            {
                 return false;
+            }
 
+            _startTemperature = double.MinValue;
+            _stopTemperature = double.MaxValue;
             foreach (ResultsFileMercurySDT file in results)
             {
-                if (!(file.TestObject?.Standard is MercuryHeatCpStandard))
+                MercuryHeatCpStandard standard = file.TestObject?.Standard as MercuryHeatCpStandard;
+                if (standard == null)
                 {
                     LastResult = AutoCalResult.NotValidAnalysisType;
                     return false;
@@ -95,28 +101,43 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                     LastResult = AutoCalResult.MissingChannels;
                     return false;
                 }
+
+                TAMatrix runMatrix = new TAMatrix(file[0].Matrix, _requiredSignals, true);
+                if (runMatrix.RowCount == 0 || standard.UserCpValues.Count == 0)
+                {
+                    LastResult = AutoCalResult.InsufficientData;
+                    return false;
+                }
+                _startTemperature = Math.Max(_startTemperature, Math.Max(runMatrix[0, 0], standard.UserCpValues.Keys.Min()));
+                _stopTemperature = Math.Min(_stopTemperature, Math.Min(runMatrix[0, runMatrix.RowCount - 1], standard.UserCpValues.Keys.Max()));
+            }
+
+            if (_startTemperature >= _stopTemperature)
+            {
+                LastResult = AutoCalResult.InsufficientData;
+                return false;
             }
 
             return true;
         }
 
         /// <summary>
-        /// Makes the heat capacity calibration analysis file from the runs: zone 0 holds, on a
-        /// 50 degree grid of the first run's temperature, the standard's Cp over the Cp the runs
-        /// measure (heat flow over sample mass times mean heating rate), averaged over the runs.
+        /// Makes the heat capacity calibration analysis file from the runs: zone 0 holds, on the
+        /// 50 degree grid, the standard's Cp over the Cp the runs measure, averaged over the runs.
         /// </summary>
         public override List<ResultsFile> Transform(List<ResultsFile> results, out int baseFileIndex)
         {
             baseFileIndex = 0;
             if (!CanTransform(results))
+            {
                 return null;
+            }
 
-            var runs = results.Select(file => new TAMatrix(file[0].Matrix, _requiredSignals, true)).ToList();
-            // Sample mg times heating rate (degrees per second over the whole run) of each run.
-            var massTimesRate = runs.Select((run, i) => ((SampleThermal)results[i].Sample).SampleSize * 1e6
-                * (run[0, run.RowCount - 1] - run[0, 0]) / (run[2, run.RowCount - 1] - run[2, 0])).ToList();
-            _startTemperature = runs[0][0, 0];
-            _stopTemperature = runs[0][0, runs[0].RowCount - 1];
+            var runMatrices = new List<TAMatrix>();
+            foreach (ResultsFile file in results)
+            {
+                runMatrices.Add(new TAMatrix(file[0].Matrix, _requiredSignals, true));
+            }
 
             var analysisFile = new ResultsFileMercurySdtCalAnalysis();
             var zone = analysisFile.AddZone(ProcedureType.MercuryCalTemp);
@@ -126,12 +147,18 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             zone.Matrix.AddVariable(ThermalVariableConstants.HeatCapacityCalFactor);
             int pointCount = (int)((_stopTemperature - _startTemperature) / TemperatureStepSize) + 1;
             zone.Matrix.AddPoint(pointCount);
-            for (int j = 0; j < pointCount; j++)
+            for (int pointIndex = 0; pointIndex < pointCount; pointIndex++)
             {
-                double temperature = _startTemperature + TemperatureStepSize * j;
-                zone.Matrix.SetValue(VariableConstants.Temperature, j, temperature);
-                zone.Matrix.SetValue(ThermalVariableConstants.HeatCapacityCalFactor, j, runs.Select((run, i) =>
-                    StandardCp((MercuryHeatCpStandard)((ResultsFileMercury)results[i]).TestObject.Standard, temperature) * massTimesRate[i] / run.LinearInterpolate(0, 1, temperature)).Average());
+                double temperature = _startTemperature + TemperatureStepSize * pointIndex;
+                double factorSum = 0;
+                for (int runIndex = 0; runIndex < results.Count; runIndex++)
+                {
+                    var file = (ResultsFileMercury)results[runIndex];
+                    double sampleMilligrams = ((SampleThermal)file.Sample).SampleSize * 1e6;
+                    factorSum += StandardCp((MercuryHeatCpStandard)file.TestObject.Standard, temperature) / MeasuredCp(runMatrices[runIndex], sampleMilligrams, temperature);
+                }
+                zone.Matrix.SetValue(VariableConstants.Temperature, pointIndex, temperature);
+                zone.Matrix.SetValue(ThermalVariableConstants.HeatCapacityCalFactor, pointIndex, factorSum / results.Count);
             }
 
             SetAnalysisScalarsAndMeta(results, analysisFile);
@@ -151,7 +178,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
         {
             var summary = instrument.CreateSpecificCalSummary(CalibrationTypes.SpecificHeatCapacity, file);
             if (summary == null)
+            {
                 return false;
+            }
             file.AnalysisSummaries = new List<ICalibrationSummaryBase> { summary };
             return true;
         }
@@ -167,15 +196,40 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             analysisFile.FullFileName = "[override]" + string.Format(Resources.HeatCapacityCalFileNameTemplate, GetSerialNumber(analysisFile), DateTime.Now.ToString("yyyyMMdd_HHmm", CultureInfo.InvariantCulture));
         }
 
-        // The standard's Cp at the temperature, linear between the table rows around it (NaN outside).
+        /// <summary>
+        /// The standard's Cp at the temperature, linear between the table rows around it (NaN
+        /// outside the table).
+        /// </summary>
         private static double StandardCp(MercuryHeatCpStandard standard, double temperature)
         {
             var table = standard.UserCpValues.OrderBy(row => row.Key).ToList();
-            for (int i = 1; i < table.Count; i++)
+            for (int rowIndex = 1; rowIndex < table.Count; rowIndex++)
             {
-                if (table[i - 1].Key <= temperature && temperature <= table[i].Key)
+                if (table[rowIndex - 1].Key <= temperature && temperature <= table[rowIndex].Key)
                 {
-                    return table[i - 1].Value + (table[i].Value - table[i - 1].Value) * (temperature - table[i - 1].Key) / (table[i].Key - table[i - 1].Key);
+                    return table[rowIndex - 1].Value + (table[rowIndex].Value - table[rowIndex - 1].Value) * (temperature - table[rowIndex - 1].Key) / (table[rowIndex].Key - table[rowIndex - 1].Key);
+                }
+            }
+            return double.NaN;
+        }
+
+        /// <summary>
+        /// The Cp a run measures at the temperature: its heat flow over the sample mass (mg) times
+        /// its heating rate, both from the first pair of rows whose temperature rises through the
+        /// given one, so that a hold elsewhere in the run changes nothing.
+        /// </summary>
+        private static double MeasuredCp(TAMatrix runMatrix, double sampleMilligrams, double temperature)
+        {
+            for (int rowIndex = 1; rowIndex < runMatrix.RowCount; rowIndex++)
+            {
+                double lowTemperature = runMatrix[0, rowIndex - 1];
+                double highTemperature = runMatrix[0, rowIndex];
+                if (lowTemperature < highTemperature && lowTemperature <= temperature && temperature <= highTemperature)
+                {
+                    double fraction = (temperature - lowTemperature) / (highTemperature - lowTemperature);
+                    double heatFlow = runMatrix[1, rowIndex - 1] + (runMatrix[1, rowIndex] - runMatrix[1, rowIndex - 1]) * fraction;
+                    double heatingRate = (highTemperature - lowTemperature) / (runMatrix[2, rowIndex] - runMatrix[2, rowIndex - 1]);
+                    return heatFlow / (sampleMilligrams * heatingRate);
                 }
             }
             return double.NaN;
