@@ -42,7 +42,7 @@ namespace SdtHost
                 return Instrument.CreateCalSummaryFromInstrument(type);
             }
             var path = Path.GetFullPath(analysisFile);
-            var doc = App.DocumentManager.Documents.OfType<ResultsDoc>().LastOrDefault(d => d.Results.FullFileName == path);
+            var doc = App.DocumentManager.Documents.OfType<ResultsDoc>().LastOrDefault(d => d.Results.FullFileName != null && Path.GetFullPath(d.Results.FullFileName) == path);
             return Instrument.CreateSpecificCalSummary(type, (doc ?? (ResultsDoc)App.LoadFileSynchronous(DocumentType.RESULTS, path)).Results);
         }
 

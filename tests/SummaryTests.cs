@@ -79,6 +79,19 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             Assert.Equal(Copied(P.Describe(summary)), Copied(P.Describe((ICalibrationSummaryBase)((CalibrationSummaryBase)summary).Clone())));
         }
 
+        // The rows and source tests are saved with the analysis file and read back when it is loaded.
+        [Fact]
+        public void LoadedAnalysisGivesTheSameSummary()
+        {
+            var file = Analysis("TempCal", "indium-temp");
+
+            var loaded = ((CalroVex.Utils.ResultsDoc)P.App.LoadFileSynchronous(CalroVex.Utils.DocumentType.RESULTS, file.FullFileName)).Results;
+
+            Assert.NotSame(file, loaded);
+            Func<ICalibrationSummaryBase, string> values = summary => Regex.Replace(P.Describe(summary), @"Date=\S+", "");
+            Assert.Equal(values(P.Instrument.CreateSpecificCalSummary(Temperature, file)), values(P.Instrument.CreateSpecificCalSummary(Temperature, loaded)));
+        }
+
         // Header: object type (2 bytes), version (1 byte), length; version 1 has no thermocouple type.
         [Fact]
         public void OtherTypesAndNewerVersionsAreRefusedAndVersionOneKeepsNoThermocouple()

@@ -232,7 +232,7 @@ namespace CalroVex.Mercury.General
         }
 
         /// <summary>Creates an empty test of the instrument's kind (an SDT test) in the given queue.</summary>
-        protected virtual CalroVex.MercuryCommonTestService.ITest CreateTest(CalroVex.MercuryCommonTestService.MercuryTestStatus status)
+        protected internal virtual CalroVex.MercuryCommonTestService.ITest CreateTest(CalroVex.MercuryCommonTestService.MercuryTestStatus status)
         {
             return new CalroVex.MercurySDTTestService.SdtTest(TheTestService, Dispatcher.CurrentDispatcher, TheUnitsService, TheMercuryInstrument, TheApplicationService, status);
         }

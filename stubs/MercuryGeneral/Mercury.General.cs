@@ -582,5 +582,107 @@ namespace CalroVex.Mercury.General
                 AnalysisSummaries = new List<CalroVex.MercuryCommonCalibrationService.ICalibrationSummaryBase>(analysisSource.AnalysisSummaries);
             }
         }
+
+        /// <summary>Writes the "source tests" section (a row per test: its WriteTo lines) and the "temperature calibration rows" section (a row per TempCalRows row: its standard group, the standard's kind, names, temperatures, enthalpies and Curie flag, the two applied flags, the procedure Guid, then the three measurement tables as "model=value" lists).</summary>
+        protected override void WriteSections(System.IO.TextWriter writer)
+        {
+            object value;
+            var tests = new List<string[]>();
+            if (MetadataEx.TryGetValue(SourceTestsKey, out value) && value is IEnumerable<CalroVex.MercuryCommonTestService.ITest>)
+            {
+                foreach (var test in (IEnumerable<CalroVex.MercuryCommonTestService.ITest>)value)
+                {
+                    var text = new System.IO.StringWriter();
+                    test.WriteTo(text);
+                    tests.Add(new[] { text.ToString() });
+                }
+            }
+            WriteSection(writer, "source tests", tests);
+
+            var rows = new List<string[]>();
+            var groups = MetadataEx.TryGetValue(TempCalRowsKey, out value) ? value as Dictionary<CalroVex.InstrumentSupport.DefaultStandardsEnum, List<CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis>> : null;
+            foreach (var group in groups ?? new Dictionary<CalroVex.InstrumentSupport.DefaultStandardsEnum, List<CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis>>())
+            {
+                foreach (var row in group.Value)
+                {
+                    var standard = row.Standard ?? new CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard();
+                    rows.Add(new[]
+                    {
+                        group.Key.ToString(), standard.Standard.ToString(), standard.DefaultName, standard.UserName,
+                        FormatNumber(standard.DefaultTemperature), FormatNumber(standard.UserTemperature), FormatNumber(standard.DefaultEnthalpy), FormatNumber(standard.UserEnthalpy), standard.IsCurie.ToString(),
+                        row.ApplyTempOffset.ToString(), row.ApplyKCell.ToString(), row.ResultFileProcedureGuid.ToString(),
+                        FormatTable(row.TempMeasured), FormatTable(row.KCellMeasured), FormatTable(row.OnsetSlope)
+                    });
+                }
+            }
+            WriteSection(writer, "temperature calibration rows", rows);
+        }
+
+        /// <summary>Reads what WriteSections wrote: the source tests (created as the document's instrument creates a test; none without an instrument) and the TempCalRows rows, each section only when it has rows.</summary>
+        protected override void ReadSections(IDictionary<string, List<string[]>> sections)
+        {
+            List<string[]> rows;
+            var instrument = (Doc as CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral.IHasInstrument)?.Instrument as CalroVex.Mercury.General.TriosMercuryCommonInstrument;
+            if (sections.TryGetValue("source tests", out rows) && rows.Count > 0 && instrument != null)
+            {
+                var tests = new List<CalroVex.MercuryCommonTestService.ITest>();
+                foreach (var row in rows)
+                {
+                    var test = instrument.CreateTest(CalroVex.MercuryCommonTestService.MercuryTestStatus.NotStarted);
+                    test.ReadFrom(new System.IO.StringReader(row[0]));
+                    tests.Add(test);
+                }
+                MetadataEx[SourceTestsKey] = tests;
+            }
+
+            if (sections.TryGetValue("temperature calibration rows", out rows) && rows.Count > 0)
+            {
+                var groups = new Dictionary<CalroVex.InstrumentSupport.DefaultStandardsEnum, List<CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis>>();
+                foreach (var row in rows)
+                {
+                    var key = (CalroVex.InstrumentSupport.DefaultStandardsEnum)Enum.Parse(typeof(CalroVex.InstrumentSupport.DefaultStandardsEnum), row[0]);
+                    var standard = new CalroVex.InstrumentSupport.MercuryTemperatureKCellStandard((CalroVex.InstrumentSupport.DefaultStandardsEnum)Enum.Parse(typeof(CalroVex.InstrumentSupport.DefaultStandardsEnum), row[1]), row[2], (float)ParseNumber(row[4]), (float)ParseNumber(row[6]))
+                    {
+                        UserName = row[3],
+                        UserTemperature = (float)ParseNumber(row[5]),
+                        UserEnthalpy = (float)ParseNumber(row[7]),
+                        IsCurie = bool.Parse(row[8])
+                    };
+                    if (!groups.ContainsKey(key))
+                    {
+                        groups[key] = new List<CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis>();
+                    }
+                    groups[key].Add(new CalroVex.Mercury.General.CalibrationSummary.TempCalKCellAnalysis
+                    {
+                        Standard = standard,
+                        ApplyTempOffset = bool.Parse(row[9]),
+                        ApplyKCell = bool.Parse(row[10]),
+                        ResultFileProcedureGuid = Guid.Parse(row[11]),
+                        TempMeasured = ParseTable(row[12]),
+                        KCellMeasured = ParseTable(row[13]),
+                        OnsetSlope = ParseTable(row[14])
+                    });
+                }
+                MetadataEx[TempCalRowsKey] = groups;
+            }
+        }
+
+        private static readonly string TempCalRowsKey = CalroVex.InstrumentSupport.TAMetadataKeys.MetadataEx.TempCalRows.ToString();
+
+        private static string FormatTable(Dictionary<CalroVex.InstrumentSupport.MercuryHeatFlowType, CalroVex.CommonComponents.General.FloatPropertyChangeWrapper> table)
+        {
+            return string.Join(";", table.Select(pair => pair.Key + "=" + FormatNumber(pair.Value.Float)));
+        }
+
+        private static Dictionary<CalroVex.InstrumentSupport.MercuryHeatFlowType, CalroVex.CommonComponents.General.FloatPropertyChangeWrapper> ParseTable(string text)
+        {
+            var table = new Dictionary<CalroVex.InstrumentSupport.MercuryHeatFlowType, CalroVex.CommonComponents.General.FloatPropertyChangeWrapper>();
+            foreach (var entry in text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var parts = entry.Split('=');
+                table[(CalroVex.InstrumentSupport.MercuryHeatFlowType)Enum.Parse(typeof(CalroVex.InstrumentSupport.MercuryHeatFlowType), parts[0])] = new CalroVex.CommonComponents.General.FloatPropertyChangeWrapper { Float = (float)ParseNumber(parts[1]) };
+            }
+            return table;
+        }
     }
 }
