@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using CalroVex.InstrumentMercurySdt;
 using CalroVex.InstrumentMercuryTypes.Statuses;
+using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
 using CalroVex.InstrumentSupport;
 using CalroVex.InstrumentSupport.TrayAndPans;
 using CalroVex.MercuryCommonApplicationService;
@@ -63,7 +64,7 @@ namespace SdtHost
         }
 
         /// <summary>Sets the device and run state the ribbon reads.</summary>
-        [Command("device", "device <setting>=<on|off|°C>...")]
+        [Command("device", "device <setting>=<on|off|°C|up|down>...")]
         public static void DeviceState(string[] args, TextWriter output)
         {
             foreach (var words in args.Select(a => a.Split('=')))
@@ -78,6 +79,7 @@ namespace SdtHost
                     case "connected": Device.IsConnected = on; break;
                     case "running": Instrument.TheExecutionService.IsRunning = on; break;
                     case "temp": Device.Cortex.CurrentControlTemperature = float.Parse(words[1], CultureInfo.InvariantCulture); break;
+                    case "exotherm": Device.Settings[(uint)SDTGenericActions.GetExothermDown] = new SDTCmdGetExothermDownResponse { ExothermDirection = (MercuryExothermDirectionEnum)Enum.Parse(typeof(MercuryExothermDirectionEnum), words[1], true) }; break;
                     default: throw new ArgumentException("no setting " + words[0]);
                 }
             }

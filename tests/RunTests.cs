@@ -86,7 +86,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
         [Fact]
         public void ReopenedFileHoldsWhatWasSavedAndTakesTheExothermFlagFromItsRecords()
         {
-            ((SDTInstrument)_instrument.TheMercuryInstrument).Settings[(uint)SDTGenericActions.GetExothermDown] = new SDTCmdGetExothermDownResponse { ExothermDirection = MercuryExothermDirectionEnum.Up };
+            SdtHost.Program.DeviceState(new[] { "exotherm=up" }, TextWriter.Null);
             var test = NewTest(MercuryProcedureType.AutoHeatCap);
             test.ReferencePanNumber = 7;
             test.Standard = new MercuryHeatCpStandard(DefaultStandardsEnum.Sapphire, "Sapphire", 1500f, 25f, null);
