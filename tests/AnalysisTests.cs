@@ -52,7 +52,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             Assert.Equal(300, grid.GetDouble(ThermalVariableConstants.RefTempRawC, 5));
             Assert.Equal(0.4, grid.GetDouble(ThermalVariableConstants.UncalibratedDeltaT_C, 5), 12);
             Assert.Equal(0.4f, ((SDTCmdGetDeltaTBaselineCalibrationResponse)analysis.AnalysisSummaries.Single().InstrumentResponse).CalPoints[5].Baseline, 6);
-            Assert.Matches(@"BaselineCalibration_SDT0650-1234_\d{8}_\d{4}\.results$", analysis.FullFileName);
+            Assert.Matches(@"BaselineCalibration_SDT-0001_\d{8}_\d{4}\.results$", analysis.FullFileName);
         }
 
         // E-curve = sapphire mg x its Cp x heating rate (1/6 °C/s) / (sapphire - empty delta T); InvalidDeltaT when the empty delta T reaches the sapphire's.

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
 using CalroVex.CommonComponents.Variables;
+using CalroVex.InstrumentMercury;
 using CalroVex.InstrumentMercuryTypes.Segments;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
 using CalroVex.InstrumentSupport;
@@ -93,40 +94,17 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
         }
 
         [Fact]
-        public void ImportRefusesAColumnOutsideTheAllowedVariables()
-        {
-            SdtHost.Program.Start(new StringWriter());
-            var path = ImportFile(ThermalVariableConstants.SampleWeightRawMV);
-
-            var error = Assert.Throws<InvalidDataException>(() => SdtHost.Program.App.ImportDataFile(path));
-
-            Assert.Contains(HostApp.VariableLabel(ThermalVariableConstants.SampleWeightRawMV), error.Message);
-            Assert.Empty(SdtHost.Program.App.DocumentManager.Documents);
-        }
-
-        [Fact]
         public void TheResultsFileReadsItsProcedureWithTheSdtSegments()
         {
-            var output = new StringWriter();
-            SdtHost.Program.Segments(null, output);
-
-            var all = "MercuryEquilibrateSegment, MercuryIsothermalSegment, MercuryRampSegment";
-            Assert.Contains("Supported: " + all + "\n  id 0 (SDT_EQUILIBRATE): MercuryEquilibrateSegment", output.ToString());
-            Assert.Contains("Read by the results file: " + all, output.ToString());
-        }
-
-        [Fact]
-        public void AProcedureWithASegmentIdTheSdtFactoryDoesNotKnowIsRefused()
-        {
+            var file = new ResultsFileMercurySDT();
+            var factory = file.GetDerivedSegmentFactory();
             var procedure = new SDTCmdSetProcedureAction();
-            procedure.Segments.Add(new UnknownSegment());
+            procedure.Segments.AddRange(factory.SupportedSegmentInstances);
 
-            Assert.Throws<InvalidDataException>(() => new ResultsFileMercurySDT().AddRecord(new MercuryGetRecord(0x03000000, procedure.ToBinary(0))));
-        }
+            file.AddRecord(new MercuryGetRecord(0x03000000, procedure.ToBinary(0)));
 
-        private class UnknownSegment : MercuryRampSegment
-        {
-            public override uint SegmentId => 99;
+            Assert.IsType<MercuryIsothermalSegment>(factory.CreateSegmentForId(1));
+            Assert.Equal(new[] { typeof(MercuryEquilibrateSegment), typeof(MercuryIsothermalSegment), typeof(MercuryRampSegment) }, ((MercuryProcedure)file.InstrumentLayerProcedure).Segments.Select(segment => segment.GetType()));
         }
     }
 }

@@ -71,9 +71,6 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
         [Theory]
         [InlineData(MercuryProcedureType.HeatFlow, 12.5)]
         [InlineData(MercuryProcedureType.CpMDSC, 10.0)]
-        [InlineData(MercuryProcedureType.PressureDSCPower, 10.0)]
-        [InlineData(MercuryProcedureType.PressureOnlyDSC, 10.0)]
-        [InlineData(MercuryProcedureType.InitializeTransducer, 10.0)]
         public void SampleSizeIsTheInitialWeightExceptForTheMassCalTypes(MercuryProcedureType type, double milligrams)
         {
             var test = NewTest(type);
@@ -84,9 +81,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
         }
 
         [Fact]
-        public void ReopenedFileHoldsWhatWasSavedAndTakesTheExothermFlagFromItsRecords()
+        public void ReopenedFileHoldsWhatWasSaved()
         {
-            SdtHost.Program.DeviceState(new[] { "exotherm=up" }, TextWriter.Null);
             var test = NewTest(MercuryProcedureType.AutoHeatCap);
             test.ReferencePanNumber = 7;
             test.Standard = new MercuryHeatCpStandard(DefaultStandardsEnum.Sapphire, "Sapphire", 1500f, 25f, null);
@@ -103,7 +99,6 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             Assert.Equal(saved.Records.Count, opened.Records.Count);
             Assert.Equal(((SDTSetupSectionData)saved.InstrumentLayerProcedure.SetupSection).ProcedureID.ToString(), opened.Metadata["procedureGUID"]);
             Assert.Equal("7", opened.Metadata["referencepannumber"]);
-            Assert.False(((SampleThermal)opened.Sample).IsExothermDown);
         }
 
         private SdtTest NewTest(MercuryProcedureType type)

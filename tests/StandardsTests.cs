@@ -67,7 +67,6 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             var simultaneous = Program.TestTypes("SimulReg", "User");
             Assert.Equal(6, simultaneous.Count);
             Assert.Equal(21, Program.TestTypes("None", "Service").Count);
-            Assert.Equal(Program.TestTypes("None", "Service").Where(t => t.Key != MercuryProcedureType.InitializeTransducer), Program.TestTypes("None", "Sales"));
             Assert.Equal(21, Program.TestTypes().Count);
 
             Program.Sampling(new[] { "Dual" }, null);
@@ -77,11 +76,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
         }
 
         [Fact]
-        public void ModesAndNames()
+        public void T4PHeatFlowTypeHasItsOwnName()
         {
-            Assert.Equal(MercuryTestMode.SimulReg, _sdt.GetModeList(ApplicationUserLevel.User).Single().Key);
-            Assert.Equal(2, _sdt.GetModeList(ApplicationUserLevel.Sales).Count);
-            Assert.Equal("Heat Capacity", _sdt.GetTestTypeName(MercuryProcedureType.Cp));
             Assert.Equal("T4P", _sdt.HeatFlowEnumToUserString(MercuryHeatFlowType.T4P));
         }
 

@@ -7,11 +7,9 @@ using CalroVex.Mercury.General.Transformations;
 using CalroVex.MercuryCommonExecutionService;
 using CalroVex.MercuryCommonNotificationService;
 using CalroVex.ThermalCommon.Calibration;
-using CalroVex.ThermalResources.Properties;
 using CalroVex.Utils;
 using CalroVex.Utils.Interfaces;
 using CalroVex.CommonComponents.ResultsHandler;
-using CalroVex.ThermalCommon;
 
 namespace CalroVex.InstrumentTriosMercurySDT.AutoCalClasses
 {

@@ -1,11 +1,10 @@
-using System;
-using System.Collections.Generic;
 using CalroVex.AppCommonContainer;
 using CalroVex.InstrumentTriosMercurySDT;
 using CalroVex.MercuryCommonSignalsService;
 using CommonServiceLocator;
 using Prism.Regions;
 using Unity;
+using Unity.ServiceLocation;
 
 namespace CalroVex.MercurySdtBootstrapper
 {
@@ -25,13 +24,7 @@ namespace CalroVex.MercurySdtBootstrapper
         {
             Container = new UnityContainer();
 
-            // Without a signals service nothing is registered for it, and the locator answers
-            // null, which SdtSignalToVariableDictionary takes as "nothing to fill".
-            if (instrument.TheSignalsService != null)
-            {
-                Container.RegisterInstance<ISignalsService>(instrument.TheSignalsService);
-            }
-
+            Container.RegisterInstance<ISignalsService>(instrument.TheSignalsService);
             Container.RegisterInstance<IRegionManager>(new RegionManager());
 
             var locator = new UnityServiceLocator(Container);
@@ -51,39 +44,6 @@ namespace CalroVex.MercurySdtBootstrapper
         public object ControlPanel
         {
             get { return null; }
-        }
-    }
-
-    /// <summary>
-    /// The common service locator over a Unity container: a type registered in the container
-    /// resolves to its registration; an unregistered one gives null.
-    /// </summary>
-    public class UnityServiceLocator : ServiceLocatorImplBase
-    {
-        private readonly IUnityContainer _container;
-
-        /// <summary>
-        /// Creates the locator over the container.
-        /// </summary>
-        public UnityServiceLocator(IUnityContainer container)
-        {
-            _container = container;
-        }
-
-        /// <summary>
-        /// The registration of the type under the key, or null when there is none.
-        /// </summary>
-        protected override object DoGetInstance(Type serviceType, string key)
-        {
-            return _container.IsRegistered(serviceType, key) ? _container.Resolve(serviceType, key) : null;
-        }
-
-        /// <summary>
-        /// Every named registration of the type.
-        /// </summary>
-        protected override IEnumerable<object> DoGetAllInstances(Type serviceType)
-        {
-            return _container.ResolveAll(serviceType);
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the SDT instrument (a device; not in this repository), part of the suite's CalroVex.InstrumentMercurySdt.Nodes.Transducer library: the transducer node.
 // The transducer holds its tare items and its two beam readings in plain fields that commands change.
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using CalroVex.InstrumentSupport;
@@ -10,9 +9,6 @@ namespace CalroVex.InstrumentMercurySdt.Nodes.Transducer
     /// <summary>The SDT transducer: the pans it tares.</summary>
     public interface ISDTTransducer : CalroVex.InstrumentSupport.IMercuryTransducer
     {
-        /// <summary>The pans the transducer knows, with their tare values.</summary>
-        List<SDTTareItem> TareItems { get; }
-
         /// <summary>Selects for tare the pans at these tray locations, and only them.</summary>
         void SetPansToTare(List<int> trayLocations);
     }

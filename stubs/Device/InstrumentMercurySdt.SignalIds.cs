@@ -1,5 +1,4 @@
 // Stand-in for the suite's CalroVex.InstrumentMercurySdt library (not in this repository): the SDT signal ids.
-using System;
 
 namespace CalroVex.InstrumentMercurySdt
 {

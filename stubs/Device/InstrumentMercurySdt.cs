@@ -13,7 +13,6 @@ using CalroVex.InstrumentMercurySdt.Nodes.Transducer;
 using CalroVex.InstrumentMercuryTypes.Statuses;
 using CalroVex.InstrumentSupport;
 using CalroVex.InstrumentSupport.TrayAndPans;
-using CalroVex.MercuryCommonApplicationService;
 using CalroVex.MercuryInstrumentService;
 using CalroVex.PublicInterfaces.Utils.Enums;
 
@@ -108,7 +107,7 @@ namespace CalroVex.InstrumentMercurySdt
         }
 
         /// <summary>The serial number.</summary>
-        public string SerialNumber { get; set; } = "SDT0650-1234";
+        public string SerialNumber { get; set; } = "SDT-0001";
 
         /// <summary>The controller.</summary>
         public SDTCortexNode Cortex { get; private set; }

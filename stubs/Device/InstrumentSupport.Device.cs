@@ -107,9 +107,6 @@ namespace CalroVex.InstrumentSupport
 
         /// <summary>The identifier of the calibration; Guid.Empty when none was applied.</summary>
         Guid GUID { get; set; }
-
-        /// <summary>When the calibration was applied; DateTime.MinValue when the instrument gave no time.</summary>
-        DateTime TimeApplied { get; set; }
     }
 
     /// <summary>A record of the instrument's data stream.</summary>

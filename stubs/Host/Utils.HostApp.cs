@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.CommonComponents.Variables;
-using CalroVex.MercuryCommonApplicationService;
 using CalroVex.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils.Interfaces;
 

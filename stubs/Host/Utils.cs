@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using CalroVex.CommonComponents.ResultsHandler.InstrumentGeneral;
-using CalroVex.MercuryCommonApplicationService;
 using CalroVex.PublicInterfaces.Utils.Enums;
 using CalroVex.Utils.Interfaces;
 

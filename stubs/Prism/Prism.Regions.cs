@@ -1,5 +1,4 @@
 // Stand-in for Prism's Prism.Regions library (Prism is not served by the package registry): only the members the plug-in uses.
-using System;
 using System.Collections.Generic;
 
 namespace Prism.Regions

@@ -1,6 +1,4 @@
 // Stand-in for Prism's Prism.Unity library (not served by the package registry): only the members the plug-in uses.
-using System;
-using System.Collections.Generic;
 using Unity;
 
 namespace Prism.Unity

@@ -1,8 +1,6 @@
 // Stand-in for the suite's CalroVex.InstrumentMercuryTypes.Actions.Commands.BlendingGDM library (not in this repository): only the members the plug-in uses.
 // Layouts (this stand-in's own, little-endian): gas type responses are their GasType (Int32); the sample flow rate
 // response is FlowRate (Single), PrimaryGasPercent (Single), PrimaryChannel (Int32), SecondaryChannel (Int32).
-using System;
-using System.Collections.Generic;
 using System.IO;
 using CalroVex.InstrumentSupport;
 

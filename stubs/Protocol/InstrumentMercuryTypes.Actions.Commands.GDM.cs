@@ -1,7 +1,5 @@
 // Stand-in for the suite's CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM library (not in this repository): only the members the plug-in uses.
 // Layouts (this stand-in's own, little-endian): each response is its one field, an enum as Int32 or a bool as one byte.
-using System;
-using System.Collections.Generic;
 using System.IO;
 using CalroVex.InstrumentSupport;
 

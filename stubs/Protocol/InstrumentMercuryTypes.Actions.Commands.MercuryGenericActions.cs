@@ -1,7 +1,5 @@
 // Stand-in for the suite's CalroVex.InstrumentMercuryTypes.Actions.Commands.MercuryGenericActions library (not in this repository): only the members the plug-in uses.
 // Layout (this stand-in's own, little-endian): MercuryGetVersionResponse is Major, Minor, Build (Int32 each).
-using System;
-using System.Collections.Generic;
 using System.IO;
 using CalroVex.InstrumentSupport;
 

@@ -1,7 +1,5 @@
 // Stand-in for the suite's CalroVex.InstrumentMercuryTypes.Segments library (not in this repository): only the members the plug-in uses.
 // A segment's bytes are its values in order (little-endian floats); the procedure writes its id before them.
-using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace CalroVex.InstrumentMercuryTypes.Segments

@@ -1,8 +1,6 @@
 // Stand-in for the suite's CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX.Misc library (not in this repository): only the members the plug-in uses.
 // Layout: MercuryProcedure's (see InstrumentMercury.cs), with an SDTSetupSectionData as the setup section. SDTCmdSetProcedureAction
 // lives with the CORTEX commands, where every file that uses it finds it.
-using System;
-using System.Collections.Generic;
 using CalroVex.InstrumentMercurySdt;
 
 namespace CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX.Misc

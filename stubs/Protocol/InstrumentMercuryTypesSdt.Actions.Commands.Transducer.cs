@@ -1,7 +1,5 @@
 // Stand-in for the suite's CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.Transducer library (not in this repository): only the members the plug-in uses.
 // Layouts (this stand-in's own, little-endian): each pre-weigh response is its WeightReading (Single).
-using System;
-using System.Collections.Generic;
 using System.IO;
 using CalroVex.InstrumentSupport;
 

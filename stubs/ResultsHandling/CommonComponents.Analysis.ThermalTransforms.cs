@@ -1,5 +1,4 @@
 // Stand-in for the suite's CalroVex.CommonComponents.Analysis.ThermalTransforms library (not in this repository): only the members the plug-in uses.
-using System;
 
 namespace CalroVex.CommonComponents.Analysis.ThermalTransforms
 {

@@ -1,7 +1,6 @@
 // Stand-in for the suite's CalroVex.CommonComponents.Analysis library (not in this repository): only the members the plug-in uses.
 using System;
 using System.Collections.Generic;
-using CalroVex.CommonComponents.ResultsHandler;
 
 namespace CalroVex.CommonComponents.Analysis
 {

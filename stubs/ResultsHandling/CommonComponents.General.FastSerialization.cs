@@ -1,6 +1,5 @@
 // Stand-in for the suite's CalroVex.CommonComponents.General.FastSerialization library (not in this repository): only the members the plug-in uses.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace CalroVex.CommonComponents.General.FastSerialization

@@ -16,12 +16,6 @@ namespace CalroVex.CommonComponents.ResultsHandler
     {
         private readonly List<KeyValuePair<int, Guid>> _entries = new List<KeyValuePair<int, Guid>>();
 
-        /// <summary>The number of (axis, variable) entries added.</summary>
-        public int Count
-        {
-            get { return _entries.Count; }
-        }
-
         /// <summary>Adds a variable to an axis (a variable added twice is listed twice).</summary>
         public void AddVariable(int axis, Guid variable)
         {

@@ -1,6 +1,5 @@
 // Stand-in for the suite's SDT analysis variable sets (CalroVex.ThermalCommon.Analysis, not in this repository): only the members the plug-in uses.
 using System;
-using System.Collections.Generic;
 using CalroVex.CommonComponents.Variables;
 
 namespace CalroVex.ThermalCommon.Analysis

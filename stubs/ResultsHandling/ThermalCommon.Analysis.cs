@@ -14,12 +14,6 @@ namespace CalroVex.ThermalCommon.Analysis
         private double _sumXX;
         private double _sumXY;
 
-        /// <summary>The number of points added.</summary>
-        public int Count
-        {
-            get { return _count; }
-        }
-
         /// <summary>The slope of the least-squares line: NaN with fewer than two points or when all x values are equal.</summary>
         public double Slope
         {

@@ -1,6 +1,5 @@
 // Stand-in for the suite's CalroVex.MercuryCommonExecutionService library (not in this repository): only the members the plug-in uses.
 using System;
-using System.Collections.Generic;
 using System.Windows.Input;
 
 namespace CalroVex.MercuryCommonExecutionService

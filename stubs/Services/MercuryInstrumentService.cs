@@ -1,6 +1,4 @@
 // Stand-in for the suite's CalroVex.MercuryInstrumentService library (not in this repository): only the members the plug-in uses.
-using System;
-using System.Collections.Generic;
 
 namespace CalroVex.MercuryInstrumentService
 {
