@@ -71,20 +71,15 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             Assert.Equal("", SdtHost.Program.App.CurrentContext);
         }
 
-        private static string ImportFile(Guid second)
-        {
-            var path = Path.GetTempFileName();
-            File.WriteAllText(path, HostApp.VariableLabel(VariableConstants.Temperature) + "\t" + HostApp.VariableLabel(second) + "\n30\t10.5\n40\t10.25\n");
-            return path;
-        }
-
         [Fact]
         public void ImportFillsOneZoneOfTheAllowedColumns()
         {
             SdtHost.Program.Start(new StringWriter());
             var output = new StringWriter();
+            var path = Path.GetTempFileName();
+            File.WriteAllText(path, HostApp.VariableLabel(VariableConstants.Temperature) + "\t" + HostApp.VariableLabel(ThermalVariableConstants.Weight) + "\n30\t10.5\n40\t10.25\n");
 
-            SdtHost.Program.Import(new[] { ImportFile(ThermalVariableConstants.Weight) }, output);
+            SdtHost.Program.Import(new[] { path }, output);
 
             var zone = SdtHost.Program.App.DocumentManager.Documents.Cast<ResultsDoc>().Single().Results[0];
             Assert.Equal(ProcedureType.TemperatureRampIsothermHold, zone.ProcedureType);
