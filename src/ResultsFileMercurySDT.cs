@@ -277,7 +277,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     }
                     else
                     {
-                        items.Add(new[] { isDualSample ? Resources.SampleBMass : Resources.ReferenceMass, Resources.Unknown, isDualSample ? Resources.SampleBMass : Resources.ReferenceMass });
+                        items.Add(new[] { isDualSample ? Resources.SampleBMass : Resources.ReferenceMass, Resources.Unknown, isDualSample ? "SampleBMass" : "ReferenceMass" });
                     }
                 }
 
@@ -496,7 +496,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 }
                 else
                 {
-                    items.Add(new[] { Resources.Gas2Type, Resources.Unknown, "Gas2Type" });
+                    items.Add(new[] { Resources.SelectedGasChannel, Resources.Unknown, "SelectedGasChannel" });
                 }
             }
     
@@ -768,7 +768,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         if (weightCommand.TimeApplied != DateTime.MinValue)
                         {
-                            items.Add(new[] { Resources.DateApplied, weightCommand.TimeApplied.ToString(CultureInfo.CurrentCulture), "SdtBaselineDateApplied" });
+                            items.Add(new[] { Resources.DateApplied, weightCommand.TimeApplied.ToString(CultureInfo.CurrentCulture), "SdtWeightDateApplied" });
                         }
                         items.Add(new[] { Resources.ReferenceBeamWeight, weightCommand.ReferenceBeamWeight.ToString(), "ReferenceBeamWeight" });
                         items.Add(new[] { Resources.ReferenceBeamWeightAt200C, weightCommand.ReferenceBeamWeightAt200C.ToString(), "ReferenceBeamWeightAt200C" });

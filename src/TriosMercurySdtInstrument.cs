@@ -1048,14 +1048,16 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 // CreateDirectory does nothing if the folder exists. File.Create replaces any
                 // older file.
                 Directory.CreateDirectory(TheApplicationService.AllUsersInstrumentPath + "\\Misc");
+                // Reading HeatCpStandardsList may load from disk first if the cache is empty, so it
+                // is read before File.Create empties the file.
+                var heatCpStandards = HeatCpStandardsList;
                 using (var fs = File.Create(TheApplicationService.AllUsersInstrumentPath + "\\Misc\\" + HeatCapacityFileName))
                 {
                     var bw = new BinaryWriter(fs);
 
-                    // Reading HeatCpStandardsList may load from disk first if the cache is empty.
-                    bw.Write(HeatCpStandardsList.Count);
+                    bw.Write(heatCpStandards.Count);
 
-                    foreach (var heatCp in HeatCpStandardsList)
+                    foreach (var heatCp in heatCpStandards)
                         heatCp.WriteToBinary(bw);
 
                     bw.Close();
@@ -1203,14 +1205,14 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 case "MercuryRealTimePanel":
                     {
                         // The panel is created once and reused. Offline, with no panel created
-                        // yet, _panel is null and ResetWidth throws.
+                        // yet, there is none and the base is asked for the window.
                         if (_panel == null && !InstAccess.offline)
                         {
                             _panel = new MercuryRealTimePanel((UIElement)(Bootstrapper as CalroVex.MercurySdtBootstrapper.Bootstrapper).ControlPanel);
                             _panel.InitialWidth = 275;
                         }
 
-                        _panel.ResetWidth();
+                        _panel?.ResetWidth();
                         retValue = _panel;
                         break;
                     }

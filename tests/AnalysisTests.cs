@@ -81,6 +81,16 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             Assert.Equal(0.1 + 0.001 * 350, baseline.GetDouble(ThermalVariableConstants.UncalibratedDeltaT_C, 5), 12);
         }
 
+        // A dynamic ramped isothermal segment from 100 °C or more starts the window at 200 °C: 9 E-curve points to 600 °C.
+        [Fact]
+        public void RampedIsothermalFrom100StartsTheHeatFlowWindowAt200()
+        {
+            var analysis = HeatFlow(3, "\nSegment=Type1;150");
+
+            Assert.Equal(200, analysis.ScalarPool.MainBucket[ThermalScalarIds.LowerTempLimit].GetDouble());
+            Assert.Equal(9, analysis.GetZone(ProcedureType.Calibration, 7).Matrix.PointCount);
+        }
+
         // Beams: 2 mV (sample, 20 mg) and 1 mV (reference, 10 mg) steps at 200 °C; the weighted run drifts 1.5 and 1.2 times as much to 500 °C.
         [Fact]
         public void WeightCalibrationTakesGainsAndBeamWeightsFromTheStep()
@@ -91,6 +101,19 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             Assert.Equal(new[] { 10f, 10f, 4f, 5f, 400f, 300f, 1.25f, 20f, 10f }, new[] { weight.SampleBeamGain, weight.ReferenceBeamGain, weight.SampleBeamWeight, weight.ReferenceBeamWeight, weight.SampleBeamWeightAt200C, weight.ReferenceBeamWeightAt200C, weight.WeightRatio, weight.SampleWeight, weight.ReferenceWeight }.Select(v => (float)Math.Round(v, 4)));
             Assert.Equal(9, analysis[0].Matrix.PointCount);
             Assert.Equal(0.35, analysis[0].Matrix.GetDouble(ThermalVariableConstants.UncalibratedDeltaT_C, 1), 12);
+            // The reference beam's line through 200 and 500 °C: 1e-5 V/°C.
+            Assert.Equal(10, analysis.ScalarPool.MainBucket[ThermalScalarIds.BaselineSlope_uv_C].GetDouble(), 6);
+        }
+
+        // A run file without steps (its zone taken out) is no weight run.
+        [Fact]
+        public void WeightRefusesARunFileWithoutSteps()
+        {
+            var empty = Run("TestType=WeightCalibration");
+            var lines = File.ReadAllLines(empty);
+            File.WriteAllLines(empty, lines.TakeWhile(line => line != "[zone 0]").Concat(lines.SkipWhile(line => line != "[mercury]")));
+            Assert.Null(SdtHost.Program.Analyze("Weight", empty, Run(Weighted)));
+            Assert.Equal(AutoCalResult.IncorrectMethodStructure, LastResult("Weight"));
         }
 
         // A melt from 150 to 160 °C (dip in delta T of 0.5 °C, in heat flow of 10 mW on 10 mg: 30 J/g) and a 1 mg weight step from 350 to 360 °C.
@@ -176,9 +199,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             return ((IMercuryAutoCalSupportedTransformation)CalroVex.CommonComponents.Analysis.AnalysisManager.Instance.GetTransformation(name)).LastResult;
         }
 
-        private ResultsFileMercuryCalAnalysis HeatFlow(double multiple)
+        private ResultsFileMercuryCalAnalysis HeatFlow(double multiple, string segments = "")
         {
-            return SdtHost.Program.Analyze("HeatFlow#CommitApply", Run(HeatFlowRun), Run("TestType=HeatFlow\nSamplePan=1;Hermetic;50;25\nSegment=Ramp;10;600", column: (id, t) => id == 91 ? multiple * Column(id, t) : Column(id, t)));
+            return SdtHost.Program.Analyze("HeatFlow#CommitApply", Run(HeatFlowRun + segments), Run("TestType=HeatFlow\nSamplePan=1;Hermetic;50;25\nSegment=Ramp;10;600" + segments, column: (id, t) => id == 91 ? multiple * Column(id, t) : Column(id, t)));
         }
 
         // Signal values at temperature t (10 °C/min from 50 °C): time, temperatures, delta Ts, heat flows, weight, raw and dual beams.

@@ -6,6 +6,7 @@ using CalroVex.CommonComponents.General;
 using CalroVex.CommonComponents.General.FastSerialization;
 using CalroVex.InstrumentMercurySdt;
 using CalroVex.InstrumentMercurySdt.Nodes;
+using CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
 using CalroVex.InstrumentSupport;
 using CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt;
@@ -48,6 +49,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             Assert.Null(P.Summary(HeatFlow));
         }
 
+        // The instrument selects gas source one (Nitrogen; source two: Air); a run without gas records gives an unknown gas.
         [Fact]
         public void AnalysisSummaryTakesTheFilesGuidGasAndHeatFlowCalibration()
         {
@@ -59,8 +61,26 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
 
             Assert.Equal(28.71f / 30, ((SDTCmdGetKCellCalibrationResponse)kcell.InstrumentResponse).TemperatureTableList.Single().CellConstant, 4);
             Assert.Equal(Guid.Parse(file.Metadata["procedureGUID"]), kcell.InstrumentResponse.GUID);
-            Assert.Equal(MercurySourceTwoGasType.Air, kcell.GasType);
+            Assert.Equal(MercurySourceTwoGasType.Nitrogen, kcell.GasType);
             Assert.Equal(heatFlow, kcell.Dependencies[HeatFlow]);
+
+            var settings = ((SDTInstrument)P.Instrument.TheMercuryInstrument).Settings;
+            settings.Remove((uint)GDMGenericActions.GetSampleGasInput);
+            settings.Remove((uint)GDMGenericActions.GetSourceOneGasType);
+            settings.Remove((uint)GDMGenericActions.GetSourceTwoGasType);
+            Assert.Equal(MercurySourceTwoGasType.Unknown, ((SdtCalData)P.Summary(TemperatureControl, Analysis("TempCal", "indium-kcell").FullFileName)).GasType);
+        }
+
+        // A Cp summary of a run with no Cp standard has none: it copies and saves; a cell-constant summary not yet read has no rows to copy.
+        [Fact]
+        public void SummariesWithoutStandardOrRowsCopy()
+        {
+            var cp = (SdtCpCalData)P.Summary(SpecificHeatCapacity, Analysis("TempCal", "indium-kcell").FullFileName);
+            var kcell = new SdtKcellCalData((ISDTInstrument)P.Instrument.TheMercuryInstrument, P.Instrument.TheTestService);
+
+            Assert.Null(((SdtCpCalData)cp.Clone()).SelectedStandard);
+            Assert.NotNull(P.SaveAndRead(SpecificHeatCapacity, cp));
+            Assert.Empty(((SdtKcellCalData)kcell.Clone()).KCellInputAnalysis);
         }
 
         [Theory]
@@ -109,10 +129,14 @@ namespace CalroVex.InstrumentTriosMercurySDT.Tests
             Assert.Equal(MercuryThermocoupleTypeEnum.mtcNone, ((SdtCalData)read(DualDeltaT)).ThermocoupleType);
         }
 
-        // Cell constant = the selected standard's enthalpy over the mean of its applied runs; on loading, only the first standard's runs stay applied.
+        // Cell constant = the selected standard's enthalpy over the mean of its applied runs; on loading, only indium's runs, else the first standard's, stay applied.
         [Fact]
         public void ApplyingARunSelectsItsStandardAndClearsTheOthers()
         {
+            var indiumAfterTin = (SdtKcellCalData)Summary(TemperatureControl, Row(Tin, 231.93f, 60.42f, 40f), Row(Indium, 156.6f, 28.71f, 30f));
+            Assert.Equal(Indium, indiumAfterTin.SelectedStandard.Standard);
+            Assert.Equal(28.71f / 30, ((SDTCmdGetKCellCalibrationResponse)indiumAfterTin.InstrumentResponse).TemperatureTableList.Single().CellConstant, 4);
+
             var tin = Row(Tin, 231.93f, 60.42f, 60f);
             var kcell = (SdtKcellCalData)Summary(TemperatureControl, Row(Indium, 156.6f, 28.71f, 30f), Row(Indium, 156.6f, 28.71f, 20f), Row(Tin, 231.93f, 60.42f, 40f), tin);
             var table = ((SDTCmdGetKCellCalibrationResponse)kcell.InstrumentResponse).TemperatureTableList;

@@ -226,9 +226,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 			else {
 				sgs = MercurySampleGasInputState.Unknown;
 			}
-			// When Source2 is selected the gas type is taken from GasType1Id. Any other state,
-			// including Unknown, takes it from GasType2Id. A missing scalar gives Unknown.
-			if (sgs == MercurySampleGasInputState.Source2) {
+			// When source one (Input1) is selected the gas type is taken from GasType1Id. Any other
+			// state, including Unknown, takes it from GasType2Id. A missing scalar gives Unknown.
+			if (sgs == MercurySampleGasInputState.Input1) {
 				this.GasType = sb.Contains(ThermalScalarIds.GasType1Id) ?
 					(MercurySourceTwoGasType)(sb[ThermalScalarIds.GasType1Id].GetInt())
 					: MercurySourceTwoGasType.Unknown;

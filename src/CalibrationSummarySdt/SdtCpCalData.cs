@@ -183,9 +183,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 CheckParameter.ForNull(o, null);
                 SdtCpCalData rtSettings = o as SdtCpCalData;
                 CheckParameter.ForAsFailure(rtSettings, null);
-                // The source's standard is cloned, so it must not be null. A copy made from an
-                // instance with no selected standard fails at this point.
-                SelectedStandard = (MercuryHeatCpStandard)((InstrumentItemBase)rtSettings.SelectedStandard).Clone();
+                // The source's standard is cloned; a source with no selected standard gives a
+                // copy with none.
+                SelectedStandard = (MercuryHeatCpStandard)((InstrumentItemBase)rtSettings.SelectedStandard)?.Clone();
             }
         }
 
@@ -234,9 +234,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
         private void FastWriteContent(System.IO.BinaryWriter writer, object o)
         {
             // The base content goes first, then the standard. FastReadContent must read them in
-            // the same order.
+            // the same order. With no selected standard, an empty one is written in its place.
             base.FastWrite(writer, null);
-            ((InstrumentItemBase)SelectedStandard).WriteToBinary(writer, 0);
+            ((InstrumentItemBase)(SelectedStandard ?? new MercuryHeatCpStandard())).WriteToBinary(writer, 0);
         }
 
         private void FastReadContent(System.IO.BinaryReader reader, IFastSerializationLog log, byte thisVersion, object o)

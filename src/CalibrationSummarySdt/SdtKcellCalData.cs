@@ -28,7 +28,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
     {
         #region Private Fields
 
-        private Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>> _kCellInputAnalysis ;
+        private Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>> _kCellInputAnalysis = new Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>>();
         
         private MercuryTemperatureKCellStandard _selectedStandard;
 
@@ -96,8 +96,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 KcellAppliedChecked = true;
             }
 
-            // Throws when no runs were loaded, since FirstOrDefault then returns null.
-            SelectedStandard = selectedtable.FirstOrDefault().Standard;
+            // The standard of the first applied run, the one that kept its marks, else of the
+            // first run. Throws when no runs were loaded, since FirstOrDefault then returns null.
+            SelectedStandard = (selectedtable.FirstOrDefault(x => x.ApplyKCell) ?? selectedtable.FirstOrDefault()).Standard;
                
             // Handlers are attached before the average is filled, so later changes to the applied
             // marks keep the selection consistent.

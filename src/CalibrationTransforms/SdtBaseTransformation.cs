@@ -49,8 +49,13 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 {
                     // The first four bytes of the record data are skipped and the rest is decoded.
                     // Protocol version 0 is passed here, while SetAnalysisScalarsAndMeta passes
-                    // the file's own version.
-                    currentFile.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), 0, out ex);
+                    // the file's own version. A record that does not decode blocks the transform
+                    // like a missing one.
+                    if (!currentFile.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), 0, out ex))
+                    {
+                        MainAppNotify.NotifyNoDialogDebug("Cannot transform Weight Calibration: Thermocouple Type unreadable in file");
+                        return false;
+                    }
                     currentThermalcoupletype = TASDTUtilities.ThermalCoupleType(currentFile.ThermocoupleType);
                 }
                 else
@@ -101,49 +106,54 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             ConvertTo currentFile = new ConvertTo();
             var item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x03000002);
 
-            // A missing thermocouple record is skipped silently, so the scalar keeps whatever
-            // value it already had.
-            if (item != null)
+            // A missing or unreadable thermocouple record is skipped silently, so the scalar keeps
+            // whatever value it already had.
+            if (item != null && currentFile.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
             {
-                currentFile.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex);
                 currentScalarBucket[ThermalScalarIds.ThermocoupleType_int].SetValue((int)(currentFile.ThermocoupleType));
             }
 
-            // Unlike the thermocouple record, the gas records are not null-checked; a file without
-            // one of them throws when item.Data is read.
+            // Like the thermocouple record, a missing or unreadable gas record leaves its scalar
+            // out.
             item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x01010007);
             var scalarPool = analysisFile.ScalarPool;
 
             ConvertTo4 currentFile4 = new ConvertTo4();
-            currentFile4.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex);
-            // Gas scalars are added on demand because the analysis bucket may not contain them
-            // yet.
-            if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasSourceSelection))
+            if (item != null && currentFile4.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex))
             {
-                scalarPool.MainBucket.Add(ThermalScalarIds.GasSourceSelection);
+                // Gas scalars are added on demand because the analysis bucket may not contain
+                // them yet.
+                if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasSourceSelection))
+                {
+                    scalarPool.MainBucket.Add(ThermalScalarIds.GasSourceSelection);
+                }
+                scalarPool.MainBucket[ThermalScalarIds.GasSourceSelection].SetValue((int)currentFile4.SampleGasInput);
             }
-            scalarPool.MainBucket[ThermalScalarIds.GasSourceSelection].SetValue((int)currentFile4.SampleGasInput);
 
 
 
             item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x01010008);
             ConvertTo3 currentFile3 = new ConvertTo3();
-            currentFile3.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex);
-            if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType2Id))
+            if (item != null && currentFile3.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex))
             {
-                scalarPool.MainBucket.Add(ThermalScalarIds.GasType2Id);
+                if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType2Id))
+                {
+                    scalarPool.MainBucket.Add(ThermalScalarIds.GasType2Id);
+                }
+                scalarPool.MainBucket[ThermalScalarIds.GasType2Id].SetValue((int)currentFile3.SourceTwoSampleGas);
             }
-            scalarPool.MainBucket[ThermalScalarIds.GasType2Id].SetValue((int)currentFile3.SourceTwoSampleGas);
 
 
             item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x0101000A);
             ConvertTo2 currentFile2 = new ConvertTo2();
-            currentFile2.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex);
-            if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType1Id))
+            if (item != null && currentFile2.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex))
             {
-                scalarPool.MainBucket.Add(ThermalScalarIds.GasType1Id);
+                if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType1Id))
+                {
+                    scalarPool.MainBucket.Add(ThermalScalarIds.GasType1Id);
+                }
+                scalarPool.MainBucket[ThermalScalarIds.GasType1Id].SetValue((int)currentFile2.SourceOneSampleGas);
             }
-            scalarPool.MainBucket[ThermalScalarIds.GasType1Id].SetValue((int)currentFile2.SourceOneSampleGas);
 
 
         }

@@ -147,7 +147,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 if (file.Count != 1)
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Minor, NotificationCodes.TRANSFORM_CANNOT_BECAUSE,
                         "Cannot transform Delta T baseline: More than 1 step in file", null, false);
-                if (!file[0].Matrix.ContainsVariables(_requiredSignals))
+                if (file.Count > 0 && !file[0].Matrix.ContainsVariables(_requiredSignals))
                     MainAppNotify.NotifyNoDialog(NotificationLevel.Minor, NotificationCodes.TRANSFORM_CANNOT_BECAUSE,
                         "Cannot transform Delta T baseline: Missing signal", null, false);
                 LastResult = ThermalCommon.Calibration.AutoCalResult.TRAN_EXCEPTION_MISSING_SIGNALS;

@@ -181,11 +181,11 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                         }
                     }
 
-                    // First throws if the procedure has no ramp segment at all; the null check
-                    // only covers a segment of another model type.
-                    MercuryCommonTestService.Model.RampSegment rampSegment = mercuryResults.TestObject.Procedure.Segments.First(x => x.Type == SegmentType.Ramp) as MercuryCommonTestService.Model.RampSegment;
+                    // A procedure with no ramp segment, or one of another model type, is refused
+                    // like one whose ramp is not an instrument ramp.
+                    MercuryCommonTestService.Model.RampSegment rampSegment = mercuryResults.TestObject.Procedure.Segments.FirstOrDefault(x => x.Type == SegmentType.Ramp) as MercuryCommonTestService.Model.RampSegment;
 
-                    if (rampSegment != null && rampSegment.InstrumentItemSegment is MercuryRampSegment == false)
+                    if (rampSegment == null || rampSegment.InstrumentItemSegment is MercuryRampSegment == false)
                     {
                         TUtils.MainAppNotify.NotifyNoDialog(NotificationLevel.ERROR, 10000, "Heat flow calibration: cannot analyze files due to missing ramp segment", null, false);
                         LastResult = AutoCalResult.HEAT_FLOW_WRONG_RAMP_METHOD;
@@ -250,6 +250,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                 // A dynamic ramped isothermal segment starting at 100 degrees or more moves the
                 // start of the window to 200.
+                _startTemperature = LowerTemperature;
                 if (segmentType1)  //if first ramp is the type1 (dynamic ramped isothermal), change start temperature
                 {
                     MercuryCommonTestService.Model.SegmentType1 ramped = (MercuryCommonTestService.Model.SegmentType1)autoCalCollection.FirstOrDefault(x => x.Type == SegmentType.Type1);
@@ -269,7 +270,6 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                     _startTemperature = LowerTemperature;
                 }
 
-                _startTemperature = LowerTemperature;
                 int lastValidPoint = results[_emptyRunIndex][0].Matrix.GetLastValidDefinedAndNotHiddenIndex(SDTHeatFlowAnalysisVariables.TemperatureVariable);
                 // The last valid index is clamped to the shared point count so it stays inside
                 // temp.

@@ -129,7 +129,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 						MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Cannot transform Weight Calibration: Incorrect number of steps.");
 					}
 
-					if (!fileMercurySdt[0].Matrix.ContainsVariables(_requiredSignals))
+					if (fileMercurySdt.Count > 0 && !fileMercurySdt[0].Matrix.ContainsVariables(_requiredSignals))
 					{
 						LastResult = AutoCalResult.MissingChannels;
 						var messageMissingSignals = new StringBuilder();
@@ -183,9 +183,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 				var temperatures = results[_emptyRunIndex][0].Matrix.GetDoubles(SDTHeatFlowAnalysisVariables.TemperatureVariable, 0, count, true);
 				var last = results[_emptyRunIndex][0].Matrix.GetLastValidDefinedAndNotHiddenIndex(SDTHeatFlowAnalysisVariables.TemperatureVariable);
 				_lastTemperature = (int)temperatures[Math.Min(last, count - 1)];
-				// The empty run must reach at least 250 °C. The high reading point, last
-				// temperature minus 100, then stays above the 200 °C low point.
-				if (_lastTemperature < 250)
+				// The empty run must go past 300 °C, so that the high reading point, last
+				// temperature minus 100, stays above the 200 °C low point.
+				if (_lastTemperature - 100 <= LowerTemperature)
 				{
 					LastResult = AutoCalResult.InsufficientData;
 					MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Cannot transform Weight Calibration: Not enough data in file");
@@ -335,13 +335,13 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 				_sbw200 = sln;
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: _sbw200  = " + _sbw200);
 
-				// A two-point line from 200 °C to the stop temperature. The high y value, though,
-				// was read at last temperature minus 100, not at the stop temperature.
+				// A two-point line through the low point (200 °C) and the high point (last
+				// temperature minus 100), where the two y values were read.
 				var statistics = new Statistics();
 				statistics.AddPoint(LowerTemperature, rln);
-				statistics.AddPoint(_stopTemperature, rhn);
+				statistics.AddPoint(_lastTemperature - 100, rhn);
 				_deltaTSlope = statistics.Slope;
-				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation:Delta T Slope and offsets, x1 = " + LowerTemperature + " y1 = " + rln + " x2 = " + _stopTemperature + " y2 = " + rhn);
+				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation:Delta T Slope and offsets, x1 = " + LowerTemperature + " y1 = " + rln + " x2 = " + (_lastTemperature - 100) + " y2 = " + rhn);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: _deltaTSlope  = " + _deltaTSlope);
 
 				_deltaTOffset = statistics.Intercept;
