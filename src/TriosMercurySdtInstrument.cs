@@ -528,7 +528,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                         // Only this substatus carries a procedure. The first 4 bytes of the data
                         // are skipped and the rest is parsed. The parse result and its exception
                         // are discarded.
-                        if (getRecord.Substatus == 0x03000000)
+                        if (getRecord.Substatus == (uint)SDTGenericActions.GetProcedure)
                         {
                             // Assumes Results is a ResultsFileMercury. Any other type gives null
                             // and throws on the next line.

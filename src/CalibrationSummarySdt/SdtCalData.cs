@@ -14,6 +14,7 @@ using CalroVex.MercuryDeviceSupport;
 using CalroVex.MercuryInstrumentService;
 using CalroVex.ThermalCommon;
 using CalroVex.ThermalCommon.Analysis;
+using CalroVex.ThermalCommon.Calibration;
 
 using TAResources = CalroVex.ThermalResources.Properties.Resources;
 
@@ -50,9 +51,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 			// Restore calibration data from the ResultsFile
 			var guid = Guid.Empty;
 
-			// Each case rebuilds the response from a fixed calibration zone of the results file:
-			// zone 8 for signal setup, 7 for heat flow, 12 for dual delta T and 11 for dual
-			// weight. An empty grid gives a response with no points.
+			// Each case rebuilds the response from the calibration zone of the results file that
+			// the transforms add for it. An empty grid gives a response with no points.
 			switch (type) {
 				#region Case
 				case CalibrationTypes.WeightCal:
@@ -87,7 +87,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 				case CalibrationTypes.SignalSetup:
 					// get the grid
 					ResultsMatrix grid = analysisFile.GetZone(
-						ProcedureType.Calibration, 8).Matrix;
+						ProcedureType.Calibration, (int)RampType.StepIsothermal).Matrix;
 					var baselineCalData = new SDTCmdGetDeltaTBaselineCalibrationResponse();
 					var points = new List<SdtDeltaTBaselineValues>();
 
@@ -116,7 +116,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 				#region Case
 				case CalibrationTypes.HeatFlow:
 					// get the grid
-					grid = analysisFile.GetZone(ProcedureType.Calibration, 7).Matrix;
+					grid = analysisFile.GetZone(ProcedureType.Calibration, (int)AutoCalSubMethod.ECurve).Matrix;
 
 					var hfcmd = new SDTCmdGetHeatFlowCalibrationResponse();
 					var cp = new List<MercuryHeatFlowCalibrationPoint>();
@@ -142,7 +142,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 				#region Case
 				case CalibrationTypes.DualDeltaT:
 					// get the grid
-					grid = analysisFile.GetZone(ProcedureType.Calibration, 12).Matrix;
+					grid = analysisFile.GetZone(ProcedureType.Calibration, (int)AutoCalSubMethod.DualDeltaT).Matrix;
 					var dualDeltaT = new SDTCmdGetDualDeltaTCalibrationResponse();
 
 					np = grid.PointCount;
@@ -168,7 +168,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 				#region Case
 				case CalibrationTypes.DualWeight:
 					// get the grid
-					grid = analysisFile.GetZone(ProcedureType.Calibration, 11).Matrix;
+					grid = analysisFile.GetZone(ProcedureType.Calibration, (int)AutoCalSubMethod.DualWeight).Matrix;
 					var dualWeightCalData = new SDTCmdGetDualWeightCalibrationResponse();
 
 					np = grid.PointCount;

@@ -1,5 +1,7 @@
 using System.Linq;
 using CalroVex.CommonComponents.ResultsHandler;
+using CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM;
+using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
 using CalroVex.Mercury.General;
 using CalroVex.ThermalCommon;
 using CalroVex.Utils;
@@ -44,7 +46,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                 ConvertTo currentFile = new ConvertTo();
 
-                var item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x03000002);
+                var item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)SDTGenericActions.GetThermocoupleType);
                 if (item != null)
                 {
                     // The first four bytes of the record data are skipped and the rest is decoded.
@@ -104,7 +106,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             var currentScalarBucket = analysisFile.ScalarPool.MainBucket;
 
             ConvertTo currentFile = new ConvertTo();
-            var item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x03000002);
+            var item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)SDTGenericActions.GetThermocoupleType);
 
             // A missing or unreadable thermocouple record is skipped silently, so the scalar keeps
             // whatever value it already had.
@@ -115,7 +117,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
             // Like the thermocouple record, a missing or unreadable gas record leaves its scalar
             // out.
-            item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x01010007);
+            item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)GDMGenericActions.GetSampleGasInput);
             var scalarPool = analysisFile.ScalarPool;
 
             ConvertTo4 currentFile4 = new ConvertTo4();
@@ -132,7 +134,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
 
 
-            item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x01010008);
+            item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)GDMGenericActions.GetSourceTwoGasType);
             ConvertTo3 currentFile3 = new ConvertTo3();
             if (item != null && currentFile3.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex))
             {
@@ -144,7 +146,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             }
 
 
-            item = liFirstFile.FirstOrDefault(x => x.Substatus == 0x0101000A);
+            item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)GDMGenericActions.GetSourceOneGasType);
             ConvertTo2 currentFile2 = new ConvertTo2();
             if (item != null && currentFile2.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex))
             {

@@ -352,8 +352,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                 TAMatrix sampleMatrix = new TAMatrix(results[_sampleRunIndex][0].Matrix, _requiredSignals, false);
 
-                double lowEmpty = emptyMatrix.LinearInterpolate(0, 1, _startTemperature);
-                double hiEmpty = emptyMatrix.LinearInterpolate(0, 1, _stopTemperature);
+                double lowEmpty = emptyMatrix.LinearInterpolate(HeatFlowTemperatureColumn, TimeColumn, _startTemperature);
+                double hiEmpty = emptyMatrix.LinearInterpolate(HeatFlowTemperatureColumn, TimeColumn, _stopTemperature);
                 // Scale across the window taken from the empty run's end values. The two values
                 // must differ, or this divides by zero.
                 double hzPerDeltaT = (_stopTemperature - _startTemperature) / (hiEmpty - lowEmpty);
@@ -382,8 +382,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                     // The empty run sets the zero line; the sapphire signal above it is what the
                     // E-curve is scaled against.
-                    double lowSample = emptyMatrix.LinearInterpolate(0, 2, curTemp);
-                    double hiSample = sampleMatrix.LinearInterpolate(0, 2, curTemp);
+                    double lowSample = emptyMatrix.LinearInterpolate(HeatFlowTemperatureColumn, DeltaTColumn, curTemp);
+                    double hiSample = sampleMatrix.LinearInterpolate(HeatFlowTemperatureColumn, DeltaTColumn, curTemp);
                     double deltaSampleHz = hiSample - lowSample;
 
                     // E-curve value = sapphire mass term x sapphire heat capacity at this
@@ -415,8 +415,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                 // Weights are expressed relative to the weight at the first temperature, so the
                 // first point of each curve is always zero.
-                double initialUncalibratedWeightA = emptyMatrix.LinearInterpolate(3, 6, initialDualWeightTemp);
-                double initialUncalibratedWeightB = emptyMatrix.LinearInterpolate(3, 7, initialDualWeightTemp);
+                double initialUncalibratedWeightA = emptyMatrix.LinearInterpolate(DualTemperatureColumn, DualWeightUncalibratedAColumn, initialDualWeightTemp);
+                double initialUncalibratedWeightB = emptyMatrix.LinearInterpolate(DualTemperatureColumn, DualWeightUncalibratedBColumn, initialDualWeightTemp);
 
                 TUtils.MainAppNotify.NotifyNoDialogDebug("Dual Weight Cal Transform initial uncalibrated weight A = " + initialUncalibratedWeightA + " mg");
                 TUtils.MainAppNotify.NotifyNoDialogDebug("Dual Weight Cal Transform initial uncalibrated weight B = " + initialUncalibratedWeightB + " mg");
@@ -426,11 +426,11 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                     double newTemp = initialDualWeightTemp + (50 * pointIndex);
                     dualWeightResults.SetValue(SDTDualWeightAnalysisVariables.Temperature, pointIndex, newTemp);
 
-                    double weightA = emptyMatrix.LinearInterpolate(3, 6, newTemp) - initialUncalibratedWeightA;
+                    double weightA = emptyMatrix.LinearInterpolate(DualTemperatureColumn, DualWeightUncalibratedAColumn, newTemp) - initialUncalibratedWeightA;
                     // The weight change is scaled by 1E-6 before it is stored.
                     dualWeightResults.SetValue(SDTDualWeightAnalysisVariables.WeightA, pointIndex, weightA * 1E-6);
 
-                    double weightB = emptyMatrix.LinearInterpolate(3, 7, newTemp) - initialUncalibratedWeightB;
+                    double weightB = emptyMatrix.LinearInterpolate(DualTemperatureColumn, DualWeightUncalibratedBColumn, newTemp) - initialUncalibratedWeightB;
                     dualWeightResults.SetValue(SDTDualWeightAnalysisVariables.WeightB, pointIndex, weightB * 1E-6);
                 }
 
@@ -449,10 +449,10 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                     double newTemp = _startTemperature + (50 * pointIndex);
                     dualDeltaTResults.SetValue(SDTDualDeltaTAnalysisVariables.Temperature, pointIndex, newTemp);
 
-                    double deltaA = emptyMatrix.LinearInterpolate(3, 4, newTemp);
+                    double deltaA = emptyMatrix.LinearInterpolate(DualTemperatureColumn, DualDeltaAColumn, newTemp);
                     dualDeltaTResults.SetValue(SDTDualDeltaTAnalysisVariables.DeltaTA, pointIndex, deltaA);
 
-                    double deltaB = emptyMatrix.LinearInterpolate(3, 5, newTemp);
+                    double deltaB = emptyMatrix.LinearInterpolate(DualTemperatureColumn, DualDeltaBColumn, newTemp);
                     dualDeltaTResults.SetValue(SDTDualDeltaTAnalysisVariables.DeltaTB, pointIndex, deltaB);
                 }
 
@@ -507,7 +507,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                         // The uncalibrated baseline is the empty run's delta T (DeltaTColumn, not
                         // column 1, experiment time), sampled on the 50-degree grid.
-                        double deltaT = emptyMatrix.LinearInterpolate(0, DeltaTColumn, newTemp);
+                        double deltaT = emptyMatrix.LinearInterpolate(HeatFlowTemperatureColumn, DeltaTColumn, newTemp);
                         uncalibratedResults.SetValue(SDTBaselineAnalysisVariables.UncalibratedTemperatureDifference, pointIndex, deltaT);
                     }
 

@@ -74,7 +74,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 					var cmdTcType = new SDTCmdGetThermocoupleTypeResponse();
 					// The thermocouple type comes from the raw get-record with this substatus. The
 					// first 4 bytes of the data are skipped before decoding.
-					var thermocoupleTypeResponse = records.FirstOrDefault(x => x.Substatus == 50331650u);
+					var thermocoupleTypeResponse = records.FirstOrDefault(x => x.Substatus == (uint)SDTGenericActions.GetThermocoupleType);
 					if (thermocoupleTypeResponse != null)
 					{
 						cmdTcType.FromBinary(thermocoupleTypeResponse.Data.GetRange(4, thermocoupleTypeResponse.Data.Count() - 4), fileMercurySdt.InstrumentProtocolVersion, out Exception _);
@@ -224,9 +224,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 				var analysis = new ResultsFileMercurySdtCalAnalysis();
 				var zone = analysis.AddZone(ProcedureType.Blank);
 				zone.Name = Resources.DeltaTCalibration;
-				zone.RampType = 8;
-				var varColumn0 = _requiredSignals[3];
-				var varColumn1 = _requiredSignals[4];
+				zone.RampType = (int)RampType.StepIsothermal;
+				var varColumn0 = _requiredSignals[RawTemperatureColumn];
+				var varColumn1 = _requiredSignals[DeltaTColumn];
 
 				var count = Math.Min(results[_emptyRunIndex][0].Matrix.PointCount, results[_sampleRunIndex][0].Matrix.PointCount);
 				var temperatures = results[_emptyRunIndex][0].Matrix.GetDoubles(SDTWeightCalAnalysisVariables.TemperatureVariable, 0, count, true);
@@ -256,39 +256,38 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 				{
 					var temperature = _startTemperature + 50 * index;
 					matrix.SetValue(varColumn0, index, temperature, FromExperiment.Yes);
-					// Columns 3 and 4 of the empty-run matrix follow the order of
-					// _requiredSignals, so this is delta T read against the uncalibrated reference
-					// temperature.
-					var deltaT = emptyTemperatures.LinearInterpolate(3, 4, temperature, false);
+					// The empty-run matrix columns follow the order of _requiredSignals, so this is
+					// delta T read against the uncalibrated reference temperature.
+					var deltaT = emptyTemperatures.LinearInterpolate(RawTemperatureColumn, DeltaTColumn, temperature, false);
 					matrix.SetValue(varColumn1, index, deltaT, FromExperiment.Yes);
 				}
 
-				var sln = emptyTemperatures.LinearInterpolate(0, 1, LowerTemperature, false);
+				var sln = emptyTemperatures.LinearInterpolate(TemperatureColumn, SampleWeightColumn, LowerTemperature, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: sln  = " + sln);
 
-				var shn = emptyTemperatures.LinearInterpolate(0, 1, _lastTemperature - 100, false);
+				var shn = emptyTemperatures.LinearInterpolate(TemperatureColumn, SampleWeightColumn, _lastTemperature - 100, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: shn  = " + shn);
 
-				var rln = emptyTemperatures.LinearInterpolate(0, 2, LowerTemperature, false);
+				var rln = emptyTemperatures.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, LowerTemperature, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: rln  = " + rln);
 
-				var rhn = emptyTemperatures.LinearInterpolate(0, 2, _lastTemperature - 100, false);
+				var rhn = emptyTemperatures.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, _lastTemperature - 100, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: rhn  = " + rhn);
 
 				// This reuses the variable for the weighted run. Every value taken from it
 				// afterwards (slw, shw, rlw, rhw) comes from the weighted run, not the empty run.
 				emptyTemperatures = new TAMatrix(results[_sampleRunIndex][0].Matrix, new List<Guid>{ VariableConstants.Temperature, ThermalVariableConstants.SampleWeightRawMV, ThermalVariableConstants.ReferenceWeightRawMV }, results[_emptyRunIndex][0].Matrix.PointCount);
 
-				var slw = emptyTemperatures.LinearInterpolate(0, 1, LowerTemperature, false);
+				var slw = emptyTemperatures.LinearInterpolate(TemperatureColumn, SampleWeightColumn, LowerTemperature, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: slw  = " + slw);
 
-				var shw = emptyTemperatures.LinearInterpolate(0, 1, _lastTemperature - 100, false);
+				var shw = emptyTemperatures.LinearInterpolate(TemperatureColumn, SampleWeightColumn, _lastTemperature - 100, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: shw  = " + shw);
 
-				var rlw = emptyTemperatures.LinearInterpolate(0, 2, LowerTemperature, false);
+				var rlw = emptyTemperatures.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, LowerTemperature, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: rlw  = " + rlw);
 
-				var rhw = emptyTemperatures.LinearInterpolate(0, 2, _lastTemperature - 100, false);
+				var rhw = emptyTemperatures.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, _lastTemperature - 100, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: rhw  = " + rhw);
 
 				_wr = _referenceMass[_sampleRunIndex];
