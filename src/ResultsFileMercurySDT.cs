@@ -1479,7 +1479,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                 return;
             }
 
-            List<MercuryGetRecord> getRecords = Records.OfType<MercuryGetRecord>().Select(item => item).ToList();
+            List<MercuryGetRecord> getRecords = Records.OfType<MercuryGetRecord>().ToList();
 
             SDTCmdGetKCellCalibrationResponse kCellResponse = new SDTCmdGetKCellCalibrationResponse();
             MercuryGetRecord record = getRecords.FirstOrDefault(x => x.Substatus == (uint)SDTGenericActions.GetKCellCalibration);
@@ -1565,7 +1565,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
             // CompleteReloadData, will then mark the sample as exotherm down when no record is
             // found.
             exoThermDown = true;
-            List<MercuryGetRecord> getRecords = Records.OfType<MercuryGetRecord>().Select(item => item).ToList();
+            List<MercuryGetRecord> getRecords = Records.OfType<MercuryGetRecord>().ToList();
 
             MercuryExothermDirectionEnum direction = this.GetExothermDirection(getRecords);
             if (direction != MercuryExothermDirectionEnum.Unknown)

@@ -1025,7 +1025,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     // Cp standards.
                     MainAppNotify.NotifyNoDialog(
                         NotificationLevel.Alarm,
-                        (ushort)1174,
+                        1174,
                         ThermalResources.Properties.Resources.FailedToLoadTempStandards);
                 }
             }
@@ -1070,7 +1070,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
             {
                 MainAppNotify.NotifyNoDialog(
                     NotificationLevel.Alarm,
-                    (ushort)1176,
+                    1176,
                     string.Format(ThermalResources.Properties.Resources.FailedToSaveHeatCpStandards,
                        TheApplicationService.AllUsersInstrumentPath + "\\Misc\\" + HeatCapacityFileName));
                 returnValue = false;
@@ -1258,7 +1258,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                     {
                         if (MainApp.App is IDocViewApp)
                         {
-                            var selected = ((MainApp.App) as IDocViewApp).GetSelectedDocuments();
+                            var selected = (MainApp.App as IDocViewApp).GetSelectedDocuments();
 
                             // With no selection the menu item is disabled instead of being run.
                             if (selected == null || selected.Count == 0)
@@ -1520,18 +1520,15 @@ namespace CalroVex.InstrumentTriosMercurySDT
         public ResultsFile CreateResultsFileForImport()
         {
             // Imported data is labelled as an HRPDSC HiRes file with a fixed code of 13811.
-            return new ResultsFileDataImport(InstrumentRange.HiRes, InstrumentType.HRPDSC, (short)13811);
+            return new ResultsFileDataImport(InstrumentRange.HiRes, InstrumentType.HRPDSC, 13811);
         }
 
         public void SetProcedureAndRampTypeForImport(ResultsZone step, List<Guid> variables)
         {
-            ProcedureType procedureType = ProcedureType.TemperatureRampIsothermHold;
             // Imports always get a temperature-ramp zone with the Ramp type. The variables are not
             // looked at.
-            int rampType = (short)RampType_Used.Ramp;
-
-            step.ProcedureType = procedureType;
-            step.RampType = rampType;
+            step.ProcedureType = ProcedureType.TemperatureRampIsothermHold;
+            step.RampType = RampType_Used.Ramp;
 
         }
 

@@ -358,7 +358,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 			// This id and Version go into the stream header and are checked on read by the helper.
 			// Changing the id makes previously saved summaries fail PreRead.
 			get {
-				return (short)13581;
+				return 13581;
 			}
 		}
 
@@ -367,7 +367,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 		/// </summary>
 		private byte Version {
 			get {
-				return (byte)2;
+				return 2;
 			}
 		}
 

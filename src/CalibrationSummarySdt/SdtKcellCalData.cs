@@ -44,7 +44,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
         /// <param name="instrumentService">Mercury instrument interface</param>
         /// <param name="testService">Test Service from result file</param>
         /// <param name="analysisFile">The analysis file</param>
-        public SdtKcellCalData(ISDTInstrument instrumentService, ITestService testService, ResultsFile analysisFile) : base((IMercuryInstrument)instrumentService, testService, analysisFile, CalibrationTypes.KCellCal)
+        public SdtKcellCalData(ISDTInstrument instrumentService, ITestService testService, ResultsFile analysisFile) : base(instrumentService, testService, analysisFile, CalibrationTypes.KCellCal)
         {
             var instru = analysisFile.ScalarPool.MainBucket;
       
@@ -138,7 +138,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
         /// <param name="instrumentService">Mercury instrument interface</param>
         /// <param name="testService">Test Service from result file</param>
         public SdtKcellCalData(ISDTInstrument instrumentService, ITestService testService)
-            : base((IMercuryInstrument)instrumentService, testService)
+            : base(instrumentService, testService)
         {
 
         }
@@ -290,7 +290,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 // single averaged entry after this call.
                 instrumentResponse.TemperatureTableList.Clear();
 
-                ((SDTCmdGetKCellCalibrationResponse)InstrumentResponse).TemperatureTableList.Add(new SdtEnthalpyTable
+                instrumentResponse.TemperatureTableList.Add(new SdtEnthalpyTable
                 {
                     CellConstant = SelectedStandard.UserEnthalpy / (kcellmeasured / count),
                     Temperature = SelectedStandard.UserTemperature
@@ -387,7 +387,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
             {
                 var newsdtkcellcaldata = new SdtKcellCalData();
                 newsdtkcellcaldata.CopyFrom(this);
-                return (object)newsdtkcellcaldata;
+                return newsdtkcellcaldata;
             }
         }
 
@@ -398,9 +398,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 // The base state is copied before the argument is checked, so a null or
                 // wrong-typed argument fails only after the base has run.
                 base.CopyFrom(o);
-                CheckParameter.ForNull((object)o, null);
+                CheckParameter.ForNull(o, null);
                 SdtKcellCalData copyFrom = o as SdtKcellCalData;
-                CheckParameter.ForAsFailure((object)copyFrom, null);
+                CheckParameter.ForAsFailure(copyFrom, null);
 
                 var dictanalysis =new Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>>();
                 
@@ -477,7 +477,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 
         public override bool FastRead(BinaryReader reader, IFastSerializationLog log, object o)
         {
-            var helper = new FastSerializationReadHelper2(ObjectTypeId, Version, reader, log, (object)this);
+            var helper = new FastSerializationReadHelper2(ObjectTypeId, Version, reader, log, this);
             byte thisVersion;
             int numObjectBytes;
             bool success = helper.PreRead(out thisVersion, out numObjectBytes);

@@ -170,10 +170,10 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 			LastResult = AutoCalResult.Ok;
 			baseFileIndex = 0;
 
-			var result = (new ResultsFileMercurySdtCalAnalysis {}) as ResultsFile;
+			var result = new ResultsFileMercurySdtCalAnalysis();
 
 
-			var triosMercuryCommonResults = results.OfType<ResultsFileMercury>().Select(file => file).ToList();
+			var triosMercuryCommonResults = results.OfType<ResultsFileMercury>().ToList();
 			
 			Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>> tempCalRows = new Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>>();
 
@@ -223,7 +223,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 				resultsZone.Matrix.AddVariable(VariableConstants.ExperimentTimeSeconds);
 				resultsZone.Matrix.AddVariable(VariableConstants.Temperature);
 				resultsZone.Matrix.AddVariable(SDTTempCalAnalysisVariables.UncalibratedHeatFlow);
-				resultsZone.Matrix.AddVariable((SDTTempCalAnalysisVariables.UncalibratedTemperature));
+				resultsZone.Matrix.AddVariable(SDTTempCalAnalysisVariables.UncalibratedTemperature);
 				resultsZone.Matrix.AddVariable(GetYVariableFromStandard(file.TestObject));
 
 
@@ -243,7 +243,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 						VariableConstants.ExperimentTimeSeconds,
 						VariableConstants.Temperature,
 						SDTTempCalAnalysisVariables.UncalibratedHeatFlow,
-						(SDTTempCalAnalysisVariables.UncalibratedTemperature),
+						SDTTempCalAnalysisVariables.UncalibratedTemperature,
 						GetYVariableFromStandard(file.TestObject)
 					});
 
@@ -281,15 +281,15 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 			result.MetadataEx["TempCalRows"] = tempCalRows;
 
 
-			SetAnalysisScalarsAndMeta(results, (ResultsFileMercuryCalAnalysis)result);
+			SetAnalysisScalarsAndMeta(results, result);
 
 			// The instrument, scalars and temperature limits all come from the first input file
 			// only.
-			var triosMercuryCommonInstrument = (results[0].Doc.Instrument as TriosMercuryCommonInstrument);
+			var triosMercuryCommonInstrument = results[0].Doc.Instrument as TriosMercuryCommonInstrument;
 
 			if (triosMercuryCommonInstrument != null)
 			{
-				SetAnalysisSummarries((ResultsFileMercuryCalAnalysis)result, triosMercuryCommonInstrument);
+				SetAnalysisSummarries(result, triosMercuryCommonInstrument);
 			}
 
 			return new List<ResultsFile> { result };

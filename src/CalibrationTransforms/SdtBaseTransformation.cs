@@ -22,12 +22,12 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
     {
         public override bool CanTransform(System.Collections.Generic.List<ResultsFile> results)
         {
-            if (!(base.CanTransform(results)))
+            if (!base.CanTransform(results))
                 return false;
 
             // Every selected file must be an SDT results file; the cast in the loop below depends
             // on this check.
-            if (!(results.All(file => file is ResultsFileMercurySDT)))
+            if (!results.All(file => file is ResultsFileMercurySDT))
             {
                 if (CanTransformLoggingEnabled)
                     MainAppNotify.NotifyNoDialogDebug("Calibration options disabled, A file is not a SDT Mercury file");
@@ -40,7 +40,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             {
                 // Gets the record list once per file, so each substatus lookup below searches the
                 // same list.
-                var liFirstFile = file.Records.OfType<InstrumentSupport.MercuryGetRecord>().Select(rec => rec).ToList();
+                var liFirstFile = file.Records.OfType<InstrumentSupport.MercuryGetRecord>().ToList();
                 string currentThermalcoupletype;
                 System.Exception ex;
 
@@ -100,8 +100,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
             // Only the first input file supplies the scalars; the other files are not read here.
             ResultsFileMercurySDT inputFile = inputFiles[0] as ResultsFileMercurySDT;
-            var liFirstFile = inputFile.Records.OfType<InstrumentSupport.MercuryGetRecord>()
-                .Select(rec => rec).ToList();
+            var liFirstFile = inputFile.Records.OfType<InstrumentSupport.MercuryGetRecord>().ToList();
 
             var currentScalarBucket = analysisFile.ScalarPool.MainBucket;
 
@@ -112,7 +111,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             // whatever value it already had.
             if (item != null && currentFile.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
             {
-                currentScalarBucket[ThermalScalarIds.ThermocoupleType_int].SetValue((int)(currentFile.ThermocoupleType));
+                currentScalarBucket[ThermalScalarIds.ThermocoupleType_int].SetValue((int)currentFile.ThermocoupleType);
             }
 
             // Like the thermocouple record, a missing or unreadable gas record leaves its scalar
@@ -121,7 +120,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             var scalarPool = analysisFile.ScalarPool;
 
             ConvertTo4 currentFile4 = new ConvertTo4();
-            if (item != null && currentFile4.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex))
+            if (item != null && currentFile4.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
             {
                 // Gas scalars are added on demand because the analysis bucket may not contain
                 // them yet.
@@ -136,7 +135,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
             item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)GDMGenericActions.GetSourceTwoGasType);
             ConvertTo3 currentFile3 = new ConvertTo3();
-            if (item != null && currentFile3.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex))
+            if (item != null && currentFile3.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
             {
                 if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType2Id))
                 {
@@ -148,7 +147,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
             item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)GDMGenericActions.GetSourceOneGasType);
             ConvertTo2 currentFile2 = new ConvertTo2();
-            if (item != null && currentFile2.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), ((ResultsFileMercury)inputFiles[0]).InstrumentProtocolVersion, out ex))
+            if (item != null && currentFile2.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
             {
                 if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType1Id))
                 {

@@ -203,7 +203,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 outputMatrix.AddPoint(numberOfSteps);
                 for (int j = 0; j < numberOfSteps; j++)
                 {
-                    double currentTemperature = _startTemperature + (TemperatureStepSize) * j;
+                    double currentTemperature = _startTemperature + TemperatureStepSize * j;
                     outputMatrix.SetValue(referenceTemperature, j, currentTemperature, FromExperiment.Input);
 
                     // Column 0 of inputMatrix is temperature and column 1 is delta T, matching the
@@ -255,7 +255,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             // The thermocouple scalar is written as a bool (true for type R), while the base class
             // wrote it as an int.
             analysisScalars[ThermalScalarIds.ThermocoupleType_int].SetValue(inputFiles[0].ScalarPool.MainBucket[ThermalScalarIds.ThermocoupleType_int].GetInt() == 1);
-            analysisScalars[ThermalScalarIds.WeightRange_int].SetValue(Convert.ToInt32(firstFileScalars[ThermalScalarIds.WeightRange_int].GetInt()));
+            analysisScalars[ThermalScalarIds.WeightRange_int].SetValue(firstFileScalars[ThermalScalarIds.WeightRange_int].GetInt());
 
             DateTime d = DateTime.Now;
             // A local time stamp such as 20240105_0930 (yyyyMMdd_HHmm) is added so that file names

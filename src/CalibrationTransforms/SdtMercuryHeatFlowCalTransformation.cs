@@ -388,7 +388,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                     // E-curve value = sapphire mass term x sapphire heat capacity at this
                     // temperature x scale / delta T difference. A zero difference gives infinity.
-                    double ecurvalue = heatCapacity * pointHeatCap * hzPerDeltaT / (deltaSampleHz);
+                    double ecurvalue = heatCapacity * pointHeatCap * hzPerDeltaT / deltaSampleHz;
                     ecResults.SetValue(ThermalVariableConstants.MercurySDT_HeatFlowCalibration_ECurve, pointIndex, ecurvalue);
                     ecResults.SetValue(SDTHeatFlowAnalysisVariables.DeltaTVariable, pointIndex, lowSample);
                 }
@@ -593,9 +593,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
             ScalarBucket newscalars = analysisFile.ScalarPool.MainBucket;
 
-            (newscalars[ThermalScalarIds.LowerTempLimit] as SuperValue).SetNumericValue((double)_startTemperature);  // deg C
+            (newscalars[ThermalScalarIds.LowerTempLimit] as SuperValue).SetNumericValue(_startTemperature);  // deg C
 
-            (newscalars[ThermalScalarIds.UpperTempLimit] as SuperValue).SetNumericValue((double)_stopTemperature);  // deg C
+            (newscalars[ThermalScalarIds.UpperTempLimit] as SuperValue).SetNumericValue(_stopTemperature);  // deg C
 
             DateTime TAdatetime = System.DateTime.Now;
             // Stamp is year, month, day, underscore, hour, minute, in local time; for example 9:05

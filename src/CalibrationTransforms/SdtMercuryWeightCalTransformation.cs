@@ -67,7 +67,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 					return false;
 				}
 
-				var records = fileMercurySdt.Records.OfType<MercuryGetRecord>().Select(item => item).ToList();
+				var records = fileMercurySdt.Records.OfType<MercuryGetRecord>().ToList();
 				if (fileMercurySdt.Sample is SampleThermal)
 				{
 					// Check for Thermocouple Type.
