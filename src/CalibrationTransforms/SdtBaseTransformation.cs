@@ -2,15 +2,11 @@ using System.Linq;
 using CalroVex.CommonComponents.ResultsHandler;
 using CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM;
 using CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX;
+using CalroVex.InstrumentMercurySdt;
 using CalroVex.Mercury.General;
+using CalroVex.Mercury.General.Transformations;
 using CalroVex.ThermalCommon;
 using CalroVex.Utils;
-using ConvertTo = CalroVex.InstrumentMercuryTypesSdt.Actions.Commands.CORTEX.SDTCmdGetThermocoupleTypeResponse;
-using ConvertTo2 = CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSourceOneGasResponse;
-using ConvertTo3 = CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSourceTwoGasTypeResponse;
-using ConvertTo4 = CalroVex.InstrumentMercuryTypes.Actions.Commands.GDM.MercuryGDMGetSampleGasInputResponse;
-using TransformBase = CalroVex.Mercury.General.Transformations.MercuryTransformationBase;
-using TASDTUtilities = CalroVex.InstrumentMercurySdt.LocalizedEnumsValues;
 
 namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 {
@@ -18,7 +14,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
     /// Shared checks and scalar copying for SDT calibration transforms; derived transforms call
     /// these base methods first and then add their own rules.
     /// </summary>
-    public abstract class SdtBaseTransformation : TransformBase
+    public abstract class SdtBaseTransformation : MercuryTransformationBase
     {
         public override bool CanTransform(System.Collections.Generic.List<ResultsFile> results)
         {
@@ -35,30 +31,30 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 return false;
             }
 
-            string thermalcoupletype = string.Empty;
+            string thermocoupleType = string.Empty;
             foreach (ResultsFileMercurySDT file in results)
             {
                 // Gets the record list once per file, so each substatus lookup below searches the
                 // same list.
-                var liFirstFile = file.Records.OfType<InstrumentSupport.MercuryGetRecord>().ToList();
-                string currentThermalcoupletype;
+                var getRecords = file.Records.OfType<InstrumentSupport.MercuryGetRecord>().ToList();
+                string currentThermocoupleType;
                 System.Exception ex;
 
-                ConvertTo currentFile = new ConvertTo();
+                SDTCmdGetThermocoupleTypeResponse thermocoupleTypeResponse = new SDTCmdGetThermocoupleTypeResponse();
 
-                var item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)SDTGenericActions.GetThermocoupleType);
-                if (item != null)
+                var record = getRecords.FirstOrDefault(x => x.Substatus == (uint)SDTGenericActions.GetThermocoupleType);
+                if (record != null)
                 {
                     // The first four bytes of the record data are skipped and the rest is decoded.
                     // Protocol version 0 is passed here, while SetAnalysisScalarsAndMeta passes
                     // the file's own version. A record that does not decode blocks the transform
                     // like a missing one.
-                    if (!currentFile.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), 0, out ex))
+                    if (!thermocoupleTypeResponse.FromBinary(record.Data.GetRange(4, record.Data.Count() - 4), 0, out ex))
                     {
                         MainAppNotify.NotifyNoDialogDebug("Cannot transform Weight Calibration: Thermocouple Type unreadable in file");
                         return false;
                     }
-                    currentThermalcoupletype = TASDTUtilities.ThermalCoupleType(currentFile.ThermocoupleType);
+                    currentThermocoupleType = LocalizedEnumsValues.ThermalCoupleType(thermocoupleTypeResponse.ThermocoupleType);
                 }
                 else
                 {
@@ -70,19 +66,19 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                 // An empty string means no file has been read yet, so the first file's type
                 // becomes the reference that all later files are compared against.
-                if (thermalcoupletype == string.Empty)
+                if (thermocoupleType == string.Empty)
                 {
-                    thermalcoupletype = currentThermalcoupletype;
+                    thermocoupleType = currentThermocoupleType;
                 }
                 else
                 {
-                    if (currentThermalcoupletype != thermalcoupletype)
+                    if (currentThermocoupleType != thermocoupleType)
                     {
                         MainAppNotify.NotifyNoDialogDebug("Selected Files Thermocouple type mismatch, calibration options disabled");
                         LastResult = ThermalCommon.Calibration.AutoCalResult.TRAN_EXCEPTION_THERMALCOUPLE_TYPE_MISMATCH;
                         return false;
                     }
-                    thermalcoupletype = currentThermalcoupletype;
+                    thermocoupleType = currentThermocoupleType;
                 }
             }
 
@@ -100,27 +96,27 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
             // Only the first input file supplies the scalars; the other files are not read here.
             ResultsFileMercurySDT inputFile = inputFiles[0] as ResultsFileMercurySDT;
-            var liFirstFile = inputFile.Records.OfType<InstrumentSupport.MercuryGetRecord>().ToList();
+            var getRecords = inputFile.Records.OfType<InstrumentSupport.MercuryGetRecord>().ToList();
 
             var currentScalarBucket = analysisFile.ScalarPool.MainBucket;
 
-            ConvertTo currentFile = new ConvertTo();
-            var item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)SDTGenericActions.GetThermocoupleType);
+            SDTCmdGetThermocoupleTypeResponse thermocoupleTypeResponse = new SDTCmdGetThermocoupleTypeResponse();
+            var record = getRecords.FirstOrDefault(x => x.Substatus == (uint)SDTGenericActions.GetThermocoupleType);
 
             // A missing or unreadable thermocouple record is skipped silently, so the scalar keeps
             // whatever value it already had.
-            if (item != null && currentFile.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
+            if (record != null && thermocoupleTypeResponse.FromBinary(record.Data.GetRange(4, record.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
             {
-                currentScalarBucket[ThermalScalarIds.ThermocoupleType_int].SetValue((int)currentFile.ThermocoupleType);
+                currentScalarBucket[ThermalScalarIds.ThermocoupleType_int].SetValue((int)thermocoupleTypeResponse.ThermocoupleType);
             }
 
             // Like the thermocouple record, a missing or unreadable gas record leaves its scalar
             // out.
-            item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)GDMGenericActions.GetSampleGasInput);
+            record = getRecords.FirstOrDefault(x => x.Substatus == (uint)GDMGenericActions.GetSampleGasInput);
             var scalarPool = analysisFile.ScalarPool;
 
-            ConvertTo4 currentFile4 = new ConvertTo4();
-            if (item != null && currentFile4.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
+            MercuryGDMGetSampleGasInputResponse sampleGasInputResponse = new MercuryGDMGetSampleGasInputResponse();
+            if (record != null && sampleGasInputResponse.FromBinary(record.Data.GetRange(4, record.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
             {
                 // Gas scalars are added on demand because the analysis bucket may not contain
                 // them yet.
@@ -128,32 +124,32 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 {
                     scalarPool.MainBucket.Add(ThermalScalarIds.GasSourceSelection);
                 }
-                scalarPool.MainBucket[ThermalScalarIds.GasSourceSelection].SetValue((int)currentFile4.SampleGasInput);
+                scalarPool.MainBucket[ThermalScalarIds.GasSourceSelection].SetValue((int)sampleGasInputResponse.SampleGasInput);
             }
 
 
 
-            item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)GDMGenericActions.GetSourceTwoGasType);
-            ConvertTo3 currentFile3 = new ConvertTo3();
-            if (item != null && currentFile3.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
+            record = getRecords.FirstOrDefault(x => x.Substatus == (uint)GDMGenericActions.GetSourceTwoGasType);
+            MercuryGDMGetSourceTwoGasTypeResponse sourceTwoGasResponse = new MercuryGDMGetSourceTwoGasTypeResponse();
+            if (record != null && sourceTwoGasResponse.FromBinary(record.Data.GetRange(4, record.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
             {
                 if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType2Id))
                 {
                     scalarPool.MainBucket.Add(ThermalScalarIds.GasType2Id);
                 }
-                scalarPool.MainBucket[ThermalScalarIds.GasType2Id].SetValue((int)currentFile3.SourceTwoSampleGas);
+                scalarPool.MainBucket[ThermalScalarIds.GasType2Id].SetValue((int)sourceTwoGasResponse.SourceTwoSampleGas);
             }
 
 
-            item = liFirstFile.FirstOrDefault(x => x.Substatus == (uint)GDMGenericActions.GetSourceOneGasType);
-            ConvertTo2 currentFile2 = new ConvertTo2();
-            if (item != null && currentFile2.FromBinary(item.Data.GetRange(4, item.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
+            record = getRecords.FirstOrDefault(x => x.Substatus == (uint)GDMGenericActions.GetSourceOneGasType);
+            MercuryGDMGetSourceOneGasResponse sourceOneGasResponse = new MercuryGDMGetSourceOneGasResponse();
+            if (record != null && sourceOneGasResponse.FromBinary(record.Data.GetRange(4, record.Data.Count() - 4), inputFile.InstrumentProtocolVersion, out ex))
             {
                 if (!scalarPool.MainBucket.Contains(ThermalScalarIds.GasType1Id))
                 {
                     scalarPool.MainBucket.Add(ThermalScalarIds.GasType1Id);
                 }
-                scalarPool.MainBucket[ThermalScalarIds.GasType1Id].SetValue((int)currentFile2.SourceOneSampleGas);
+                scalarPool.MainBucket[ThermalScalarIds.GasType1Id].SetValue((int)sourceOneGasResponse.SourceOneSampleGas);
             }
 
 
