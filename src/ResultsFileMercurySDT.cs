@@ -322,17 +322,17 @@ namespace CalroVex.InstrumentTriosMercurySDT
 
             record = getBucket.FirstOrDefault<MercuryGetRecord>(x => x.Substatus == (uint)SDTTransducerGenericActions.GetSamplePreWeighData);
             string preweighString = isDualSample ? Resources.SampleAMassPreWeigh : Resources.SPreWeigh;
-            string preweighOld = isDualSample ? "SampleAMassPreWeigh" : "SPreWeigh";
+            string preweighKey = isDualSample ? "SampleAMassPreWeigh" : "SPreWeigh";
             if (record != null)
             {
                 SDTTransducerGetSamplePreWeighDataResponse preWeightCommand = new SDTTransducerGetSamplePreWeighDataResponse();
                 preWeightCommand.FromBinary(record.Data.GetRange(HeaderSizeWithoutComplement, record.Data.Count() - HeaderSizeWithoutComplement), InstrumentProtocolVersion, out error);
                 // A parse error gives an ErrorReading row; a missing record gives NotAvailable.
-                items.Add(error == null ? new[] { preweighString, string.Format("{0} {1}", preWeightCommand.WeightReading.ToString("N3"), Resources.mg), preweighOld } : new[] { preweighString, Resources.ErrorReading, preweighOld });
+                items.Add(error == null ? new[] { preweighString, string.Format("{0} {1}", preWeightCommand.WeightReading.ToString("N3"), Resources.mg), preweighKey } : new[] { preweighString, Resources.ErrorReading, preweighKey });
             }
             else
             {
-                items.Add(new[] { preweighString, Resources.NotAvailable, preweighOld });
+                items.Add(new[] { preweighString, Resources.NotAvailable, preweighKey });
             }
 
             if (isDualSample)
@@ -501,16 +501,16 @@ namespace CalroVex.InstrumentTriosMercurySDT
             }
     
 
-            SDTCmdGetThermocoupleTypeResponse ThermocoupleType = new SDTCmdGetThermocoupleTypeResponse();
+            SDTCmdGetThermocoupleTypeResponse thermocoupleTypeResponse = new SDTCmdGetThermocoupleTypeResponse();
 
             record = getBucket.FirstOrDefault(x => x.Substatus == (uint)SDTGenericActions.GetThermocoupleType);
 
             if (record != null)
             {
-                ThermocoupleType.FromBinary(record.Data.GetRange(HeaderSizeWithoutComplement, record.Data.Count() - HeaderSizeWithoutComplement), InstrumentProtocolVersion, out error);
+                thermocoupleTypeResponse.FromBinary(record.Data.GetRange(HeaderSizeWithoutComplement, record.Data.Count() - HeaderSizeWithoutComplement), InstrumentProtocolVersion, out error);
                
-                string logicalGasName = LocalizedEnumsValues.ThermalCoupleType(ThermocoupleType.ThermocoupleType);
-                items.Add(new[] { Resources.ThermocoupleType, logicalGasName, "ThermocoupleType" });
+                string thermocoupleTypeName = LocalizedEnumsValues.ThermalCoupleType(thermocoupleTypeResponse.ThermocoupleType);
+                items.Add(new[] { Resources.ThermocoupleType, thermocoupleTypeName, "ThermocoupleType" });
             }
             else
             {
@@ -1333,7 +1333,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                 SDTCmdGetInitialWeightResponse initWeight = new SDTCmdGetInitialWeightResponse();
                                 // Weights arrive in mg and are stored times 1e-6. For example,
                                 // 12.5 mg becomes 1.25e-5.
-                                bool error_free = initWeight.FromBinary(getRecord.Data.GetRange(HeaderSizeWithoutComplement, getRecord.Data.Count() - HeaderSizeWithoutComplement), InstrumentProtocolVersion, out error);
+                                bool readSucceeded = initWeight.FromBinary(getRecord.Data.GetRange(HeaderSizeWithoutComplement, getRecord.Data.Count() - HeaderSizeWithoutComplement), InstrumentProtocolVersion, out error);
 
                                 string testType = this.ScalarPool.MainBucket[ThermalScalarIds.TestType].GetString();
                                 // Enum.Parse throws when the stored test type string is not an
@@ -1350,7 +1350,7 @@ namespace CalroVex.InstrumentTriosMercurySDT
                                         (this.Sample as SampleThermal).SampleSize = ((ISdtTest)this.TestObject).SampleMassCal.DoubleValue * 1e-6;
                                     }
                                 }
-                                else if (error_free)
+                                else if (readSucceeded)
                                 {
                                     (this.Sample as SampleThermal).SampleSize = initWeight.Weight_mg * 1e-6;
                                 }

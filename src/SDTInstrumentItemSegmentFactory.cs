@@ -12,9 +12,9 @@ namespace CalroVex.InstrumentTriosMercurySDT
             {
                 // The three SDT segments are appended after the base Mercury segments, so base
                 // entries come first.
-                var returnThis = base.SupportedSegmentInstances;
-                returnThis.AddRange(new List<InstrumentItemSegment> { new MercuryEquilibrateSegment(), new MercuryIsothermalSegment(), new MercuryRampSegment() });
-                return returnThis;
+                var segments = base.SupportedSegmentInstances;
+                segments.AddRange(new List<InstrumentItemSegment> { new MercuryEquilibrateSegment(), new MercuryIsothermalSegment(), new MercuryRampSegment() });
+                return segments;
             }
         }
 

@@ -291,10 +291,10 @@ namespace CalroVex.InstrumentTriosMercurySDT
         /// <param name="filename">the results file you want opened</param>
         private void OpenResultsFileForResume(string filename)
         {
-            // foo1 is dereferenced without a type check, so MainApp.App must implement
+            // docViewApp is dereferenced without a type check, so MainApp.App must implement
             // IDocViewApp.
-            var foo1 = MainApp.App as IDocViewApp;
-            var docMgr = foo1.DocumentManager;
+            var docViewApp = MainApp.App as IDocViewApp;
+            var docMgr = docViewApp.DocumentManager;
 
             // Calls back onto the UI thread and returns, so loading only happens on the UI thread.
             if (MainApp.App.InvokeRequiredForUI)
@@ -961,16 +961,16 @@ namespace CalroVex.InstrumentTriosMercurySDT
         {
             // The test must be an ISdtTest. The reference pan is reset to the instrument's default
             // pan type, not to None.
-            var theTestTemo = (ISdtTest)test;
-            theTestTemo.SkipWeightStabilization = false;
-            theTestTemo.ReferencePanNumber = 0;
-            theTestTemo.ReferencePan.PanNumber = 0;
-            theTestTemo.ReferencePan.PanMass.DoubleValue = 0;
-            theTestTemo.ReferencePan.SampleMass.DoubleValue = 0;
-            theTestTemo.ReferencePan.PanType = TheMercuryInstrument.GetDefaultPanType().PanType;
-            theTestTemo.ReferenceMassCal.DoubleValue = 0;
-            theTestTemo.SampleMassCal.DoubleValue = 0;
-            theTestTemo.SampleBName = "";
+            var sdtTest = (ISdtTest)test;
+            sdtTest.SkipWeightStabilization = false;
+            sdtTest.ReferencePanNumber = 0;
+            sdtTest.ReferencePan.PanNumber = 0;
+            sdtTest.ReferencePan.PanMass.DoubleValue = 0;
+            sdtTest.ReferencePan.SampleMass.DoubleValue = 0;
+            sdtTest.ReferencePan.PanType = TheMercuryInstrument.GetDefaultPanType().PanType;
+            sdtTest.ReferenceMassCal.DoubleValue = 0;
+            sdtTest.SampleMassCal.DoubleValue = 0;
+            sdtTest.SampleBName = "";
         }
 
         /// <summary>

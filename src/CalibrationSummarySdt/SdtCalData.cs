@@ -93,13 +93,13 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 
 					int pointsCount = grid.PointCount;
 					for (int i = 0; i < pointsCount; i++) {
-						float reftemp = grid.GetFloat(
+						float refTemp = grid.GetFloat(
 							ThermalVariableConstants.RefTempRawC, i);
 						float deltaTvalue = grid.GetFloat(
 							SDTHeatFlowAnalysisVariables.DeltaTVariable, i);
 
 						points.Add(new SdtDeltaTBaselineValues() {
-							Temp = reftemp,
+							Temp = refTemp,
 							Baseline = deltaTvalue
 						});
 					}
@@ -118,23 +118,23 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 					// get the grid
 					grid = analysisFile.GetZone(ProcedureType.Calibration, (int)AutoCalSubMethod.ECurve).Matrix;
 
-					var hfcmd = new SDTCmdGetHeatFlowCalibrationResponse();
-					var cp = new List<MercuryHeatFlowCalibrationPoint>();
+					var heatFlowCalData = new SDTCmdGetHeatFlowCalibrationResponse();
+					var calibrationPoints = new List<MercuryHeatFlowCalibrationPoint>();
 
 					var np = grid.PointCount;
 					for (var i = 0; i < np; i++) {
-						var raw_temperature = grid.GetFloat(SDTHeatFlowAnalysisVariables.TemperatureVariable, i);
+						var rawTemperature = grid.GetFloat(SDTHeatFlowAnalysisVariables.TemperatureVariable, i);
 						var ecurve = grid.GetFloat(SDTHeatFlowAnalysisVariables.Ecurve, i);
-						var delta_t = grid.GetFloat(SDTHeatFlowAnalysisVariables.DeltaTVariable, i);
+						var deltaT = grid.GetFloat(SDTHeatFlowAnalysisVariables.DeltaTVariable, i);
 
-						cp.Add(new MercuryHeatFlowCalibrationPoint() {
-							Temperature = raw_temperature,
-							Baseline = delta_t,
+						calibrationPoints.Add(new MercuryHeatFlowCalibrationPoint() {
+							Temperature = rawTemperature,
+							Baseline = deltaT,
 							ECurve = ecurve,
 						});
 					}
-					hfcmd.ListOfCalibrationPoints = cp;
-					this.InstrumentResponse = hfcmd;
+					heatFlowCalData.ListOfCalibrationPoints = calibrationPoints;
+					this.InstrumentResponse = heatFlowCalData;
 
 					break;
 				#endregion Case
@@ -217,18 +217,18 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 			}
 
 			// gas source
-			MercurySampleGasInputState sgs;
+			MercurySampleGasInputState gasSource;
 			// Older files may lack the gas source scalar, which is why the presence check comes
 			// before indexing.
 			if (sb.Contains(ThermalScalarIds.GasSourceSelection)) {
-				sgs = (MercurySampleGasInputState)(sb[ThermalScalarIds.GasSourceSelection].GetInt());
+				gasSource = (MercurySampleGasInputState)(sb[ThermalScalarIds.GasSourceSelection].GetInt());
 			}
 			else {
-				sgs = MercurySampleGasInputState.Unknown;
+				gasSource = MercurySampleGasInputState.Unknown;
 			}
 			// When source one (Input1) is selected the gas type is taken from GasType1Id. Any other
 			// state, including Unknown, takes it from GasType2Id. A missing scalar gives Unknown.
-			if (sgs == MercurySampleGasInputState.Input1) {
+			if (gasSource == MercurySampleGasInputState.Input1) {
 				this.GasType = sb.Contains(ThermalScalarIds.GasType1Id) ?
 					(MercurySourceTwoGasType)(sb[ThermalScalarIds.GasType1Id].GetInt())
 					: MercurySourceTwoGasType.Unknown;
@@ -343,9 +343,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt {
 				// base fields may already have been copied when the check fails.
 				base.CopyFrom(theObject);
 				CheckParameter.ForNull(theObject, null);
-				var temp = theObject as SdtCalData;
-				CheckParameter.ForAsFailure(temp, null);
-				this.ThermocoupleType = temp.ThermocoupleType;
+				var source = theObject as SdtCalData;
+				CheckParameter.ForAsFailure(source, null);
+				this.ThermocoupleType = source.ThermocoupleType;
 			}
 		}
 		#endregion

@@ -164,9 +164,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
         {
             lock (Key)
             {
-                SdtCpCalData newSettings = new SdtCpCalData();
-                newSettings.CopyFrom(this);
-                return newSettings;
+                SdtCpCalData calData = new SdtCpCalData();
+                calData.CopyFrom(this);
+                return calData;
             }
         }
 
@@ -181,11 +181,11 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 base.CopyFrom(o);
                 // This check only runs after the base copy has already used the source.
                 CheckParameter.ForNull(o, null);
-                SdtCpCalData rtSettings = o as SdtCpCalData;
-                CheckParameter.ForAsFailure(rtSettings, null);
+                SdtCpCalData source = o as SdtCpCalData;
+                CheckParameter.ForAsFailure(source, null);
                 // The source's standard is cloned; a source with no selected standard gives a
                 // copy with none.
-                SelectedStandard = (MercuryHeatCpStandard)((InstrumentItemBase)rtSettings.SelectedStandard)?.Clone();
+                SelectedStandard = (MercuryHeatCpStandard)((InstrumentItemBase)source.SelectedStandard)?.Clone();
             }
         }
 

@@ -46,7 +46,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
         /// <param name="analysisFile">The analysis file</param>
         public SdtKcellCalData(ISDTInstrument instrumentService, ITestService testService, ResultsFile analysisFile) : base(instrumentService, testService, analysisFile, CalibrationTypes.KCellCal)
         {
-            var instru = analysisFile.ScalarPool.MainBucket;
+            var scalars = analysisFile.ScalarPool.MainBucket;
       
             KCellInputAnalysis = ((Dictionary<string,object>)analysisFile.MetadataEx)["TempCalRows"] as Dictionary<DefaultStandardsEnum,List<TempCalKCellAnalysis>>;
 
@@ -57,26 +57,26 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
             {
                 if (KCellInputAnalysis.ContainsKey(DefaultStandardsEnum.IndiumStandard))
                 {
-                    foreach (var stand in KCellInputAnalysis.Keys)
+                    foreach (var standardKey in KCellInputAnalysis.Keys)
                     {
-                        if (stand == DefaultStandardsEnum.IndiumStandard) continue;
-                        foreach (var apply in KCellInputAnalysis[stand])
+                        if (standardKey == DefaultStandardsEnum.IndiumStandard) continue;
+                        foreach (var analysis in KCellInputAnalysis[standardKey])
                         {
-                            apply.ApplyKCell = false;
+                            analysis.ApplyKCell = false;
                         }
 
                     }
                 }
                 else
                 {
-                    foreach (var stand in KCellInputAnalysis.Keys)
+                    foreach (var standardKey in KCellInputAnalysis.Keys)
                     {
                         // FirstOrDefault is re-evaluated on every pass; it gives the same first
                         // key each time because the dictionary is not changed inside the loop.
-                        if (stand == KCellInputAnalysis.Keys.FirstOrDefault()) continue;
-                        foreach (var apply in KCellInputAnalysis[stand])
+                        if (standardKey == KCellInputAnalysis.Keys.FirstOrDefault()) continue;
+                        foreach (var analysis in KCellInputAnalysis[standardKey])
                         {
-                            apply.ApplyKCell = false;
+                            analysis.ApplyKCell = false;
                         }
                     }
                 }
@@ -84,34 +84,34 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 
             InstrumentResponse =new SDTCmdGetKCellCalibrationResponse();
 
-            var selectedtable = new List<TempCalKCellAnalysis>();
+            var allAnalyses = new List<TempCalKCellAnalysis>();
 
             foreach (var key in KCellInputAnalysis.Keys)
             {
-                 selectedtable.AddRange(KCellInputAnalysis[key]);
+                 allAnalyses.AddRange(KCellInputAnalysis[key]);
             }
 
-            if (selectedtable.Any(x=>x.ApplyKCell))
+            if (allAnalyses.Any(x=>x.ApplyKCell))
             {
                 KcellAppliedChecked = true;
             }
 
             // The standard of the first applied run, the one that kept its marks, else of the
             // first run. Throws when no runs were loaded, since FirstOrDefault then returns null.
-            SelectedStandard = (selectedtable.FirstOrDefault(x => x.ApplyKCell) ?? selectedtable.FirstOrDefault()).Standard;
+            SelectedStandard = (allAnalyses.FirstOrDefault(x => x.ApplyKCell) ?? allAnalyses.FirstOrDefault()).Standard;
                
             // Handlers are attached before the average is filled, so later changes to the applied
             // marks keep the selection consistent.
             HookUpPropertyChangeForAnalysis();
 
             FillResponseWithAverageApplied();
-            if (instru.Contains(ThermalScalarIds.HeatFlowCalId))
+            if (scalars.Contains(ThermalScalarIds.HeatFlowCalId))
             {
                 Dependencies = new Dictionary<CalibrationTypes, Guid>
                 {
                     {
                         CalibrationTypes.SdtHeatFlowCal,
-                        new Guid(((SuperValue)instru[ThermalScalarIds.HeatFlowCalId]).GetString())
+                        new Guid(((SuperValue)scalars[ThermalScalarIds.HeatFlowCalId]).GetString())
                     }
                     
                 };
@@ -155,21 +155,21 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
         {
             // Rebuilds analysis rows from the table last reported by the instrument; any other
             // response type leaves the dictionary empty.
-            var kcellresp = instrumentResponse as SDTCmdGetKCellCalibrationResponse;
+            var kCellResponse = instrumentResponse as SDTCmdGetKCellCalibrationResponse;
             var previousCalibrations =
                 new Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>>();
 
-            if (kcellresp != null)
-                foreach (var stdItem in kcellresp.TemperatureTableList)
+            if (kCellResponse != null)
+                foreach (var stdItem in kCellResponse.TemperatureTableList)
                 {
 
                     // Each reported temperature is matched exactly to a default standard; with no
                     // match, the row is filed under Unknown with zero enthalpy.
-                    var enthalpymatch = triosInstrument.DefaultTemperatureKCellStandards.FirstOrDefault(x => x.DefaultTemperature == stdItem.Temperature);
+                    var defaultStandard = triosInstrument.DefaultTemperatureKCellStandards.FirstOrDefault(x => x.DefaultTemperature == stdItem.Temperature);
 
-                    var selectedstd = enthalpymatch == null
+                    var standard = defaultStandard == null
                         ? new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Unknown, Resources.Unknown, stdItem.Temperature, 0)
-                        : new MercuryTemperatureKCellStandard(enthalpymatch.Standard, enthalpymatch.UserName, enthalpymatch.DefaultTemperature, enthalpymatch.DefaultEnthalpy);
+                        : new MercuryTemperatureKCellStandard(defaultStandard.Standard, defaultStandard.UserName, defaultStandard.DefaultTemperature, defaultStandard.DefaultEnthalpy);
 
                     var selectedAnalysis = new TempCalKCellAnalysis()
                     {
@@ -180,18 +180,18 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                                     MercuryHeatFlowType.AxialDsc, new FloatPropertyChangeWrapper {Float = stdItem.Temperature}
                                 }
                             },
-                        Standard = selectedstd
+                        Standard = standard
                     };
 
                     // Several reported temperatures can map to the same standard, so rows are
                     // grouped into one list per standard.
-                    if (previousCalibrations.ContainsKey(selectedstd.Standard))
+                    if (previousCalibrations.ContainsKey(standard.Standard))
                     {
-                        previousCalibrations[selectedstd.Standard].Add(selectedAnalysis);
+                        previousCalibrations[standard.Standard].Add(selectedAnalysis);
                     }
                     else
                     {
-                        previousCalibrations.Add(selectedstd.Standard, new List<TempCalKCellAnalysis>() {selectedAnalysis});
+                        previousCalibrations.Add(standard.Standard, new List<TempCalKCellAnalysis>() {selectedAnalysis});
                     }
                 }
 
@@ -262,26 +262,26 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 
             var tempCalKCells = KCellInputAnalysis;
 
-            var inputcalbration = new List<TempCalKCellAnalysis>();
+            var inputCalibration = new List<TempCalKCellAnalysis>();
 
             if (tempCalKCells != null)
             {
                 var instrumentResponse = InstrumentResponse as SDTCmdGetKCellCalibrationResponse;
 
                 if (instrumentResponse == null) return null;
-                var kcellmeasured = 0f;
+                var kCellMeasuredSum = 0f;
                 var count = 0;
                 // Only the first standard with any applied run is averaged, so this relies on the
                 // rule kept elsewhere that applied runs belong to a single standard.
-                var selectkey = KCellInputAnalysis.FirstOrDefault(x => x.Value.Any(apply => apply.ApplyKCell));
+                var selectedEntry = KCellInputAnalysis.FirstOrDefault(x => x.Value.Any(apply => apply.ApplyKCell));
 
-                var analysislist = tempCalKCells[selectkey.Key];
+                var analysisList = tempCalKCells[selectedEntry.Key];
 
-                foreach (var analysis in analysislist)
+                foreach (var analysis in analysisList)
                 {
                     if (!analysis.ApplyKCell) continue;
 
-                    kcellmeasured += analysis.KCellMeasured[MercuryHeatFlowType.AxialDsc].Float;
+                    kCellMeasuredSum += analysis.KCellMeasured[MercuryHeatFlowType.AxialDsc].Float;
 
                     count++;
                 }
@@ -292,19 +292,19 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 
                 instrumentResponse.TemperatureTableList.Add(new SdtEnthalpyTable
                 {
-                    CellConstant = SelectedStandard.UserEnthalpy / (kcellmeasured / count),
+                    CellConstant = SelectedStandard.UserEnthalpy / (kCellMeasuredSum / count),
                     Temperature = SelectedStandard.UserTemperature
 
                 });
 
                 RaisePropertyChanged("InstrumentResponse");
 
-                inputcalbration.Add(new TempCalKCellAnalysis
+                inputCalibration.Add(new TempCalKCellAnalysis
                 {
                     KCellMeasured = new Dictionary<MercuryHeatFlowType, FloatPropertyChangeWrapper>
                             {
                                 {
-                                    MercuryHeatFlowType.AxialDsc,new FloatPropertyChangeWrapper{Float = kcellmeasured/count}
+                                    MercuryHeatFlowType.AxialDsc,new FloatPropertyChangeWrapper{Float = kCellMeasuredSum/count}
                                 }
                             },
                     Standard = SelectedStandard,
@@ -312,7 +312,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 });
 
             }
-            return inputcalbration;
+            return inputCalibration;
         }
 
         private void HookUpPropertyChangeForAnalysis()
@@ -320,7 +320,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
             foreach (var key in KCellInputAnalysis.Keys)
             {
                 foreach(var item in KCellInputAnalysis[key])
-                    item.PropertyChanged += FileOnPropertyChanged;
+                    item.PropertyChanged += AnalysisOnPropertyChanged;
             }
         }
 
@@ -328,17 +328,17 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
         /// Keeps the applied marks consistent with one selected standard: checking a run makes its
         /// standard the selection and unchecks every run of other standards.
         /// </summary>
-        private void FileOnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs propertyChangedEventArgs)
+        private void AnalysisOnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            var tcalanalysis = sender as TempCalKCellAnalysis;
+            var changedAnalysis = sender as TempCalKCellAnalysis;
 
-            if (tcalanalysis == null) return;
+            if (changedAnalysis == null) return;
 
             if (propertyChangedEventArgs.PropertyName == "ApplyKCell")
             {
-                if (tcalanalysis.ApplyKCell)
+                if (changedAnalysis.ApplyKCell)
                 {
-                    SelectedStandard = tcalanalysis.Standard;
+                    SelectedStandard = changedAnalysis.Standard;
                     KcellAppliedChecked = true;
                 }
                 foreach(var  key in KCellInputAnalysis.Keys)
@@ -349,17 +349,17 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                         // only runs at the selected temperature may stay applied.
                         if (SelectedStandard.Standard == DefaultStandardsEnum.Unknown)
                         {
-                            foreach (var tcallist in from item in KCellInputAnalysis[key]
+                            foreach (var temperatureGroup in from item in KCellInputAnalysis[key]
                                                      group item by item.Standard.UserTemperature into g
                                                      select g.ToList())
                             {
-                                foreach (var ana in tcallist)
+                                foreach (var groupAnalysis in temperatureGroup)
                                 {
-                                    if(ana.Standard.UserTemperature.Equals(SelectedStandard.UserTemperature))continue;
+                                    if(groupAnalysis.Standard.UserTemperature.Equals(SelectedStandard.UserTemperature))continue;
                                     // The check before clearing avoids raising a change event, and
                                     // re-entering this handler, for runs already cleared.
-                                    if(ana.ApplyKCell)
-                                        ana.ApplyKCell = false;
+                                    if(groupAnalysis.ApplyKCell)
+                                        groupAnalysis.ApplyKCell = false;
                                 }
 
                             }
@@ -385,9 +385,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
         {
             lock (Key)
             {
-                var newsdtkcellcaldata = new SdtKcellCalData();
-                newsdtkcellcaldata.CopyFrom(this);
-                return newsdtkcellcaldata;
+                var calData = new SdtKcellCalData();
+                calData.CopyFrom(this);
+                return calData;
             }
         }
 
@@ -402,20 +402,20 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 SdtKcellCalData copyFrom = o as SdtKcellCalData;
                 CheckParameter.ForAsFailure(copyFrom, null);
 
-                var dictanalysis =new Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>>();
+                var analysisCopy =new Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>>();
                 
                 SelectedStandard = copyFrom.SelectedStandard;
 
                 foreach (var key in copyFrom.KCellInputAnalysis.Keys)
                 {
-                  dictanalysis.Add(key,new List<TempCalKCellAnalysis>());
+                  analysisCopy.Add(key,new List<TempCalKCellAnalysis>());
 
                     foreach (var analysis in copyFrom.KCellInputAnalysis[key])
                     {
                         // Each run is rebuilt so that the copy can change its applied marks
                         // without affecting the source; the measurement dictionaries are new, but
                         // the wrapper values inside are the same instances.
-                        dictanalysis[key].Add(new TempCalKCellAnalysis
+                        analysisCopy[key].Add(new TempCalKCellAnalysis
                         {
                             Standard = (MercuryTemperatureKCellStandard) analysis.Standard.Clone(),
                             TempMeasured =
@@ -432,7 +432,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 
                 // The copy does not attach the change handler to its runs, so toggling them on a
                 // clone does not reselect the standard.
-                KCellInputAnalysis = dictanalysis;
+                KCellInputAnalysis = analysisCopy;
             }
 
         }
@@ -515,16 +515,16 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
         {
             base.FastRead(reader,log,o);
 
-            var countanalysis = reader.ReadInt32();
+            var standardCount = reader.ReadInt32();
             _kCellInputAnalysis = new Dictionary<DefaultStandardsEnum, List<TempCalKCellAnalysis>>();
 
-            for (var i = 0; i < countanalysis; i++)
+            for (var i = 0; i < standardCount; i++)
             {
                 var key = (DefaultStandardsEnum) reader.ReadInt32();
                 _kCellInputAnalysis.Add(key,new List<TempCalKCellAnalysis>());
                
-                var counkanalist = reader.ReadInt32();
-                for (var j=0;j<counkanalist;j++)
+                var analysisCount = reader.ReadInt32();
+                for (var j=0;j<analysisCount;j++)
                 {
 
                     var analysis = new TempCalKCellAnalysis();
@@ -568,7 +568,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
                 {
                     // Handlers are detached before the lists are cleared so that the runs no
                     // longer hold references back to this object.
-                    item.PropertyChanged -= FileOnPropertyChanged;
+                    item.PropertyChanged -= AnalysisOnPropertyChanged;
                 }
             }
 

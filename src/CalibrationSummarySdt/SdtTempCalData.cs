@@ -118,19 +118,19 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 					//Find the standard from the incoming list
 					MercuryTemperatureKCellStandard standard = triosInstrument.DefaultTemperatureKCellStandards.FirstOrDefault(x => x.DefaultTemperature == entry.Correct);
 
-					MercuryTemperatureKCellStandard unknownStandard;
+					MercuryTemperatureKCellStandard entryStandard;
 
 					if (standard == null)
 					{
 						// A row with no matching default becomes a Custom standard with zero
 						// enthalpy, so all unmatched rows share the Custom key.
-						unknownStandard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Custom, Resources.Unknown, entry.Correct, 0f);
+						entryStandard = new MercuryTemperatureKCellStandard(DefaultStandardsEnum.Custom, Resources.Unknown, entry.Correct, 0f);
 					}
 					else
 					{
 						// A new standard is built instead of reusing the default one, so later
 						// edits do not change the instrument defaults.
-						unknownStandard = new MercuryTemperatureKCellStandard(standard.Standard, standard.UserName, standard.DefaultTemperature, standard.DefaultEnthalpy);
+						entryStandard = new MercuryTemperatureKCellStandard(standard.Standard, standard.UserName, standard.DefaultTemperature, standard.DefaultEnthalpy);
 					}
 
 					// Rebuilt items keep ApplyTempOffset at its default; they only carry the
@@ -147,15 +147,15 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 								}
 							}
 						},
-						Standard = unknownStandard
+						Standard = entryStandard
 					};
-					if (temperatureKCellStandardsList.ContainsKey(unknownStandard.Standard))
+					if (temperatureKCellStandardsList.ContainsKey(entryStandard.Standard))
 					{
-						temperatureKCellStandardsList[unknownStandard.Standard].Add(item);
+						temperatureKCellStandardsList[entryStandard.Standard].Add(item);
 					}
 					else
 					{
-						temperatureKCellStandardsList.Add(unknownStandard.Standard, new List<TempCalKCellAnalysis> { item });
+						temperatureKCellStandardsList.Add(entryStandard.Standard, new List<TempCalKCellAnalysis> { item });
 					}
 				}
 			}
@@ -437,14 +437,14 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 			FastSerializationReadHelper2 helper = new FastSerializationReadHelper2(ObjectTypeId, Version, reader, log, this);
 			// A header of another type or version makes PreRead fail, and the content is then left
 			// unread.
-			bool result = helper.PreRead(out byte type, out int payloadLen);
+			bool result = helper.PreRead(out byte readVersion, out int payloadLen);
 			// If not pre-read for some reason (not same type, for example), return
 			if (!result)
 			{
 				return result;
 			}
 
-			FastReadContent(reader, log, type, o);
+			FastReadContent(reader, log, readVersion, o);
 			helper.PostRead();
 
 			return result;

@@ -63,9 +63,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
 				// A null here means the file is not a ResultsFileMercury. That case throws rather
 				// than returning false.
-				MercuryProcedureType mercuryProceduretype = (item as ResultsFileMercury).TestObject.TestType;
-				if (mercuryProceduretype != MercuryProcedureType.KCellCalibration &&
-					mercuryProceduretype != MercuryProcedureType.TempCalibration)
+				MercuryProcedureType testType = (item as ResultsFileMercury).TestObject.TestType;
+				if (testType != MercuryProcedureType.KCellCalibration &&
+					testType != MercuryProcedureType.TempCalibration)
 				{
 					LastResult = AutoCalResult.NotValidAnalysisType;
 					return false;
@@ -126,8 +126,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 		
 		public override bool SetAnalysisSummarries(ResultsFileMercuryCalAnalysis file, TriosMercuryCommonInstrument instrument)
 		{
-			// clear current summarries
-			var summarries = new List<ICalibrationSummaryBase>();
+			// clear current summaries
+			var summaries = new List<ICalibrationSummaryBase>();
 
 			// Only TempCalibration and KCellCalibration produce a summary. Any other type leaves
 			// the list empty, yet the method still returns true.
@@ -142,7 +142,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 					return false;
 				}
 
-				summarries.Add(calSummary);
+				summaries.Add(calSummary);
 			}
 
 			if (type == MercuryProcedureType.KCellCalibration)
@@ -154,12 +154,12 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 					return false;
 				}
 
-				summarries.Add(calSummary);
+				summaries.Add(calSummary);
 			}
 
 
 			// add the cleared list to file.
-			file.AnalysisSummaries = new List<ICalibrationSummaryBase>(summarries);
+			file.AnalysisSummaries = new List<ICalibrationSummaryBase>(summaries);
 
 
 			return true;
@@ -300,10 +300,10 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 		{
 			get
 			{
-				var v = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.Calibration);
-				v.AdditionalViews.Add(AppViewType.StandardInfo);
+				var views = new ResultsDocDefaultViews(false, ResultsDocDefaultViewType.Calibration);
+				views.AdditionalViews.Add(AppViewType.StandardInfo);
 
-				return v;
+				return views;
 			}
 		}
 

@@ -86,11 +86,11 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
             // Only precision or TGA procedures with a preamble and a test object are accepted; the
             // empty branch means the file passes.
-            if (file is ResultsFileMercurySDT mercurySDTten &&
-                 mercurySDTten.ProcedurePreamble != null
-                 && mercurySDTten.TestObject != null
-                 && (mercurySDTten.ProcedurePreamble.Test_TestType == MercuryProcedureType.MercuryProcedureTypePrecision
-                     || mercurySDTten.ProcedurePreamble.Test_TestType == MercuryProcedureType.MercuryProcedureTypeTGA))
+            if (file is ResultsFileMercurySDT sdtFile &&
+                 sdtFile.ProcedurePreamble != null
+                 && sdtFile.TestObject != null
+                 && (sdtFile.ProcedurePreamble.Test_TestType == MercuryProcedureType.MercuryProcedureTypePrecision
+                     || sdtFile.ProcedurePreamble.Test_TestType == MercuryProcedureType.MercuryProcedureTypeTGA))
             {
             }
             else
@@ -116,16 +116,16 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 // The mass values are multiplied by 1e-6 before the zero check.
                 _sampleMass = (file as ResultsFileMercurySDT).TestObject.SamplePan.SampleMass.DoubleValue * 1e-6;
                 _referenceMass = ((file as ResultsFileMercurySDT).TestObject as ISdtTest).ReferencePan.SampleMass.DoubleValue * 1e-6;
-                // Despite the names, these flags are true when the pan is empty, that is NaN or
-                // close to zero. A baseline needs both pans empty.
-                var sampleSizeNotZero = double.IsNaN(_sampleMass) || _sampleMass.IsZeroish();
-                var referenceSizeNotZero = double.IsNaN(_referenceMass) || _referenceMass.IsZeroish();
-                if (!sampleSizeNotZero || !referenceSizeNotZero)
+                // A pan is empty when its mass is NaN or close to zero. A baseline needs both pans
+                // empty.
+                var samplePanEmpty = double.IsNaN(_sampleMass) || _sampleMass.IsZeroish();
+                var referencePanEmpty = double.IsNaN(_referenceMass) || _referenceMass.IsZeroish();
+                if (!samplePanEmpty || !referencePanEmpty)
                 {
-                    if (!sampleSizeNotZero)
+                    if (!samplePanEmpty)
                         MainAppNotify.NotifyNoDialog(NotificationLevel.Minor,
                             NotificationCodes.TRANSFORM_CANNOT_BECAUSE, "Cannot transform Delta T baseline: Sample Size is not 0", null, false);
-                    if (!referenceSizeNotZero)
+                    if (!referencePanEmpty)
                         MainAppNotify.NotifyNoDialog(NotificationLevel.Minor,
                             NotificationCodes.TRANSFORM_CANNOT_BECAUSE, "Cannot transform Delta T baseline: Reference Size is not 0", null, false);
                     LastResult = ThermalCommon.Calibration.AutoCalResult.TRAN_EXCEPTION_PANS_NOT_NULL;
@@ -257,11 +257,11 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
             analysisScalars[ThermalScalarIds.ThermocoupleType_int].SetValue(inputFiles[0].ScalarPool.MainBucket[ThermalScalarIds.ThermocoupleType_int].GetInt() == 1);
             analysisScalars[ThermalScalarIds.WeightRange_int].SetValue(firstFileScalars[ThermalScalarIds.WeightRange_int].GetInt());
 
-            DateTime d = DateTime.Now;
+            DateTime now = DateTime.Now;
             // A local time stamp such as 20240105_0930 (yyyyMMdd_HHmm) is added so that file names
             // stay distinct down to the minute.
-            var dateTimeFormat = $"{d.Year}{d.Month.ToString("D2")}{d.Day.ToString("D2")}_{d.Hour.ToString("D2")}{d.Minute.ToString("D2")}";
-            var proposedFullFileName = string.Format(Resources.BaselineFileNameTemplate, GetSerialNumber(analysisFile), dateTimeFormat);
+            var timestamp = $"{now.Year}{now.Month.ToString("D2")}{now.Day.ToString("D2")}_{now.Hour.ToString("D2")}{now.Minute.ToString("D2")}";
+            var proposedFullFileName = string.Format(Resources.BaselineFileNameTemplate, GetSerialNumber(analysisFile), timestamp);
             // The "[override]" prefix marks the name as a proposed full file name.
             analysisFile.FullFileName = "[override]" + proposedFullFileName;
         }

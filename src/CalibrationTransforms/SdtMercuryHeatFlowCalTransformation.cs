@@ -239,7 +239,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 int pointCount = Math.Min(results[_emptyRunIndex][0].Matrix.PointCount, results[_sampleRunIndex][0].Matrix.PointCount);
                 double[] emptyDeltaT = results[_emptyRunIndex][0].Matrix.GetDoubles(SDTHeatFlowAnalysisVariables.DeltaTVariable, 0, pointCount, true);
                 double[] sampleDeltaT = results[_sampleRunIndex][0].Matrix.GetDoubles(SDTHeatFlowAnalysisVariables.DeltaTVariable, 0, pointCount, true);
-                double[] temp = results[_emptyRunIndex][0].Matrix.GetDoubles(SDTHeatFlowAnalysisVariables.TemperatureVariable, 0, pointCount, true);
+                double[] temperatures = results[_emptyRunIndex][0].Matrix.GetDoubles(SDTHeatFlowAnalysisVariables.TemperatureVariable, 0, pointCount, true);
 
                 // The sapphire delta T is interpolated at the empty run's temperatures, because
                 // the two runs need not share sample points.
@@ -272,8 +272,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                 int lastValidPoint = results[_emptyRunIndex][0].Matrix.GetLastValidDefinedAndNotHiddenIndex(SDTHeatFlowAnalysisVariables.TemperatureVariable);
                 // The last valid index is clamped to the shared point count so it stays inside
-                // temp.
-                int lastValidTemp = (int)temp[Math.Min(lastValidPoint, pointCount - 1)];
+                // temperatures.
+                int lastValidTemp = (int)temperatures[Math.Min(lastValidPoint, pointCount - 1)];
 
                 // Truncate lastValidTemp as appropriate
                 _stopTemperature = lastValidTemp - (lastValidTemp % 50);
@@ -282,7 +282,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 // window; the first point that breaks this sets InvalidDeltaT and ends the scan.
                 for (int pointIndex = 0; pointIndex < pointCount && transformationPossible; pointIndex++)
                 {
-                    double currentTemp = temp[pointIndex];
+                    double currentTemp = temperatures[pointIndex];
                     if (currentTemp >= _startTemperature && currentTemp <= _stopTemperature)
                     {
                         double emptyDelta = emptyDeltaT[pointIndex];
@@ -343,7 +343,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 newFiles.Add(outputFile);
 
                 // The sapphire mass is scaled by 1,000,000 before it enters the E-curve formula.
-                double heatCapacity = _sampleMass[_sampleRunIndex] * 1000000;
+                double sapphireMass = _sampleMass[_sampleRunIndex] * 1000000;
 
                 TAMatrix emptyMatrix = new TAMatrix(results[_emptyRunIndex][0].Matrix, _requiredSignals, false);
                 // NaN rows are stripped from the empty run only, so its interpolations never land
@@ -388,8 +388,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                     // E-curve value = sapphire mass term x sapphire heat capacity at this
                     // temperature x scale / delta T difference. A zero difference gives infinity.
-                    double ecurvalue = heatCapacity * pointHeatCap * hzPerDeltaT / deltaSampleHz;
-                    ecResults.SetValue(ThermalVariableConstants.MercurySDT_HeatFlowCalibration_ECurve, pointIndex, ecurvalue);
+                    double eCurveValue = sapphireMass * pointHeatCap * hzPerDeltaT / deltaSampleHz;
+                    ecResults.SetValue(ThermalVariableConstants.MercurySDT_HeatFlowCalibration_ECurve, pointIndex, eCurveValue);
                     ecResults.SetValue(SDTHeatFlowAnalysisVariables.DeltaTVariable, pointIndex, lowSample);
                 }
 
@@ -468,7 +468,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
                     int baseIndex = 0;
 
-                    List<ResultsFile> baselineResultsToTranform = new List<ResultsFile>();
+                    List<ResultsFile> baselineResultsToTransform = new List<ResultsFile>();
 
                     // The baseline is built from the empty run alone.
                     List<ResultsFile> baselineFile = baselineTransform.Transform(new List<ResultsFile> { results[_emptyRunIndex] }, out baseIndex);
@@ -481,12 +481,12 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                         SetAnalysisSummarries(outputFile, triosInstr);
                         return newFiles;  // One failure should not destroy the entire calibration process
                     }
-                    baselineResultsToTranform.Add(baselineFile[0]);
+                    baselineResultsToTransform.Add(baselineFile[0]);
 
                     ScalarBucket parentScalars = outputFile.ScalarPool.MainBucket;
-                    (baselineResultsToTranform[0].ScalarPool.MainBucket[ThermalScalarIds.ExperimentId] as SuperValue).SetValue(((SuperValue)parentScalars[ThermalScalarIds.ExperimentId]).GetString());
+                    (baselineResultsToTransform[0].ScalarPool.MainBucket[ThermalScalarIds.ExperimentId] as SuperValue).SetValue(((SuperValue)parentScalars[ThermalScalarIds.ExperimentId]).GetString());
 
-                    ICalibrationSummaryBase baselineSummary = triosInstr.CreateSpecificCalSummary(CalroVex.InstrumentSupport.CalibrationTypes.Baseline, baselineResultsToTranform[0]);
+                    ICalibrationSummaryBase baselineSummary = triosInstr.CreateSpecificCalSummary(CalroVex.InstrumentSupport.CalibrationTypes.Baseline, baselineResultsToTransform[0]);
                     // Must stay before SetAnalysisSummarries, which appends to this list rather
                     // than replacing it.
                     outputFile.AnalysisSummaries = new List<ICalibrationSummaryBase> { baselineSummary }; //Must replace existing Calibration Summaries collection so the baseline can be edited after the experiment is over.
@@ -591,16 +591,16 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
         {
             base.SetAnalysisScalarsAndMeta(inputFiles, analysisFile);
 
-            ScalarBucket newscalars = analysisFile.ScalarPool.MainBucket;
+            ScalarBucket analysisScalars = analysisFile.ScalarPool.MainBucket;
 
-            (newscalars[ThermalScalarIds.LowerTempLimit] as SuperValue).SetNumericValue(_startTemperature);  // deg C
+            (analysisScalars[ThermalScalarIds.LowerTempLimit] as SuperValue).SetNumericValue(_startTemperature);  // deg C
 
-            (newscalars[ThermalScalarIds.UpperTempLimit] as SuperValue).SetNumericValue(_stopTemperature);  // deg C
+            (analysisScalars[ThermalScalarIds.UpperTempLimit] as SuperValue).SetNumericValue(_stopTemperature);  // deg C
 
-            DateTime TAdatetime = System.DateTime.Now;
+            DateTime now = System.DateTime.Now;
             // Stamp is year, month, day, underscore, hour, minute, in local time; for example 9:05
             // on 3 April gives month 04, day 03 and 0905.
-            string dateTimeString = string.Format("{0}{1}{2}_{3}{4}", TAdatetime.Year, TAdatetime.Month.ToString("D2"), TAdatetime.Day.ToString("D2"), TAdatetime.Hour.ToString("D2"), TAdatetime.Minute.ToString("D2"));
+            string dateTimeString = string.Format("{0}{1}{2}_{3}{4}", now.Year, now.Month.ToString("D2"), now.Day.ToString("D2"), now.Hour.ToString("D2"), now.Minute.ToString("D2"));
             string analysisName = string.Format(CalroVex.ThermalResources.Properties.Resources.HeatFlowCalFileNameTemplate, this.GetSerialNumber(analysisFile), dateTimeString);
 
             // The "[override]" prefix is kept as part of the stored file name.
@@ -631,11 +631,11 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
                 {
                     // Used when the signal is not known to the variables manager.
                     string variableName = "UNKNOWN";
-                    Variables.Variable theV = Variables.VariablesManager.Instance.FindVariable(variable);
+                    Variables.Variable variableDefinition = Variables.VariablesManager.Instance.FindVariable(variable);
 
-                    if (theV != null)
+                    if (variableDefinition != null)
                     {
-                        variableName = theV.GetCurrentName((TUtils.MainApp.App as Variables.IVariablesApp).VariablesHandler.VariablePreferences);
+                        variableName = variableDefinition.GetCurrentName((TUtils.MainApp.App as Variables.IVariablesApp).VariablesHandler.VariablePreferences);
                     }
 
                     missingVariable = true;

@@ -71,14 +71,14 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 				if (fileMercurySdt.Sample is SampleThermal)
 				{
 					// Check for Thermocouple Type.
-					var cmdTcType = new SDTCmdGetThermocoupleTypeResponse();
+					var thermocoupleTypeResponse = new SDTCmdGetThermocoupleTypeResponse();
 					// The thermocouple type comes from the raw get-record with this substatus. The
 					// first 4 bytes of the data are skipped before decoding.
-					var thermocoupleTypeResponse = records.FirstOrDefault(x => x.Substatus == (uint)SDTGenericActions.GetThermocoupleType);
-					if (thermocoupleTypeResponse != null)
+					var thermocoupleTypeRecord = records.FirstOrDefault(x => x.Substatus == (uint)SDTGenericActions.GetThermocoupleType);
+					if (thermocoupleTypeRecord != null)
 					{
-						cmdTcType.FromBinary(thermocoupleTypeResponse.Data.GetRange(4, thermocoupleTypeResponse.Data.Count() - 4), fileMercurySdt.InstrumentProtocolVersion, out Exception _);
-						_isTypeR[index] = cmdTcType.ThermocoupleType == MercuryThermocoupleTypeEnum.TC_TYPE_R;
+						thermocoupleTypeResponse.FromBinary(thermocoupleTypeRecord.Data.GetRange(4, thermocoupleTypeRecord.Data.Count() - 4), fileMercurySdt.InstrumentProtocolVersion, out Exception _);
+						_isTypeR[index] = thermocoupleTypeResponse.ThermocoupleType == MercuryThermocoupleTypeEnum.TC_TYPE_R;
 					}
 					else
 					{
@@ -88,15 +88,15 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 					}
 
 					// Check the Weight settings
-					var burnOffMgSample = ((ISdtTest)fileMercurySdt.TestObject).SampleMassCal.DoubleValue * 0.000001;
-					var burnOffMgReference = ((ISdtTest)fileMercurySdt.TestObject).ReferenceMassCal.DoubleValue * 0.000001;
-					_sampleMass[index] = burnOffMgSample;
-					_referenceMass[index] = burnOffMgReference;
+					var sampleMass = ((ISdtTest)fileMercurySdt.TestObject).SampleMassCal.DoubleValue * 0.000001;
+					var referenceMass = ((ISdtTest)fileMercurySdt.TestObject).ReferenceMassCal.DoubleValue * 0.000001;
+					_sampleMass[index] = sampleMass;
+					_referenceMass[index] = referenceMass;
 					// A mass counts as absent when it is NaN or near zero. A run must have both
 					// masses absent (empty) or both present (weighted); one of each is rejected as
 					// a mismatch.
-					var isEmptyRun = (double.IsNaN(burnOffMgSample) || burnOffMgSample.IsZeroish()) && (double.IsNaN(burnOffMgReference) || burnOffMgReference.IsZeroish());
-					var isWeightedRun = !(double.IsNaN(burnOffMgSample) || burnOffMgSample.IsZeroish()) && !(double.IsNaN(burnOffMgReference) || burnOffMgReference.IsZeroish());
+					var isEmptyRun = (double.IsNaN(sampleMass) || sampleMass.IsZeroish()) && (double.IsNaN(referenceMass) || referenceMass.IsZeroish());
+					var isWeightedRun = !(double.IsNaN(sampleMass) || sampleMass.IsZeroish()) && !(double.IsNaN(referenceMass) || referenceMass.IsZeroish());
 					if (isEmptyRun)
 					{
 						_emptyRunIndex = index;
@@ -225,8 +225,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 				var zone = analysis.AddZone(ProcedureType.Blank);
 				zone.Name = Resources.DeltaTCalibration;
 				zone.RampType = (int)RampType.StepIsothermal;
-				var varColumn0 = _requiredSignals[RawTemperatureColumn];
-				var varColumn1 = _requiredSignals[DeltaTColumn];
+				var rawTemperatureVariable = _requiredSignals[RawTemperatureColumn];
+				var deltaTVariable = _requiredSignals[DeltaTColumn];
 
 				var count = Math.Min(results[_emptyRunIndex][0].Matrix.PointCount, results[_sampleRunIndex][0].Matrix.PointCount);
 				var temperatures = results[_emptyRunIndex][0].Matrix.GetDoubles(SDTWeightCalAnalysisVariables.TemperatureVariable, 0, count, true);
@@ -243,51 +243,51 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 
 
 
-				var emptyTemperatures = new TAMatrix(results[_emptyRunIndex][0].Matrix, _requiredSignals);
+				var runMatrix = new TAMatrix(results[_emptyRunIndex][0].Matrix, _requiredSignals);
 
 				// One point every 50 °C, counting both ends. For example, 200 to 1200 gives 21
 				// points.
 				var pointCount = (int)((_stopTemperature - _startTemperature) / 50) + 1;
 				var matrix = zone.Matrix;
-				matrix.AddVariable(varColumn0);
-				matrix.AddVariable(varColumn1);
+				matrix.AddVariable(rawTemperatureVariable);
+				matrix.AddVariable(deltaTVariable);
 				matrix.AddPoint(pointCount);
 				for (var index = 0; index < pointCount; index++)
 				{
 					var temperature = _startTemperature + 50 * index;
-					matrix.SetValue(varColumn0, index, temperature, FromExperiment.Yes);
+					matrix.SetValue(rawTemperatureVariable, index, temperature, FromExperiment.Yes);
 					// The empty-run matrix columns follow the order of _requiredSignals, so this is
 					// delta T read against the uncalibrated reference temperature.
-					var deltaT = emptyTemperatures.LinearInterpolate(RawTemperatureColumn, DeltaTColumn, temperature, false);
-					matrix.SetValue(varColumn1, index, deltaT, FromExperiment.Yes);
+					var deltaT = runMatrix.LinearInterpolate(RawTemperatureColumn, DeltaTColumn, temperature, false);
+					matrix.SetValue(deltaTVariable, index, deltaT, FromExperiment.Yes);
 				}
 
-				var sln = emptyTemperatures.LinearInterpolate(TemperatureColumn, SampleWeightColumn, LowerTemperature, false);
+				var sln = runMatrix.LinearInterpolate(TemperatureColumn, SampleWeightColumn, LowerTemperature, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: sln  = " + sln);
 
-				var shn = emptyTemperatures.LinearInterpolate(TemperatureColumn, SampleWeightColumn, _lastTemperature - 100, false);
+				var shn = runMatrix.LinearInterpolate(TemperatureColumn, SampleWeightColumn, _lastTemperature - 100, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: shn  = " + shn);
 
-				var rln = emptyTemperatures.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, LowerTemperature, false);
+				var rln = runMatrix.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, LowerTemperature, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: rln  = " + rln);
 
-				var rhn = emptyTemperatures.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, _lastTemperature - 100, false);
+				var rhn = runMatrix.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, _lastTemperature - 100, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: rhn  = " + rhn);
 
 				// This reuses the variable for the weighted run. Every value taken from it
 				// afterwards (slw, shw, rlw, rhw) comes from the weighted run, not the empty run.
-				emptyTemperatures = new TAMatrix(results[_sampleRunIndex][0].Matrix, new List<Guid>{ VariableConstants.Temperature, ThermalVariableConstants.SampleWeightRawMV, ThermalVariableConstants.ReferenceWeightRawMV }, results[_emptyRunIndex][0].Matrix.PointCount);
+				runMatrix = new TAMatrix(results[_sampleRunIndex][0].Matrix, new List<Guid>{ VariableConstants.Temperature, ThermalVariableConstants.SampleWeightRawMV, ThermalVariableConstants.ReferenceWeightRawMV }, results[_emptyRunIndex][0].Matrix.PointCount);
 
-				var slw = emptyTemperatures.LinearInterpolate(TemperatureColumn, SampleWeightColumn, LowerTemperature, false);
+				var slw = runMatrix.LinearInterpolate(TemperatureColumn, SampleWeightColumn, LowerTemperature, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: slw  = " + slw);
 
-				var shw = emptyTemperatures.LinearInterpolate(TemperatureColumn, SampleWeightColumn, _lastTemperature - 100, false);
+				var shw = runMatrix.LinearInterpolate(TemperatureColumn, SampleWeightColumn, _lastTemperature - 100, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: shw  = " + shw);
 
-				var rlw = emptyTemperatures.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, LowerTemperature, false);
+				var rlw = runMatrix.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, LowerTemperature, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: rlw  = " + rlw);
 
-				var rhw = emptyTemperatures.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, _lastTemperature - 100, false);
+				var rhw = runMatrix.LinearInterpolate(TemperatureColumn, ReferenceWeightColumn, _lastTemperature - 100, false);
 				MainAppNotify.NotifyNoDialog(NotificationLevel.Error, 10000, "Weight Transformation: rhw  = " + rhw);
 
 				_wr = _referenceMass[_sampleRunIndex];
@@ -365,8 +365,8 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 		{
 			get
 			{
-				var rval = new ResultsDocDefaultViews() { AdditionalViews = { AppViewType.MercuryResultsRawSignal } };
-				return rval;
+				var views = new ResultsDocDefaultViews() { AdditionalViews = { AppViewType.MercuryResultsRawSignal } };
+				return views;
 			}
 		}
 
@@ -435,9 +435,9 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationTransforms
 			var now = DateTime.Now;
 			// Local time in the form yyyyMMdd_HHmm. Two runs within the same minute on one
 			// instrument produce the same name.
-			var datetimestring = $"{now.Year}{now.Month:D2}{now.Day:D2}_{now.Hour:D2}{now.Minute:D2}";
+			var timestamp = $"{now.Year}{now.Month:D2}{now.Day:D2}_{now.Hour:D2}{now.Minute:D2}";
 			var serialNumber = GetSerialNumber(analysisFile);
-			var filename = string.Format(Resources.WeightCalFileNameTemplate, serialNumber, datetimestring);
+			var filename = string.Format(Resources.WeightCalFileNameTemplate, serialNumber, timestamp);
 			// The "[override]" prefix is placed in front of the templated file name.
 			analysisFile.FullFileName = "[override]" + filename;
 		}
