@@ -293,7 +293,7 @@ namespace CalroVex.InstrumentTriosMercurySDT.CalibrationSummarySdt
 			// never reached here.
 			var custom = tempList.FirstOrDefault(x => x.Key == DefaultStandardsEnum.Custom);
 
-			//a. group by standards
+			// group by standards
 			foreach (List<TempCalKCellAnalysis> list in custom.Value.GroupBy(s => s.Standard.UserTemperature).Select(g => g.ToList()).ToList())
 			{
 				float sumApplied = 0.0f;
